@@ -1,0 +1,50 @@
+using DriverHoundApp.Controls;
+using System;
+using System.Windows.Forms;
+using Cytebex.Utils.UILib;
+using DriverHoundApp.Properties;
+
+namespace DriverHoundApp.Content.Backup
+{
+    public partial class ExportCompleted : ContentControl
+    {
+        public ExportCompleted()
+        {
+            InitializeComponent();
+
+            statusBar1.StatusImage = Layout.completed;
+        }
+
+        /// <summary>
+        /// This screen is only reachable straight from the export folder step. Any other route is
+        /// sent back to the start of the export flow.
+        /// </summary>
+        protected override void NowWillShow()
+        {
+            if (UIManager.Instance.PreviousContent.Code != "backup_ExportFolder")
+            {
+                UIManager.Instance.UIRedirect("backup_Export");
+                return;
+            }
+            else if (UIManager.Instance.PreviousContent.Code == "backup_ExportFolder")
+            {
+                this.goToDashboard = new System.Windows.Forms.Timer() { Interval = 2000 };
+                goToDashboard.Start();
+                goToDashboard.Tick+=new EventHandler(goToDashboard_Tick);
+            }
+
+        }
+
+        private System.Windows.Forms.Timer goToDashboard;
+
+        /// <summary>
+        /// Stopping first makes the redirect happen once, two seconds after the screen shows.
+        /// </summary>
+        void goToDashboard_Tick(object sender, EventArgs e)
+        {
+            goToDashboard.Stop();
+            UIManager.Instance.UIRedirect("backup_WelcomeExport");
+        }
+
+    }
+}

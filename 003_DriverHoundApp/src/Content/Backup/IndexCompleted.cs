@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Forms;
+using Cytebex.Utils.UILib;
+
+namespace DriverHoundApp.Content.Backup
+{
+    public partial class IndexCompleted : ContentControl
+    {
+        Timer goToDashboard;
+        public IndexCompleted()
+        {
+            this.InitializeComponent();
+            this.statusBar1.StatusImage = Layout.completed;
+        }
+
+        protected override void NowWillShow()
+        {
+            var prevContent = UIManager.Instance.PreviousContent.Code;
+            if (prevContent != "restore_OpenIndexDownload")
+            {
+                UIManager.Instance.UIRedirect("restore_OpenIndex");
+            }
+            else if(prevContent == "restore_OpenIndexDownload")
+            {
+                goToDashboard = new Timer();
+                goToDashboard.Interval = 2000;
+                goToDashboard.Start();
+                // Attaching after Start still catches the first tick, which arrives through this
+                // thread's message loop.
+                goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+            }
+        }
+
+        void goToDashboard_Tick(object sender, EventArgs e)
+        {
+            // The Forms timer repeats, so stopping it keeps the redirect from firing every two
+            // seconds.
+            goToDashboard.Stop();
+            UIManager.Instance.UIRedirect("restore_OpenIndex");
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using DriverHoundApp.Properties;
+using Cytebex.DriverHound.UI;
+using Cytebex.Utils.UILib;
+
+namespace DriverHoundApp.Content.Windows
+{
+    public partial class ExportCompleted : ContentControl
+    {
+        private System.Windows.Forms.Timer goToDashboard;
+
+        public ExportCompleted()
+        {
+            InitializeComponent();
+            statusBar1.StatusImage = DriverHoundApp.Properties.Layout.completed;
+        }
+
+        /// <summary>
+        /// Each time this screen is shown, it returns to driver selection after 2 seconds.
+        /// </summary>
+        protected override void NowWillShow()
+        {
+            goToDashboard = new System.Windows.Forms.Timer {Interval = 2000};
+            goToDashboard.Start();
+            goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+        }
+
+        private void goToDashboard_Tick(object sender, EventArgs e)
+        {
+            // Stopped first so the redirect happens only once per timer.
+            goToDashboard.Stop();
+            UIManager.Instance.UIRedirect(UIItem.backup_WinExportSelectDrivers);
+        }
+    }
+}

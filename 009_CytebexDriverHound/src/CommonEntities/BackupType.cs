@@ -1,0 +1,12 @@
+namespace Cytebex.DriverHound.CommonEntities
+{
+    /// <summary>
+    /// Where a backup is stored.
+    /// </summary>
+    public enum BackupType
+    {
+        Internal,
+        File,
+        CD
+    }
+}

@@ -1,0 +1,75 @@
+namespace Cytebex.DriverHound.DriverManagement
+{
+  public class DriverFile
+  {
+    public string DestinationFileName = string.Empty;
+    public string SourceFileName = string.Empty;
+    public string DestinationPath = string.Empty;
+    public string SourcePath = string.Empty;
+    public string SourceDiskDir = string.Empty;
+
+    public bool Equals(DriverFile other)
+    {
+      if (object.ReferenceEquals((object) null, (object) other))
+        return false;
+      if (object.ReferenceEquals((object) this, (object) other))
+        return true;
+      // Equality compares DestinationFileName, SourceFileName, DestinationPath and SourcePath with
+      // ordinal, case-sensitive string comparison; SourceDiskDir is never compared.
+      if (object.Equals((object) other.DestinationFileName, (object) this.DestinationFileName) && object.Equals((object) other.SourceFileName, (object) this.SourceFileName) && object.Equals((object) other.DestinationPath, (object) this.DestinationPath))
+        return object.Equals((object) other.SourcePath, (object) this.SourcePath);
+      else
+        return false;
+    }
+
+    public override bool Equals(object obj)
+    {
+      if (object.ReferenceEquals((object) null, obj))
+        return false;
+      if (object.ReferenceEquals((object) this, obj))
+        return true;
+      // An exact type check keeps a subclass instance from ever equaling a DriverFile, which keeps
+      // Equals symmetric.
+      if (obj.GetType() != typeof (DriverFile))
+        return false;
+      else
+        return this.Equals((DriverFile) obj);
+    }
+
+    /// <summary>
+    /// Hashes the same four fields Equals compares, so equal entries always hash alike; any field
+    /// added to Equals must be added here too.
+    /// </summary>
+    public override int GetHashCode()
+    {
+      // A null field hashes as 0, so fields set to null still hash without throwing.
+      int num1 = this.DestinationFileName != null ? this.DestinationFileName.GetHashCode() : 0;
+      string sourceFileName = this.SourceFileName;
+      // Multiplying by 397 before each XOR makes field order count, so swapped source and
+      // destination names usually hash differently. Overflow wraps silently.
+      int num2 = num1 * 397;
+      int hashCode1 = sourceFileName != null ? sourceFileName.GetHashCode() : 0;
+      int num3 = num2 ^ hashCode1;
+      string destinationPath = this.DestinationPath;
+      int num4 = num3 * 397;
+      int hashCode2 = destinationPath != null ? destinationPath.GetHashCode() : 0;
+      int num5 = num4 ^ hashCode2;
+      string sourcePath = this.SourcePath;
+      int num6 = num5 * 397;
+      int hashCode3 = sourcePath != null ? sourcePath.GetHashCode() : 0;
+      return num6 ^ hashCode3;
+    }
+
+    public static bool operator == (DriverFile left, DriverFile right)
+    {
+      // object.Equals handles null on either side, so two null references compare equal and one
+      // null compares unequal.
+      return object.Equals((object) left, (object) right);
+    }
+
+    public static bool operator != (DriverFile left, DriverFile right)
+    {
+      return !object.Equals((object) left, (object) right);
+    }
+  }
+}

@@ -1,0 +1,13 @@
+using System;
+using Cytebex.DriverHound.DriverIdentification;
+
+namespace Cytebex.DriverHound.DriverManagement
+{
+	/// <summary>
+	/// Carries the driver file that a file-processing event refers to.
+	/// </summary>
+	public class FileProcessingEventArgs : EventArgs
+	{
+		public DriverFile File { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Cytebex.DriverHound.DriverStore
+{
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void FindUpdatesCompletedEventHandler(object sender, FindUpdatesCompletedEventArgs e);
+}
