@@ -1,14 +1,16 @@
 using System.Xml.Serialization;
 
-namespace Cytebex.DriverHound.CommonEntities
+namespace Cytebex.DriverHound.DriverStore
 {
   /// <summary>
   /// Operating-system details written as XML attributes; the parameterless constructor is required
-  /// by XmlSerializer.
+  /// by XmlSerializer. Major and Minor are written only when their Specified flag is set.
   /// </summary>
-  public class OSInfo
+  [System.SerializableAttribute()]
+  [XmlType(Namespace = "http://schemas.datacontract.org/2004/07/Cytebex.DriverHound.DriverService")]
+  public class OsInfo
   {
-    public OSInfo()
+    public OsInfo()
     { 
     }
 
@@ -18,8 +20,12 @@ namespace Cytebex.DriverHound.CommonEntities
     public string Version { get; set; }
     [XmlAttribute]
     public int Major { get; set; }
+    [XmlIgnore]
+    public bool MajorSpecified { get; set; }
     [XmlAttribute]
     public int Minor { get; set; }
+    [XmlIgnore]
+    public bool MinorSpecified { get; set; }
     [XmlAttribute]
     public string Arch { get; set; }
     [XmlAttribute]
