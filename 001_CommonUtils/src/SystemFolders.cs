@@ -108,6 +108,14 @@ namespace CommonUtils
 
             return path.ToString();
         }
+
+        /// <summary>
+        /// The Environment.SpecialFolder values are the CSIDL codes.
+        /// </summary>
+        public static string GetSpecialFolder(Environment.SpecialFolder folder)
+        {
+            return GetSpecialFolder((Int32)folder);
+        }
     }
 
 

@@ -2,6 +2,8 @@ using Microsoft.Win32;
 
 namespace CommonUtils.SystemUtils
 {
+    using Registry = Microsoft.Win32.Registry;
+
     /// <summary>
     /// Entries live under HKEY_CURRENT_USER, so they affect only the current user.
     /// </summary>

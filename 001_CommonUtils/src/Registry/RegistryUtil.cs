@@ -1,8 +1,10 @@
 using System;
 using Microsoft.Win32;
 using System.Windows.Forms;
-namespace DHHelp
+namespace CommonUtils.Registry
 {
+    using Registry = Microsoft.Win32.Registry;
+
     /**
      * Registry tools class.
      */
