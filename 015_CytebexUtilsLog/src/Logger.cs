@@ -17,7 +17,9 @@ namespace Cytebex.Utils.Log
     {
         Minor,
         Normal,
-        Critical
+        Critical,
+        Low = Minor,
+        Debug = Minor
     }
 
     /// <summary>
@@ -49,9 +51,14 @@ namespace Cytebex.Utils.Log
 
         public static void LogException(Exception ex)
         {
+            LogException("exception log:", ex);
+        }
+
+        public static void LogException(string message, Exception ex)
+        {
             // Logs through Error first so the text log holds the exception even if report
             // processing below fails.
-            Error("exception log: " + ex.Message, ex);
+            Error(message + " " + ex.Message, ex);
 
             var st = new StackTrace(ex, true);
 
