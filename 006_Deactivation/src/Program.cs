@@ -2,6 +2,8 @@ using Microsoft.Win32;
 using System;
 using Cytebex.Activation;
 using Cytebex.DriverHound.Configuration;
+using ActivationContext = Cytebex.Activation.ActivationContext;
+using ActivationService = Cytebex.Activation.ActivationService;
 
 namespace Deactivation
 {
