@@ -146,7 +146,7 @@ namespace UnifiedReportManager
 
         /// <summary>
         /// Copies the file into the root folder's subfolder "where" (backslash separated), named
-        /// after its title with the file's own extension.
+        /// after its title with the file's own extension (unless the title ends with it).
         /// </summary>
         public void AttachFile(string filePath, string fileTitle, string where)
         {
@@ -154,7 +154,10 @@ namespace UnifiedReportManager
             string folder = Path.Combine(rootFolder, subFolder);
             Directory.CreateDirectory(folder);
 
-            string name = string.IsNullOrEmpty(fileTitle) ? Path.GetFileName(filePath) : fileTitle + Path.GetExtension(filePath);
+            string extension = Path.GetExtension(filePath);
+            string name = string.IsNullOrEmpty(fileTitle) ? Path.GetFileName(filePath) : fileTitle;
+            if (!name.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
+                name += extension;
             File.Copy(filePath, Path.Combine(folder, name), true);
         }
 
