@@ -79,9 +79,10 @@ static void make_folders(char *path)
 	mkdir(path, 0755);
 }
 
-/* Writes the folder's path into buffer (MAX_PATH characters, never past the buffer the caller
- * allocated). The machine has its standard folders, so a missing one is made, whatever the
- * caller's create flag. Returns 0, or E_INVALIDARG for a folder without a path. */
+/* Writes the folder's path into buffer: MAX_PATH characters, and never past the end of the
+ * buffer, which Mono allocates with malloc for a StringBuilder (a shorter one fails). The
+ * machine has its standard folders, so a missing one is made, whatever the caller's create
+ * flag. Returns 0, or E_INVALIDARG for a folder without a path. */
 static int special_folder(char *buffer, int csidl)
 {
 	const char *windows = getenv("SystemRoot"), *relative = folder(csidl & ~CSIDL_FLAG_MASK);
