@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Cytebex.DriverHound.DriverIdentification;
 using Cytebex.Utils.Log;
 using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DriverStore;

@@ -63,7 +63,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			// Lower-cased so it can match section-name decorations such as
 			// "SourceDisksFiles.amd64"; an undecorated section (no dot) applies to every
 			// architecture.
-			string addressCheck = SystemUtils.ComputerInfo.GetArchitecture().ToLower();
+			string addressCheck = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture().ToLower();
 
 			//Parsing SourceDisksFiles
 			foreach (var sec in sourceDisksFilesSections)
@@ -383,7 +383,7 @@ namespace Cytebex.DriverHound.DriverManagement
 		/// </summary>
 		string GetPlatformCatalog()
 		{
-			string addressCheck = SystemUtils.ComputerInfo.GetArchitecture();
+			string addressCheck = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture();
 
 			foreach (var plat in Catalogs)
 			{
@@ -434,7 +434,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			// On major version 5 a missing file under "Driver Cache" is first expanded from every
 			// cab in Driver Cache\i386 into its target folder, one blocking expand.exe run per
 			// cab.
-			if (SystemUtils.OSVersion.MajorVersion == 5)
+			if (CommonUtils.SystemUtils.OSVersion.MajorVersion == 5)
 			{
 				if (File.Exists(path))
 				{
@@ -601,7 +601,7 @@ namespace Cytebex.DriverHound.DriverManagement
 					return SystemFolders.GetSpecialFolder(System.Environment.SpecialFolder.UserProfile) + "\\";//UserProfile
 				case 55:
 					return SystemFolders.GetSpecialFolder(System.Environment.SpecialFolder.System) + 
-                        (SystemUtils.ComputerInfo.GetArchitecture().Equals("X86")? "\\spool\\PRTPROCS\\W32X86\\" :"\\spool\\PRTPROCS\\x64\\");
+                        (CommonUtils.SystemUtils.ComputerInfo.GetArchitecture().Equals("X86")? "\\spool\\PRTPROCS\\W32X86\\" :"\\spool\\PRTPROCS\\x64\\");
 			}
 
 			return null;

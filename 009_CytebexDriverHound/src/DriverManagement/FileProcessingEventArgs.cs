@@ -1,5 +1,4 @@
 using System;
-using Cytebex.DriverHound.DriverIdentification;
 
 namespace Cytebex.DriverHound.DriverManagement
 {

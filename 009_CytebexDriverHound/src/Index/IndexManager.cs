@@ -57,12 +57,12 @@ namespace Cytebex.DriverHound.Index
       request.System.Os.Arch = arch;
       // Suite mask and product type are stored as hexadecimal strings, for example 0x110 becomes
       // "110".
-      request.System.Os.SuiteMask = SystemUtils.OSVersion.SuiteMask.ToString("X");
-      request.System.Os.ProductType = SystemUtils.OSVersion.ProductType.ToString("X");
+      request.System.Os.SuiteMask = CommonUtils.SystemUtils.OSVersion.SuiteMask.ToString("X");
+      request.System.Os.ProductType = CommonUtils.SystemUtils.OSVersion.ProductType.ToString("X");
       request.System.Os.Model = CommonUtils.SystemUtils.ComputerInfo.GetModel();
       request.System.Os.Manufacturer = CommonUtils.SystemUtils.ComputerInfo.GetManufacturer();
 
-      IgnoreManager ignoreManager = new IgnoreManager(AppPathes.GetPath(ItemType.Ignore));
+      IgnoreManager ignoreManager = new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath));
       request.Ignores = new Ignore();
       request.Ignores.Drivers = new Driver[0];
       request.Ignores.Hardware = new HardwareId[0];

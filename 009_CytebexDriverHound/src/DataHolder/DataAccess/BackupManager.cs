@@ -192,8 +192,8 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 
             ZipUtil.ZipFilesToFolder(tmp, backupFileName, string.Empty);
 
-            // The returned path is the archive name joined to the temp folder.
-            string result = Path.Combine(tmp, backupFileName);
+            // The returned path is the archive just written.
+            string result = Path.GetFullPath(backupFileName);
             return result;
         }
 

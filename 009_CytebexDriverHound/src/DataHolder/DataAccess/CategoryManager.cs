@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 
 using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DriverManagement;
+using Cytebex.DriverHound.DriverManagement.InfNativeWrapper;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.Utils.Log;
 
@@ -57,13 +58,13 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
         }
         public static string[] GetIconsList()
         {
-            string iconsDirectory = AppPathes.GetPath(ItemType.Icons);
+            string iconsDirectory = AppPathes.GetPath(ItemType.DeviceIconsPath);
             return Directory.GetFiles(iconsDirectory, "*.gif");
         }
 
         public static string IconForCategory(string cat)
         {
-            string iconsDirectory = AppPathes.GetPath(ItemType.Icons);
+            string iconsDirectory = AppPathes.GetPath(ItemType.DeviceIconsPath);
             // Throws IndexOutOfRangeException when no matching icon file exists.
             return Directory.GetFiles(iconsDirectory, cat + ".gif")[0];
         }

@@ -49,7 +49,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 		/// Private, so XmlSerializer neither writes nor reads it; only the public bool properties
 		/// are stored.
 		/// </summary>
-		private string SettingsFile = AppPathes.GetPath(ItemType.Settings);
+		private string SettingsFile = AppPathes.GetPath(ItemType.SettingsPath);
 
 		/// <summary>
 		/// Values used on first run, on Reset and when the settings file cannot be read.

@@ -122,6 +122,19 @@ namespace Cytebex.DriverHound.DriverManagement.InfNativeWrapper
     [DllImport("setupapi.dll", SetLastError = true)]
     public static extern int SetupEnumInfSections(IntPtr infHandle, UInt32 index, StringBuilder ReturnBuffer, int ReturnBufferSize, out UInt32 RequiredSize);
 
+    /// <summary>
+    /// Lists the GUIDs of the installed device setup classes; called with a null list it only
+    /// reports their number in RequiredSize.
+    /// </summary>
+    [DllImport("setupapi.dll", SetLastError = true)]
+    public static extern bool SetupDiBuildClassInfoList(UInt32 Flags, [Out] Guid[] ClassGuidList, UInt32 ClassGuidListSize, out UInt32 RequiredSize);
+
+    /// <summary>
+    /// Gives the name of a device setup class; RequiredSize reports the length the buffer needs.
+    /// </summary>
+    [DllImport("setupapi.dll", SetLastError = true)]
+    public static extern bool SetupDiClassNameFromGuid(ref Guid ClassGuid, StringBuilder ClassName, UInt32 ClassNameSize, out UInt32 RequiredSize);
+
 #pragma warning disable 0169
 #pragma warning disable 0649
 
