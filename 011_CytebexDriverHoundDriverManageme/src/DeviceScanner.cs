@@ -7,7 +7,8 @@ namespace Cytebex.DriverHound.DriverManagement
     using CommonUtils.Registry;
     using Cytebex.DriverHound.CommonEntities;
     using Cytebex.DriverHound.CommonEntities.Devices;
-    using Cytebex.DriverHound.DriverManagement.Inf;
+    using Cytebex.DriverHound.DriverManagement.InfNativeWrapper;
+    using Cytebex.DriverHound.DriverStore;
 
     using Microsoft.Win32;
 
@@ -31,6 +32,8 @@ namespace Cytebex.DriverHound.DriverManagement
             public string[] HardwareIDs { get; set; }
 
             public string[] CompatibleIDs { get; set; }
+
+            public uint ConfigManagerErrorCode { get; set; }
         }
 
         /// <summary>
@@ -44,6 +47,16 @@ namespace Cytebex.DriverHound.DriverManagement
         /// device's PNPDeviceID.
         /// </summary>
         Dictionary<string, Driver> drivers;
+
+        /// <summary>
+        /// Raised before the devices of a category are read.
+        /// </summary>
+        public event EventHandler<DeviceCategoryEventArgs> CategoryScanning;
+
+        /// <summary>
+        /// Raised for each device a scan adds to its result.
+        /// </summary>
+        public event EventHandler<DeviceEventArgs> DeviceScanned;
 
         private DeviceScanner()
         {
@@ -93,6 +106,8 @@ namespace Cytebex.DriverHound.DriverManagement
 
                 pnpEntity.Name = Convert.ToString(mo.GetPropertyValue("Name"));
                 pnpEntity.PnpDeviceID = Convert.ToString(mo.GetPropertyValue("PNPDeviceID"));
+                // Non-zero when the device has a problem, e.g. 28 when no driver is installed.
+                pnpEntity.ConfigManagerErrorCode = Convert.ToUInt32(mo.GetPropertyValue("ConfigManagerErrorCode"));
 
                 // When a PNPDeviceID appears more than once, the first entity is kept and later
                 // ones are dropped, so Add never sees a duplicate key.
@@ -143,7 +158,7 @@ namespace Cytebex.DriverHound.DriverManagement
                         // ID stays null when the object has no PNPDeviceID.
                         if (mo.GetPropertyValue("PNPDeviceID") != null)
                         {
-                            deviceClass.ID = mo.GetPropertyValue("PNPDeviceID").ToString();
+                            deviceClass.Id = mo.GetPropertyValue("PNPDeviceID").ToString();
                         }
 
                         devicesRetVal.Add(deviceClass);
@@ -234,10 +249,10 @@ namespace Cytebex.DriverHound.DriverManagement
                 }
 
                 driver.CurrentDriverVersion = (string) winAppDriver.GetPropertyValue("DriverVersion");
-                driver.DeviceID = (string) winAppDriver.GetPropertyValue("DeviceID");
+                driver.DeviceId = (string) winAppDriver.GetPropertyValue("DeviceID");
                 // Each DeviceID must be non-null and unique; otherwise Add throws out of
                 // GetDrivers and Init.
-                appliedDrivers.Add(driver.DeviceID, driver);
+                appliedDrivers.Add(driver.DeviceId, driver);
             }
 
             return appliedDrivers;
@@ -256,6 +271,15 @@ namespace Cytebex.DriverHound.DriverManagement
         /// <returns></returns>
         protected List<Device> GetDevices(string deviceClass)
         {
+            return GetDevices(deviceClass, false);
+        }
+
+        /// <summary>
+        /// Returns a list of devices for the given class; with allDevices, devices that have no
+        /// signed driver are kept too, without a driver.
+        /// </summary>
+        protected List<Device> GetDevices(string deviceClass, bool allDevices)
+        {
             List<Device> devices = this.GetDevicesForClass(deviceClass);
 
             List<Device> retVal = new List<Device>();
@@ -264,49 +288,60 @@ namespace Cytebex.DriverHound.DriverManagement
             {
                 var retDev = new Device();
                 retDev.Name = dev.Name;
-                retDev.ID = dev.ID;
+                retDev.Id = dev.Id;
 
                 // Get a list of hardware ids and compatible ids for each device
-                if (dev.ID != null && pnpEntities.ContainsKey(dev.ID))
+                if (dev.Id != null && pnpEntities.ContainsKey(dev.Id))
                 {
+                    retDev.HasProblem = pnpEntities[dev.Id].ConfigManagerErrorCode != 0;
+
                     // This reads the device's Enum key under ControlSet001. The value names
                     // differ: HardwareID is singular, CompatibleIDs is plural.
-                    var key = RegistryUtil.GetKey(@"HKLM\SYSTEM\ControlSet001\Enum\" + dev.ID);
+                    var key = RegistryUtil.GetKey(@"HKLM\SYSTEM\ControlSet001\Enum\" + dev.Id);
                     if (key != null)
                     {
                         var hardwareIDs = (string[]) key.GetValue("HardwareID");
 
                         var compatibleIDs = (string[])key.GetValue("CompatibleIDs");
 
+                        var hardwareIdList = new List<HardwareId>();
                         if (hardwareIDs != null)
                         {
                             foreach (var hardwareID in hardwareIDs)
                             {
-                                retDev.HardwareIDs.Add(new HardwareID {Value = hardwareID});
+                                hardwareIdList.Add(new HardwareId {Value = hardwareID});
                             }
                         }
+                        retDev.HardwareIDs = hardwareIdList.ToArray();
 
+                        var compatibleIdList = new List<CompatibleId>();
                         if (compatibleIDs != null)
                         {
                             foreach (var compatibleID in compatibleIDs)
                             {
-                                retDev.CompatibleIDs.Add(new CompatibleID { Value = compatibleID });
+                                compatibleIdList.Add(new CompatibleId { Value = compatibleID });
                             }
                         }
+                        retDev.CompatibleIDs = compatibleIdList.ToArray();
                     }
                 }
 
                 // Update current driver information
-                if (dev.ID != null)
+                if (dev.Id != null)
                 {
-                    // A device with an ID but no signed-driver record is left out of the result. A
-                    // device without an ID is kept, with no driver.
-                    if (!drivers.ContainsKey(dev.ID))
+                    // A device with an ID but no signed-driver record is left out of the result,
+                    // unless all devices are asked for. A device without an ID is kept, with no
+                    // driver.
+                    if (!drivers.ContainsKey(dev.Id))
                     {
+                        if (allDevices)
+                        {
+                            retVal.Add(retDev);
+                        }
                         continue;
                     }
 
-                    var appliedDriver = drivers[dev.ID];
+                    var appliedDriver = drivers[dev.Id];
                     retDev.CurrentDriver = appliedDriver;
                 }
 
@@ -322,6 +357,16 @@ namespace Cytebex.DriverHound.DriverManagement
         /// <param name="devGroups"></param>
         /// <returns></returns>
         public DeviceSearchList ScanDevices(IEnumerable<DeviceGroup> devGroups)
+        {
+            return ScanDevices(devGroups, false, ScanType.Scan, false);
+        }
+
+        /// <summary>
+        /// Scans the system for devices of the groups' categories, raising CategoryScanning and
+        /// DeviceScanned as it goes. With allDevices, devices without a signed driver are included.
+        /// The scan reads the same devices whatever the scan type and the last flag.
+        /// </summary>
+        public DeviceSearchList ScanDevices(IEnumerable<DeviceGroup> devGroups, bool allDevices, ScanType scanType, bool refresh)
         {
             var devices = new DeviceSearchList();
             this.Init();
@@ -346,7 +391,8 @@ namespace Cytebex.DriverHound.DriverManagement
             {
                 foreach (var category in classNames)
                 {
-                    List<Device> therawDevices = this.GetDevices(category.Code);
+                    OnCategoryScanning(category);
+                    List<Device> therawDevices = this.GetDevices(category.Code, allDevices);
                     var deviceFinalList = new List<Device>();
 
                     foreach (Device device in therawDevices)
@@ -362,7 +408,7 @@ namespace Cytebex.DriverHound.DriverManagement
                         {
                             foreach (Device dDest in devDestList)
                             {
-                                if (device.Name == dDest.Name || device.ID == dDest.ID || device.GetFullName() == dDest.GetFullName())
+                                if (device.Name == dDest.Name || device.Id == dDest.Id || device.GetFullName() == dDest.GetFullName())
                                 {
                                     cont = true;
                                     break;
@@ -379,6 +425,7 @@ namespace Cytebex.DriverHound.DriverManagement
                         }
 
                         deviceFinalList.Add(device);
+                        OnDeviceScanned(device);
                     }
 
                     // A category whose devices were all filtered out gets no entry in
@@ -398,6 +445,24 @@ namespace Cytebex.DriverHound.DriverManagement
             }
 
             return devices;
+        }
+
+        private void OnCategoryScanning(DeviceCategory category)
+        {
+            var handler = CategoryScanning;
+            if (handler != null)
+            {
+                handler(this, new DeviceCategoryEventArgs(category));
+            }
+        }
+
+        private void OnDeviceScanned(Device device)
+        {
+            var handler = DeviceScanned;
+            if (handler != null)
+            {
+                handler(this, new DeviceEventArgs(device));
+            }
         }
     }
 }

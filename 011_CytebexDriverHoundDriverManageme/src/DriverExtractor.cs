@@ -241,7 +241,7 @@ namespace Cytebex.DriverHound.DriverManagement
 					case InfDirectories.Windows:
 						{
 							// C:\Windows
-							drivePath = CommonUtils.SystemFolders.GetSpecialFolder(SpecialFolder.Windows);
+							drivePath = CommonUtils.SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows);
 							break;
 						}
 					default:

@@ -33,11 +33,21 @@ namespace Cytebex.DriverHound.DriverManagement
 
 		public static bool InstallDriver(string driverID, string pathToInfFile, out bool needsRestart)
 		{
-		    DriverInstallLogger driverInstallLogger = new DriverInstallLogger(pathToInfFile, driverID);
+			int dpInstStatus;
+			return InstallDriver(driverID, pathToInfFile, out needsRestart, string.Empty, out dpInstStatus, string.Empty);
+		}
+
+		/// <summary>
+		/// Installs the driver package of the INF with dpinst; dpInstStatus is dpinst's exit code. The
+		/// device name tags the collected install logs, and the hardware id is logged with the event.
+		/// </summary>
+		public static bool InstallDriver(string driverID, string pathToInfFile, out bool needsRestart, string deviceName, out int dpInstStatus, string hwid)
+		{
+		    DriverInstallLogger driverInstallLogger = new DriverInstallLogger(pathToInfFile, driverID, deviceName);
             driverInstallLogger.Initialize();
 		    
 
-			Logger.LogEvent("DriverInstaller.InstallDriver", "inf: " + pathToInfFile);
+			Logger.LogEvent("DriverInstaller.InstallDriver", "inf: " + pathToInfFile + ", hwid: " + hwid);
 
 			// Ok try and install the driver now...
 
@@ -53,9 +63,10 @@ namespace Cytebex.DriverHound.DriverManagement
 
 			installProcess.WaitForExit();
 
-            // Runs only after the installer has exited, so the copied log is complete.
+            // Runs only after the installer has exited, so the attached logs are complete.
             driverInstallLogger.CopyLog();
 		    
+			dpInstStatus = installProcess.ExitCode;
 
 			byte[] bytes = BitConverter.GetBytes(installProcess.ExitCode);
 
