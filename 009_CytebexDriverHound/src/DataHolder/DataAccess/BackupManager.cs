@@ -139,8 +139,8 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
                 infFiles.Add(Path.Combine(driverTmp, driver.InfFilePath));
 
                 // The INF is parsed from the path saved before the rewrite above; parsing after it
-                // would read a relative path.
-                DriverInf inf = DriverInf.Parse(infName);
+                // would read a relative path. A bare INF name is one of the Windows inf folder.
+                DriverInf inf = DriverInf.Parse(Path.Combine(Path.Combine(SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf"), infName));
                 Dictionary<string, string> driverFiles = inf.GetDriverFiles(driver);
 
                 // Files from nested INFs are added only when their key is new, so the main INF's
@@ -326,7 +326,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 
                 Logger.Debug("inf: " + Path.Combine(inf, driver.InfFilePath));
 
-                DriverInf di = DriverInf.Parse(driver.InfFilePath);
+                DriverInf di = DriverInf.Parse(Path.Combine(inf, driver.InfFilePath));
                 Dictionary<string, string> driverFiles = di.GetDriverFiles(driver);
 
                 foreach (string nestedInf in di.NestedInfFiles)
