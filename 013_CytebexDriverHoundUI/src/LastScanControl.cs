@@ -246,11 +246,11 @@ namespace Cytebex.DriverHound.UI
                         }
                
                         // New drivers counts every matched driver whatever its result. Installed
-                        // and failed count only Success and Faild. For example, 4 matched drivers
+                        // and failed count only OK and Fail. For example, 4 matched drivers
                         // with 1 success and 1 failure give 4, 1 and 1.
                         int x = filtredDrivers.Count;
-                        var xInstalled = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.Success);
-                        var xFailed = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.Faild);
+                        var xInstalled = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.OK);
+                        var xFailed = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.Fail);
                         dev += filtredIndex.Count;
                         d += x;
                         installed += xInstalled;

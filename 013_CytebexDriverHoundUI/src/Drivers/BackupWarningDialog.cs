@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using Cytebex.UILib;
 
 namespace Cytebex.DriverHound.UI.Drivers
 {
@@ -22,7 +21,7 @@ namespace Cytebex.DriverHound.UI.Drivers
         private void InitializeComponent()
         {
             this.btnEnterSerial = new System.Windows.Forms.Button();
-            this.lblMessage = new Cytebex.UILib.LabelEx();
+            this.lblMessage = new Cytebex.DriverHound.UI.LabelEx();
             this.button2 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             this.btnEnterSerial.DialogResult = DialogResult.Yes;

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CommonUtils.ZIP;
-using Cytebex.Common;
 using Cytebex.DriverHound.CommonEntities;
 using Cytebex.DriverHound.CommonEntities.Devices;
 using Cytebex.DriverHound.Configuration;
@@ -156,7 +155,7 @@ namespace Cytebex.DriverHound.UI.Drivers {
             }
 
             int success = result.Drivers.Where(d => (d.Result == DriverStore.DriverInstallationResult.OK)).Count();
-            int failed = result.Drivers.Where(d => (d.Result == DriverStore.DriverInstallationResult.Error)).Count();
+            int failed = result.Drivers.Where(d => (d.Result == DriverStore.DriverInstallationResult.Fail)).Count();
 
             Logger.LogEvent("RestoreDrivers", String.Format("OK: " + success + "; Failed: " + failed), Priority.Debug);
 
@@ -265,7 +264,7 @@ namespace Cytebex.DriverHound.UI.Drivers {
                         Path = execPath,
                         Result = result
                             ? DriverInstallationResult.OK
-                            : DriverInstallationResult.Error,
+                            : DriverInstallationResult.Fail,
                         NeedRestart = needRestart,
                         NewDate = driver.CurrentDriverDate,
                         OldDate = driver.CurrentDriverDate

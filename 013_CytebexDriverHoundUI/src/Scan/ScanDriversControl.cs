@@ -11,12 +11,8 @@ using Cytebex.DriverHound.DataHolder.DataAccess;
 using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.Index;
-using Cytebex.DriverHound.Lib;
-
-using Cytebex.DriverHound.UI.Design;
 using Cytebex.Utils.Log;
 using Device = Cytebex.DriverHound.DriverStore.Device;
-using Cytebex.UILib;
 
 namespace Cytebex.DriverHound.UI.Scan
 {
@@ -222,7 +218,7 @@ namespace Cytebex.DriverHound.UI.Scan
 
         public void StartScan(bool allDevices)
         {
-            StartScan(allDevices, ScanType.All);
+            StartScan(allDevices, ScanType.Scan);
         }
 
         public void StartScan(bool allDevices, ScanType scanType)
