@@ -43,7 +43,7 @@ namespace DHAgent
         public void Start()
         {
             _notifyIcon = new NotifyIcon();
-            _notifyIcon.Icon = new System.Drawing.Icon(AppPathes.GetPath(ItemType.ClientIcon));
+            _notifyIcon.Icon = new System.Drawing.Icon(AppPathes.GetPath(ItemType.AgentIconFilePath));
             _notifyIcon.Visible = true;
             _notifyIcon.Click += notifyIcon_Click;
             _notifyIcon.Text = "DriverHound Agent";			
@@ -71,7 +71,7 @@ namespace DHAgent
 
         private void firstRunTimer_Tick(object sender, EventArgs e)
         {
-            if (AppRegistration.Validate() == RegistartionState.Registered)
+            if (Helpers.AppRegistration.Validate() == Helpers.RegistartionState.Registered)
             {
                 Application.Exit();
             }
@@ -127,7 +127,7 @@ namespace DHAgent
         {
             try
             {
-                string path = AppPathes.GetPath(ItemType.ApplicationResult);
+                string path = AppPathes.GetPath(ItemType.LastResponsePath);
                 Connection connection = new Connection(path);
                 DriverResponse response = connection.GetLastResponse(path);
                 if (response != null && response.DeviceDrivers != null)

@@ -9,6 +9,8 @@ using DHAgent.Helpers;
 using Cytebex.Activation;
 using Cytebex.Utils.Log;
 using Cytebex.DriverHound.DriverStore;
+using ActivationContext = Cytebex.Activation.ActivationContext;
+using ActivationService = Cytebex.Activation.ActivationService;
 
 namespace DHAgent
 {
@@ -24,6 +26,15 @@ namespace DHAgent
             Application.SetCompatibleTextRenderingDefault(false);
 
             AppPathes.ApplicationPath = Application.StartupPath;
+
+            LoggerConfiguration.ApplicationCode = LoggerSettings.ApplicationCode;
+            LoggerConfiguration.InstanceID = AppPathes.InstanceID;
+            LoggerConfiguration.Serial = Convert.ToString(AppPathes.ReadAppDashboardRegistryValue("LicenseKey"));
+            LoggerConfiguration.RootFolder = AppPathes.GetPath(ItemType.LoggerFolderPath);
+            LoggerConfiguration.UploadFullLogURL = LoggerSettings.UploadFullLogURL;
+            LoggerConfiguration.UploadFormFileName = LoggerSettings.UploadFormFileName;
+            LoggerConfiguration.ApplicationVersion = new Version(AppSettings.ProductVersion);
+            Logger.Initialize();
 
             ActivationContext.Current.SerialKeyInvalid += OnSerialKeyInvalid;
             object registrationValue = AppPathes.ReadAppDashboardRegistryValue("LicenseKey");
