@@ -17,7 +17,7 @@ namespace DriverHoundApp.Content.Backup
         public BackupCompleted()
         {
             this.InitializeComponent();
-            this.statusBar1.StatusImage = Layout.completed;
+            this.statusBar1.StatusImage = DriverHoundApp.Layout.completed;
         }
 
         protected override void Dispose(bool disposing)

@@ -12,7 +12,7 @@ namespace DriverHoundApp.Content.Backup
         {
             InitializeComponent();
 
-            statusBar1.StatusImage = Layout.completed;
+            statusBar1.StatusImage = DriverHoundApp.Layout.completed;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace DriverHoundApp.Content.Backup
         public IndexCompleted()
         {
             this.InitializeComponent();
-            this.statusBar1.StatusImage = Layout.completed;
+            this.statusBar1.StatusImage = DriverHoundApp.Layout.completed;
         }
 
         protected override void NowWillShow()

@@ -13,7 +13,6 @@ using Cytebex.DriverHound.DataHolder.DataAccess;
 using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.UI;
-using Cytebex.DriverHound.UI.Properties;
 using Cytebex.DriverHound.UI.Scan;
 using Cytebex.Utils.Log;
 using Cytebex.Utils.UILib;
@@ -32,8 +31,8 @@ namespace DriverHoundApp.Content.Backup
             InitializeComponent();
             scanDriversControl.ScanCompleted += new EventHandler(scanDriversControl_ScanCompleted);
 
-            backupsInfoFileName = AppPathes.GetPath(ItemType.BackupsInfoFile);
-            outputFolder = AppPathes.GetPath(ItemType.BackupFolder);
+            backupsInfoFileName = AppPathes.GetPath(ItemType.BackupsInfoPath);
+            outputFolder = AppPathes.GetPath(ItemType.BackupsFolderPath);
 
             backupWorker.DoWork += new DoWorkEventHandler(backupWorker_DoWork);
             backupWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backupWorker_RunWorkerCompleted);
@@ -48,7 +47,7 @@ namespace DriverHoundApp.Content.Backup
             // The screen stays blocked until ScanCompleted reactivates it.
             ScreenBlocker.MakeInactive("Scannig Drivers, Please Wait...");
             scanDriversControl.Clear();
-            scanDriversControl.StartScan(true, ScanType.Default);
+            scanDriversControl.StartScan(true, ScanType.Backup);
         }
 
         void scanDriversControl_ScanCompleted(object sender, EventArgs e)
@@ -72,7 +71,7 @@ namespace DriverHoundApp.Content.Backup
 
             switch (DataHolder.BackupType)
             {
-                case BackupType.PendDrive:
+                case BackupType.File:
                     {
                         if (saveBackupDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
@@ -87,7 +86,7 @@ namespace DriverHoundApp.Content.Backup
 
                     }
                     break;
-                case BackupType.Computer:
+                case BackupType.Internal:
                     {
                         // The name is year, day, month, hour without a leading zero, minutes,
                         // seconds, then ".dhb". The true flag sends this path through
@@ -96,9 +95,9 @@ namespace DriverHoundApp.Content.Backup
                         arg = new object[] { Path.Combine(outputFolder, newName), true };
                     }
                     break;
-                case BackupType.Disk:
+                case BackupType.CD:
                     {
-                        // Same naming and folder as the Computer case, but not registered as an
+                        // Same naming and folder as the Internal case, but not registered as an
                         // internal backup. The finished file is burned in RunWorkerCompleted.
                         string newName = DateTime.Now.ToString("yyyyddMMHmmss") + ".dhb";
                         arg = new object[] { Path.Combine(outputFolder, newName), false };
@@ -203,7 +202,7 @@ namespace DriverHoundApp.Content.Backup
         {
             // Burns only to the first burning device found. With none, nothing is burned. On
             // completion, the burn directory is opened in Explorer.
-            if (DataHolder.BackupType == BackupType.Disk)
+            if (DataHolder.BackupType == BackupType.CD)
             {
                 var burnedFile = (string)e.Result;
                 var bu = new BurningUtility.BurningUtil();

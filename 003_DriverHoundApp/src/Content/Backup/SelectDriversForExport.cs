@@ -52,7 +52,7 @@ namespace DriverHoundApp.Content.Backup
             {
                 scanDriversControl.Clear();
                 // Unlike the index screen, this scan is online.
-                scanDriversControl.StartScan(true, ScanType.Online);
+                scanDriversControl.StartScan(true, ScanType.Export);
             }
         }
 

@@ -46,7 +46,7 @@ namespace DriverHoundApp.Content.Backup
             Helpers.ScreenBlocker.MakeInactive("Please Wait, Scanning Devices...");
             // Clearing first keeps results from an earlier visit out of the new list.
             scanDriversControl.Clear();
-            scanDriversControl.StartScan(false, ScanType.Offline);
+            scanDriversControl.StartScan(false, ScanType.Index);
         }
     }
 }

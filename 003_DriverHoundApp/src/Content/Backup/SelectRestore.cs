@@ -34,7 +34,7 @@ namespace DriverHoundApp.Content.Backup
             // The restore control is hidden at 1x1 and only drives the restore.
             restoreControl.SendToBack();
             restoreControl.Categories = CategoryManager.GetCategories();
-            restoreControl.HistoryFileName = AppPathes.GetPath(ItemType.RollbackHistory);
+            restoreControl.HistoryFileName = AppPathes.GetPath(ItemType.RestoreHistoryPath);
             Load += new EventHandler(SelectRestore_Load);
         }
 
@@ -47,7 +47,8 @@ namespace DriverHoundApp.Content.Backup
 
             switch (DataHolder.BackupType)
             {
-                case Cytebex.DriverHound.CommonEntities.BackupType.External:
+                case Cytebex.DriverHound.CommonEntities.BackupType.CD:
+                case Cytebex.DriverHound.CommonEntities.BackupType.File:
                     // With no preselected file the user picks one. Cancelling unblocks the screen
                     // and goes back to the restore screen.
                     if (String.IsNullOrEmpty(DataHolder.BackupSelectedFile))
@@ -67,7 +68,7 @@ namespace DriverHoundApp.Content.Backup
                     {
                         // A preselected file is restored only when the app is activated. Otherwise
                         // registration is requested and the screen unblocked.
-                        if (AppRegistration.Validate() != AppActivationStatus.Activated)
+                        if (AppRegistration.Validate() != RegistartionState.Registered)
                         {
                             AppRegistration.RequestRegistration(this);
                             ScreenBlocker.MakeActive();
@@ -107,7 +108,7 @@ namespace DriverHoundApp.Content.Backup
             // 1) Refresh list of Hardware Devices 
             InstallationResult result = restoreControl.RestoreResult;
             // Full rescan after the restore, so states reflect the drivers now installed.
-            var scanResult = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Full, false);
+            var scanResult = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false);
             Dictionary<string, List<Device>> searchResult = scanResult.SearchResults;
             foreach (var item in searchResult)
             {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Cytebex.DriverHound.CommonEntities;
+using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DataHolder;
 using Cytebex.Utils.UILib;
 using DriverHoundApp.Controls;
@@ -257,9 +258,9 @@ namespace DriverHoundApp.Content.Backup
         public SelectRestoreType()
         {
             InitializeComponent();
-            pbInternal.Image = Layout.restoreInternal_icon;
-            pbFile.Image = Layout.restoreFile_icon;
-            pbCD.Image = Layout.restoreCD_icon;
+            pbInternal.Image = DriverHoundApp.Layout.restoreInternal_icon;
+            pbFile.Image = DriverHoundApp.Layout.restoreFile_icon;
+            pbCD.Image = DriverHoundApp.Layout.restoreCD_icon;
         }
         /// <summary>
         /// Resets the choice to the internal backup each time the screen is shown, so an earlier
@@ -276,7 +277,7 @@ namespace DriverHoundApp.Content.Backup
             // assignments takes effect.
             if (rbCD.Checked)
             {
-                DataHolder.BackupType = BackupType.CDDVD;
+                DataHolder.BackupType = BackupType.CD;
             }
             if (rbFile.Checked)
             {
@@ -289,7 +290,7 @@ namespace DriverHoundApp.Content.Backup
 
             // The backup type is already stored when registration is requested. Without validation
             // the screen stays put.
-            if (AppRegistration.Validate() != AppActivationStatus.Validated)
+            if (AppRegistration.Validate() != RegistartionState.Registered)
             {
                 AppRegistration.RequestRegistration(this);
                 return;

@@ -14,7 +14,7 @@ namespace DriverHoundApp.Content.Backup
             InitializeComponent();
             // This is set after InitializeComponent, which assigns StatusImage null and would
             // overwrite an earlier value.
-            statusBar1.StatusImage = Layout.welcome_index;
+            statusBar1.StatusImage = DriverHoundApp.Layout.welcome_index;
         }
 
         private void nextButton_Click(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace DriverHoundApp.Content.DX
 		private string _latestVersionUrl = null;
 		private LinkLabel lnkDownload;
 		private CustomLabel lblUpToDate;
-		private StatusBar statusBar1;
+		private DriverHoundApp.Controls.StatusBar statusBar1;
 		private Version _version;
 		private string _versionShort;
 		private CustomSmallButton btnRefresh;
@@ -66,7 +66,7 @@ namespace DriverHoundApp.Content.DX
 			this.searchCurrentWorker = new BackgroundWorker();
 			this.searchLatestWorker = new BackgroundWorker();
 			this.lnkDownload = new LinkLabel();
-			this.statusBar1 = new StatusBar();
+			this.statusBar1 = new DriverHoundApp.Controls.StatusBar();
 			this.lblUpToDate = new CustomLabel();
 			this.lblLatestVer = new CustomLabel();
 			this.label4 = new CustomLabel();

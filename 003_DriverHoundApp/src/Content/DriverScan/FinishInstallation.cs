@@ -42,14 +42,14 @@ namespace DriverHoundApp.Content.DriverScan
         {
 
             List<Device> devicesWithProblem = new List<Device>();
-            var scanRes = DeviceScanner.Instance.ScanDevices(Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.GetCategories(), true, ScanType.ScanAndInstall, false);
+            var scanRes = DeviceScanner.Instance.ScanDevices(Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.GetCategories(), true, ScanType.Scan, false);
             var devives = scanRes.SearchResults;
             foreach (var devPair in devives)
             {
                 devicesWithProblem.AddRange(devPair.Value);
             }
 
-            string resultPath = AppPathes.GetPath(ItemType.InstallationResultsDir);
+            string resultPath = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
             IList<InstallationResult> results = new ScanHistoryManager().GetResults(resultPath);
             InstallationResult lastInstallation = results.LastOrDefault();
             List<Device> newAttentionDevices = new List<Device>();
@@ -103,14 +103,14 @@ namespace DriverHoundApp.Content.DriverScan
             {
 
                 BackupManager manager = new BackupManager();
-                string dirPath = AppPathes.GetPath(ItemType.BackupResultsDir);
+                string dirPath = AppPathes.GetPath(ItemType.BackupsInfoPath);
                 List<BackupInfo> infoList = manager.GetBackups(dirPath);
                 BackupInfo info = infoList.LastOrDefault();
                 if (info != null)
                 {
 
                     restoreControl.BackupFileName = info.Path;
-                    restoreControl.StartRestore(InstallationType.InstallAndScan, newAttentionDevices);
+                    restoreControl.StartRestore(InstallationType.Scan, newAttentionDevices);
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace DriverHoundApp.Content.DriverScan
                 // Each rolled-back device must have an entry in ScanInstallHistory; GetInstallInfo
                 // returns null otherwise.
                 var installInfo = GetInstallInfo(dev.Id, DataHolder.ScanInstallHistory.Drivers);
-                installInfo.WindowsRollbackResult = isSuccess ? DriverInstallationResult.SUCCESS : DriverInstallationResult.Error;
+                installInfo.WindowsRollbackResult = isSuccess ? DriverInstallationResult.OK : DriverInstallationResult.Fail;
                 installationResult.Drivers.Add(installInfo);
             }
 
@@ -174,7 +174,7 @@ namespace DriverHoundApp.Content.DriverScan
             List<Device> scannedDevs = new List<Device>();
             // Rescan after the rollback so the recorded state reflects what the restore left
             // behind.
-            var scanRes = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.ScanAndInstall, false);
+            var scanRes = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false);
             var devives = scanRes.SearchResults;
 
             foreach (var devPair in devives)

@@ -64,7 +64,7 @@ namespace DriverHoundApp.Content.DriverScan
             InitializeComponent();
             Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 			// InitializeComponent leaves IgnoresFileName null, so it is set here.
-			ignoreListControl1.IgnoresFileName = AppPathes.GetPath( ItemType.Ignore );
+			ignoreListControl1.IgnoresFileName = AppPathes.GetPath( ItemType.IgnoresFilePath );
 		}
 
 		private void IgnoreList_Load( object sender, EventArgs e )

@@ -68,7 +68,7 @@ namespace DriverHoundApp.Content.DriverScan
             : base()
         {
             InitializeComponent();
-            pictureBox1.Image = Content.DriverScan.Layout.installing_text;
+            pictureBox1.Image = DriverHoundApp.Layout.installing_text;
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace DriverHoundApp.Content.DriverScan
         {
 
             #region ignored drivers
-            string ignoreFilePath = AppPathes.GetPath(ItemType.Ignore);
+            string ignoreFilePath = AppPathes.GetPath(ItemType.IgnoresFilePath);
             IgnoreManager ignoreManager = new IgnoreManager(ignoreFilePath);
             #endregion
             history = new InstallationResult
@@ -168,9 +168,9 @@ namespace DriverHoundApp.Content.DriverScan
                 SessionID = DataHolder.ScanSessionID,
                 InstanceID = AppPathes.InstanceID,
                 Date = DateTime.Now,
-                Type = InstallationType.Download,
+                Type = InstallationType.Scan,
             };
-            string installationFilePath = AppPathes.GetPath(ItemType.Install);
+            string installationFilePath = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
 
             bool restartRequired = false;
 
@@ -258,7 +258,7 @@ namespace DriverHoundApp.Content.DriverScan
                     NewVersion = driver.NewVersion,
                     Path = driver.DownloadUrl,
                     RunFile = driver.RunFile,
-                    Result = DriverInstallationResult.Success,
+                    Result = DriverInstallationResult.OK,
                     DPInstStatus = dpInstStatus.ToString(),
                 };
                 history.Drivers.Add(info);
@@ -298,7 +298,7 @@ namespace DriverHoundApp.Content.DriverScan
                 {
                     foreach (DataGridViewRow row in grid.Rows)
                     {
-                        row.Cells[1].Value = Layout.tick;
+                        row.Cells[1].Value = DriverHoundApp.Layout.tick;
                     }
                     lblCurrentItem.Text = "";
                     rowProgressBar.Rows = null;
@@ -348,7 +348,7 @@ namespace DriverHoundApp.Content.DriverScan
                    {
                        DataGridViewRow row = GetDriverRow(driver.Name);
                        if (row != null)
-                           row.Cells[1].Value = Layout.tick;
+                           row.Cells[1].Value = DriverHoundApp.Layout.tick;
                        rowProgressBar.Progress = 100;
                        float total = _installDrivers.Count * 100;
                        float current = driverIndex * 100 + rowProgressBar.Progress;
@@ -405,9 +405,9 @@ namespace DriverHoundApp.Content.DriverScan
 
         private void backupWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            string ExtractedFolder = AppPathes.GetPath(ItemType.Extracted);
+            string ExtractedFolder = AppPathes.GetPath(ItemType.BackupsInfoPath);
             #region create restore point
-            string backupFolder = AppPathes.GetPath(ItemType.Backup);
+            string backupFolder = AppPathes.GetPath(ItemType.BackupsFolderPath);
             // The tick count gives each backup file a distinct name.
             string backupPath = Path.Combine(backupFolder, DateTime.Now.Ticks + ".dhb");
 
@@ -447,7 +447,7 @@ namespace DriverHoundApp.Content.DriverScan
             grid.DataSource = _installDrivers;
             lblDriversCount.Text = _installDrivers.Count.ToString();
             pictureBox1.Image = _installDrivers.Count > 1 ?
-                                    Content.DriverScan.Layout.installing_text : Content.DriverScan.Layout.installing_singular_text;
+                                    DriverHoundApp.Layout.installing_text : DriverHoundApp.Layout.installing_singular_text;
             if (e.Error != null)
                 Logger.LogException(e.Error);
 
@@ -533,13 +533,13 @@ namespace DriverHoundApp.Content.DriverScan
         {
             // The screen stays blocked through the rescan and upload, and is released at the end.
             Invoke(new MethodInvoker(() => ScreenBlocker.MakeInactive("Finishing driver installation...")));
-            string ignoreFilePath = AppPathes.GetPath(ItemType.Ignore);
+            string ignoreFilePath = AppPathes.GetPath(ItemType.IgnoresFilePath);
             IgnoreManager ignoreManager = new IgnoreManager(ignoreFilePath);
 
             List<Device> devices = new List<Device>();
             DeviceScanner ds = DeviceScanner.Instance;
             // This is a fresh scan, so the checks below see the state after install.
-            Dictionary<string, List<Device>> result = ds.ScanDevices(CategoryManager.GetCategories(), true, ScanType.RealMatchOrContinue, false).SearchResults;
+            Dictionary<string, List<Device>> result = ds.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false).SearchResults;
             foreach (var list in result)
             {
                 devices.AddRange(list.Value);

@@ -87,8 +87,8 @@ namespace DriverHoundApp.Content.DriverScan
 			InitializeComponent();
 			Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 			// InitializeComponent sets both file names to null, so they must be assigned after it.
-			lastScanControl.ScanHistoryFileName = AppPathes.GetPath( ItemType.ScanHistory );
-			lastScanControl.IndexFileName = AppPathes.GetPath( ItemType.Index );
+			lastScanControl.ScanHistoryFileName = AppPathes.GetPath( ItemType.ScanHistoryFilePath );
+			lastScanControl.IndexFileName = AppPathes.GetPath( ItemType.IndexFilePath );
 		}
 
 		/// <summary>

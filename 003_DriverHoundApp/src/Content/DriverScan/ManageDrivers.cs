@@ -36,14 +36,14 @@ namespace DriverHoundApp.Content.DriverScan
         public ManageDrivers()
         {
             InitializeComponent();
-            pbManageIgnore.Image = Layout.manageingore_icon;
+            pbManageIgnore.Image = DriverHoundApp.Layout.manageingore_icon;
             // Clicking an icon checks its radio button, so each icon and its button act as one
             // choice.
             pbManageIgnore.Click += (d, e) =>
             {
                 rbManageIgnore.Checked = true;
             };
-            pbRemoveDrivers.Image = Layout.removedrivers_icon;
+            pbRemoveDrivers.Image = DriverHoundApp.Layout.removedrivers_icon;
             pbRemoveDrivers.Click += (d, e) =>
             {
                 rbRemoveDrivers.Checked = true;

@@ -66,7 +66,7 @@ namespace DriverHoundApp.Content.DriverScan
 		{
 			InitializeComponent();
 			Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right;
-			scanHistoryControl1.ScanHistoryFileName = new FileInfo(AppPathes.GetPath(ItemType.FileScanHistory)).FullName;
+			scanHistoryControl1.ScanHistoryFileName = new FileInfo(AppPathes.GetPath(ItemType.ScanHistoryFilePath)).FullName;
 		}
 
 		protected override void NowWillShow()

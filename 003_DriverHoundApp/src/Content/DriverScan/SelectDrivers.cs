@@ -11,7 +11,6 @@ using Cytebex.DriverHound.UI.Tree;
 using Cytebex.Utils.UILib;
 using Cytebex.DriverHound.Managers;
 using Cytebex.DriverHound.DataHolder.DataAccess;
-using DriverHoundApp.Resources;
 using DriverHoundApp.Properties;
 
 namespace DriverHoundApp.Content.DriverScan
@@ -44,14 +43,14 @@ namespace DriverHoundApp.Content.DriverScan
         {
             InitializeComponent();
            
-            pictureBox1.Image = Layout.scanningresults_text;
+            pictureBox1.Image = DriverHoundApp.Layout.scanningresults_text;
 
             treeUpdates.CheckBoxes = true;
-            treeUpdates.PlusImage = Layout.plus;
-            treeUpdates.MinusImage = Layout.minus;
-            treeUpdates.CheckBoxCheckedImage = Layout.checkbox_checked;
-            treeUpdates.CheckBoxUncheckedImage = Layout.checkbox_unchecked;
-            treeUpdates.CheckBoxMixedImage = Layout.checkbox_mixed;
+            treeUpdates.PlusImage = DriverHoundApp.Layout.plus;
+            treeUpdates.MinusImage = DriverHoundApp.Layout.minus;
+            treeUpdates.CheckBoxCheckedImage = DriverHoundApp.Layout.checkbox_checked;
+            treeUpdates.CheckBoxUncheckedImage = DriverHoundApp.Layout.checkbox_unchecked;
+            treeUpdates.CheckBoxMixedImage = DriverHoundApp.Layout.checkbox_mixed;
         }
 
         /// <summary>
@@ -147,7 +146,7 @@ namespace DriverHoundApp.Content.DriverScan
 
             // Only counts above one use the plural image; zero and one both get the singular one.
             UpdatesCountLabel = count.ToString();
-            pictureBox1.Image = count > 1 ? Layout.scanningresults_text : Layout.scanningresults_singular_text;
+            pictureBox1.Image = count > 1 ? DriverHoundApp.Layout.scanningresults_text : DriverHoundApp.Layout.scanningresults_singular_text;
         }
 
         private void SetNodeStyle(ref ExtendedTreeNode node, bool group)
@@ -193,7 +192,7 @@ namespace DriverHoundApp.Content.DriverScan
                 EnumerateDriversNodes(node);
             }
 
-            if (AppRegistration.Validate() != AccessValidationStatus.Ok)
+            if (AppRegistration.Validate() != RegistartionState.Registered)
             {
                 AppRegistration.RequestRegistration(this);
                 return;
@@ -238,7 +237,7 @@ namespace DriverHoundApp.Content.DriverScan
             res.SessionID = DataHolder.ScanSessionID;
             res.InstanceID = AppPathes.InstanceID;
             res.Date = System.DateTime.Now;
-            var path = AppPathes.GetPath(ItemType.History);
+            var path = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
 
             foreach (var item in DataHolder.ScanUpdatesResponse.DeviceDrivers)
             {
@@ -248,7 +247,7 @@ namespace DriverHoundApp.Content.DriverScan
                 info.DriverID = item.DriverId;
                 info.NewDate = item.NewDate;
                 info.NewVersion = item.NewVersion;
-                info.Result = DriverInstallationResult.Cancelled;
+                info.Result = DriverInstallationResult.None;
 
                 res.Drivers.Add(info);
             }
@@ -269,7 +268,7 @@ namespace DriverHoundApp.Content.DriverScan
                 {
                     // The ignored entry is stored under the device id, with the full name for
                     // display.
-                    var manager = new IgnoreManager(AppPathes.GetPath(ItemType.IgnoreList));
+                    var manager = new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath));
                     IgnoredDriver dr = new IgnoredDriver();
                     dr.Code = node.Value;
                     dr.Name = node.Tag.ToString();

@@ -39,7 +39,7 @@ namespace DriverHoundApp.Content.DriverScan
             checkDriversWorker.RunWorkerCompleted += checkDriversWorker_RunWorkerCompleted;
             scanControl.ScanCompleted += scanControl_ScanCompleted;
 
-            pictGetStarted.Image = Layout.getstarted_text;
+            pictGetStarted.Image = DriverHoundApp.Layout.getstarted_text;
             // The category picker reads the same path that CategoryManager exposes.
             catsControl.CategoriesFileName = Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.CategoriesFilePath;
             VisibleChanged += StartScan_VisibleChanged;
@@ -94,12 +94,12 @@ namespace DriverHoundApp.Content.DriverScan
 
         private void checkDriversWorker_DoWork(object sender, DoWorkEventArgs e) {
             //check drivers
-            string serverURL = AppPathes.GetPath(ItemType.ConnectionConfiguration);
+            string serverURL = AppPathes.GetPath(ItemType.LastResponsePath);
             var connection = new Connection(serverURL);
 
-            var request = new DriverStore.DriverRequest {Operation = DriverStore.RequestType.UpdatesRequest};
+            var request = new DriverStore.DriverRequest {Operation = DriverStore.RequestType.Scan};
 
-            request.Operation = DriverStore.RequestType.UpdatesRequest;
+            request.Operation = DriverStore.RequestType.Scan;
             request.OperationSpecified = true;
             request.System = new DriverStore.SystemInfo();
             request.Id = Guid.NewGuid().ToString();
@@ -109,7 +109,7 @@ namespace DriverHoundApp.Content.DriverScan
                                                             Instance = AppPathes.InstanceID
                                                         };
             IgnoreManager manager =
-                    new IgnoreManager(AppPathes.GetPath(ItemType.Ignored));
+                    new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath));
 
             request.Ignores = new DriverStore.Ignore();
             request.Ignores.Drivers = new DriverStore.Driver[0];
@@ -163,8 +163,8 @@ namespace DriverHoundApp.Content.DriverScan
                 // Scheduled scans and auto-download go straight to download only when registered.
                 // Otherwise registration is requested and this screen stays.
                 if (DataHolder.ScheduledScanMode || UserSettings.Default.AutomaticallyDownloadNewDriversAfterScan) {
-                    AppRegistration.State state = AppRegistration.Validate();
-                    if (state != AppRegistration.State.Registered) {
+                    RegistartionState state = AppRegistration.Validate();
+                    if (state != RegistartionState.Registered) {
                         AppRegistration.RequestRegistration(this);
                         return;
                     }
@@ -198,7 +198,7 @@ namespace DriverHoundApp.Content.DriverScan
             foreach (var temp in scanControl.DevicesList.SearchResults) {
                 list.AddRange(temp.Value);
             }
-            string path = AppPathes.GetPath(ItemType.Devices);
+            string path = AppPathes.GetPath(ItemType.IndexFilePath);
             IndexManager manager = new IndexManager();
             manager.Export(list, path);
         }

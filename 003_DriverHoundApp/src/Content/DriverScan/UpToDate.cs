@@ -12,7 +12,6 @@ using Cytebex.DriverHound.DataAccess;
 using Cytebex.DriverHound.DataHolder;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.UI;
-using Cytebex.DriverHound.UI.Properties;
 using Cytebex.Utils.Log;
 using Cytebex.Utils.UILib;
 
@@ -27,9 +26,9 @@ namespace DriverHoundApp.Content.DriverScan
         public UpToDate()
         {
             InitializeComponent();
-            statusBar1.StatusImage=Layout.completed;
+            statusBar1.StatusImage=DriverHoundApp.Layout.completed;
             statusBar1.Status = "No Newer Drivers Were Found";
-            btnDone.Image = Layout.done_button;
+            btnDone.Image = DriverHoundApp.Layout.done_button;
         }
 
         protected override void NowWillShow()
@@ -38,12 +37,12 @@ namespace DriverHoundApp.Content.DriverScan
             // list and the current scan session ID, so a scan that installs nothing is still
             // recorded.
             var historyManager = new ScanHistoryManager();
-            var historyFile = AppPathes.GetPath(ItemType.InstallationHistoryFile);
+            var historyFile = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
             var history = new InstallationResult()
             {
                 Date = DateTime.Now,
                 Drivers = new List<DriverInstallationInfo>(),
-                Type = InstallationType.ScanOnInstall,
+                Type = InstallationType.Scan,
                 SessionID = DataHolder.ScanSessionID,
                 InstanceID = AppPathes.InstanceID
             };

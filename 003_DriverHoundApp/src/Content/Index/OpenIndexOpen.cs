@@ -7,6 +7,7 @@ using Cytebex.DriverHound.UI.Scan;
 using Cytebex.Utils.UILib;
 using Cytebex.DriverHound.ClientConnection;
 using Cytebex.DriverHound;
+using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.Utils.Log;
 using DriverHoundApp.Dialogs;
@@ -32,7 +33,7 @@ namespace DriverHoundApp.Content.Index
             scanIndex.UseIndex = true;
             // Stays blocked until scanIndex_ScanCompleted.
             Helpers.ScreenBlocker.MakeInactive("Please Wait, Opening Index...");
-            scanIndex.StartScan(false, ScanType.Offline);
+            scanIndex.StartScan(false, ScanType.Index);
             
         }
 
@@ -83,7 +84,7 @@ namespace DriverHoundApp.Content.Index
 
             DriverRequest request = new DriverRequest()
             {
-                Operation = RequestType.Update
+                Operation = RequestType.Index
             };
 
             request.System = this.scanIndex.DriverRequestObject.System;

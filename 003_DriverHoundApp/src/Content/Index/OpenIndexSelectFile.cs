@@ -49,7 +49,7 @@ namespace DriverHoundApp.Content.Index
             {
                 // Any result other than Valid asks for registration and stays on this screen. The
                 // check runs only once a file is chosen.
-                if (AppRegistration.Validate() != AppRegistration.TrialValidation.Valid)
+                if (AppRegistration.Validate() != RegistartionState.Registered)
                 {
                     AppRegistration.RequestRegistration(this);
                     return;

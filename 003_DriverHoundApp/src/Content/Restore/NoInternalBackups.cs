@@ -15,9 +15,9 @@ namespace DriverHoundApp.Content.Restore
 			InitializeComponent();
 			// The designer leaves the status image and text empty; they are filled here, after
 			// InitializeComponent has created statusBar1.
-			statusBar1.StatusImage = Layout.completed;
+			statusBar1.StatusImage = DriverHoundApp.Layout.completed;
 			statusBar1.Status = "No Internal Backups Were Found";
-			btnDone.Image = Layout.back_button;
+			btnDone.Image = DriverHoundApp.Layout.back_button;
 		}
 
 

@@ -13,7 +13,7 @@ namespace DriverHoundApp.Content.Restore
         {
             InitializeComponent();
             // Designer leaves StatusImage null, so the completed image is set here.
-            statusBar1.StatusImage = DriverHoundApp.Properties.Layout.completed;
+            statusBar1.StatusImage = DriverHoundApp.Layout.completed;
         }
 
         protected override void NowWillShow()

@@ -257,8 +257,8 @@ namespace DriverHoundApp.Content.Restore
         private void BindData()
         {
             var manager = new Cytebex.DriverHound.DataHolder.DataAccess.BackupManager();
-            string path = AppPathes.GetPath(ItemType.Backup);
-            var tickImage = global::Layout.tick;
+            string path = AppPathes.GetPath(ItemType.BackupsInfoPath);
+            var tickImage = DriverHoundApp.Layout.tick;
             // This 1x1 bitmap fills the image cell for rows without a restore point, so the column
             // shows a blank instead of its default placeholder image.
             var emptyImage = new Bitmap(1, 1);

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using Cytebex.DriverHound.Common;
 using Cytebex.DriverHound.Configuration;
-using Cytebex.DriverHound.Logic;
 using Cytebex.DriverHound.UI;
 using DriverHoundApp.Helpers;
 
@@ -18,10 +16,10 @@ namespace DriverHoundApp.Content.Settings
             InitializeComponent();
             // Set after InitializeComponent, which assigns a null StatusImage, so that this image
             // is the one shown.
-            statusBar.StatusImage = Layout.cleanCacheStatusIcon;
+            statusBar.StatusImage = DriverHoundApp.Layout.cleanCacheStatusIcon;
             statusBar.ItemType = DriverHoundApp.Controls.StatusItemType.Image;
 
-            btnClean.Image = Layout.clearCacheButton;
+            btnClean.Image = DriverHoundApp.Layout.clearCacheButton;
         }
 
         private void btnClean_Click(object sender, EventArgs e)
@@ -41,7 +39,7 @@ namespace DriverHoundApp.Content.Settings
 
         private void workerClean_DoWork(object sender, DoWorkEventArgs e)
         {
-            string sFilePathLogs = AppPathes.GetPath(ItemType.ItemTypeDriverHoundLogs);
+            string sFilePathLogs = AppPathes.GetPath(ItemType.LoggerFolderPath);
 
             try
             {
@@ -58,7 +56,7 @@ namespace DriverHoundApp.Content.Settings
                 Cytebex.Utils.Log.Logger.LogException(exc);
             }
 
-            string sFilePathDiagnostics = AppPathes.GetPath(ItemType.ItemTypeDriverHoundDiagnostics);
+            string sFilePathDiagnostics = AppPathes.GetPath(ItemType.LoggerFolderPath);
 
             // Separate try blocks, so a failure deleting the logs folder still lets the
             // diagnostics folder be deleted.

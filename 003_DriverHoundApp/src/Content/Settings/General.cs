@@ -43,14 +43,14 @@ namespace DriverHoundApp.Content.Settings
 			this.settings.Load();
 			
 			// The designer leaves StatusImage null, so the icon is assigned here at runtime.
-			this.statusBar.StatusImage=Layout.settings_icon;
+			this.statusBar.StatusImage=DriverHoundApp.Layout.settings_icon;
             this.statusBar.ItemType = StatusItemType.Image;
 			this.btnRestore.Text="Restore Defaults";
             this.btnChooseDirectory.Text="...";
-            this.btnChooseDirectory.BackgroundImage = Layout.smallButton2;
+            this.btnChooseDirectory.BackgroundImage = DriverHoundApp.Layout.smallButton2;
 			// The text box is read-only, so this and the folder dialog are the only ways its text
 			// changes.
-			this.tbDirectoryForDownloadingDrivers.Text=AppPathes.GetPath(ItemType.DriverDownloadsDirectory);
+			this.tbDirectoryForDownloadingDrivers.Text=AppPathes.GetPath(ItemType.DownloadsDirectoryPath);
 			this.cbCheckForUpdatesAutomatically.Checked=this.settings.CheckForUpdatesAutomatically;
 			this.cbAutomaticallyDownloadNewDriversAfterScan.Checked=this.settings.AutomaticallyDownloadNewDriversAfterScan;
 			this.cbAutomaticallyUpdateDriversAfterDownloading.Checked=this.settings.AutomaticallyUpdateDriversAfterDownloading;
@@ -78,15 +78,15 @@ namespace DriverHoundApp.Content.Settings
             if (this.folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 this.tbDirectoryForDownloadingDrivers.Text = this.folderBrowserDialog.SelectedPath;
-                AppPathes.Set(ItemType.DriverDownloadsDirectory, this.folderBrowserDialog.SelectedPath);
+                AppPathes.Set(ItemType.DownloadsDirectoryPath, this.folderBrowserDialog.SelectedPath);
             }
         }
 		
 		private void btnRestore_Click(object sender, EventArgs e)
        {
 			// The box then shows the path as GetPath returns it, not this raw value.
-			AppPathes.Set(ItemType.DriverDownloadsDirectory, "%approot%\\Downloads\\");
-			this.tbDirectoryForDownloadingDrivers.Text=AppPathes.GetPath(ItemType.DriverDownloadsDirectory);
+			AppPathes.Set(ItemType.DownloadsDirectoryPath, "%approot%\\Downloads\\");
+			this.tbDirectoryForDownloadingDrivers.Text=AppPathes.GetPath(ItemType.DownloadsDirectoryPath);
 			// The reset values are saved before the checkboxes are updated, so storage holds the
 			// defaults even though the handler is detached below.
 			this.settings.Reset();

@@ -17,7 +17,7 @@ namespace DriverHoundApp.Content.Settings
 
 		private WndScheduler wndScheduler1;
 
-		private StatusBar statusBar;
+		private DriverHoundApp.Controls.StatusBar statusBar;
 
 		private CustomSmallButton btnSmall;
 
@@ -34,7 +34,7 @@ namespace DriverHoundApp.Content.Settings
 		{
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(Scheduling));
 			this.btnSmall = new CustomSmallButton();
-			this.statusBar = new StatusBar();
+			this.statusBar = new DriverHoundApp.Controls.StatusBar();
 			this.wndScheduler1 = new WndScheduler();
 			base.SuspendLayout();
 			this.btnSmall.Location = new Point(13, 357);

@@ -20,7 +20,7 @@ namespace DriverHoundApp.Content.Settings
 
 		private BackgroundWorker workerSend;
 
-		private StatusBar statusBar;
+		private DriverHoundApp.Controls.StatusBar statusBar;
 
 		private LabelEx label1;
 
@@ -65,8 +65,8 @@ namespace DriverHoundApp.Content.Settings
 			}
 			else
 			{
-				string path = AppPathes.GetPath(ItemType.Logs);
-				string ZipPath = $"{CommonUtils.SystemFolders.GetSpecialFolder(SpecialFolder.Desktop)}\\DriverHound Logs.zip";
+				string path = AppPathes.GetPath(ItemType.LoggerFolderPath);
+				string ZipPath = $"{CommonUtils.SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Desktop)}\\DriverHound Logs.zip";
 				// The folder is created so the zip step has a source even when no log exists yet.
 				if (!Directory.Exists(path))
 				{
@@ -103,9 +103,9 @@ namespace DriverHoundApp.Content.Settings
 			this.labelEx1 = new LabelEx();
 			this.labelEx2 = new LabelEx();
 			this.btnSend = new PictureBox();
-			this.statusBar = new StatusBar();
+			this.statusBar = new DriverHoundApp.Controls.StatusBar();
 			this.btnBack = new BackButton();
-			this.btnSend.BeginInit();
+			((ISupportInitialize)this.btnSend).BeginInit();
 			base.SuspendLayout();
 			this.workerSend.DoWork += new DoWorkEventHandler(workerSend_DoWork);
 			this.workerSend.RunWorkerCompleted += new RunWorkerCompletedEventHandler(workerSend_RunWorkerCompleted);
@@ -166,7 +166,7 @@ namespace DriverHoundApp.Content.Settings
 			base.Controls.Add(this.statusBar);
 			base.Name = "SendReports";
 			base.Size = new Size(577, 396);
-			this.btnSend.EndInit();
+			((ISupportInitialize)this.btnSend).EndInit();
 			base.ResumeLayout(false);
 			base.PerformLayout();
 		}

@@ -73,8 +73,8 @@ namespace DriverHoundApp.Content.Windows
         public DownloadDrivers()
         {
             InitializeComponent();
-            pictureBox1.Image = Layout.downloading_text;
-            statusBar1.StatusImage = Layout.downloadDrivers_icon;
+            pictureBox1.Image = DriverHoundApp.Layout.downloading_text;
+            statusBar1.StatusImage = DriverHoundApp.Layout.downloadDrivers_icon;
 
             _downloader = new SequentialDownloader();
             _downloader.OnDownloadStateChange += new SequentialDownloadTaskHandler(downloader_OnDownloadStateChange);
@@ -104,7 +104,7 @@ namespace DriverHoundApp.Content.Windows
             _totalSize = 0;
             nextButton1.Enabled = false;
             // A new GUID folder on every showing keeps one run's archives apart from another's.
-            _downloadPath = System.IO.Path.Combine(AppPathes.GetPath(ItemType.DriverHoundUpdateFolderPath), Guid.NewGuid().ToString());
+            _downloadPath = System.IO.Path.Combine(AppPathes.GetPath(ItemType.DownloadsDirectoryPath), Guid.NewGuid().ToString());
 
             Directory.CreateDirectory(_downloadPath);
 
@@ -161,7 +161,7 @@ namespace DriverHoundApp.Content.Windows
                 }
             }
             grid.DataSource = _downloadDrivers;
-            pictureBox1.Image = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length > 1 ? Layout.downloading_text : Layout.downloading_singular_text;
+            pictureBox1.Image = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length > 1 ? DriverHoundApp.Layout.downloading_text : DriverHoundApp.Layout.downloading_singular_text;
             lblDriversCount.Text = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length.ToString();
         }
         private bool CheckDiskSpace(string url, string location)
@@ -210,7 +210,7 @@ namespace DriverHoundApp.Content.Windows
         {
             DataGridViewRow row = GetDriverRow(driverIndex.Name);
 
-            row.Cells[2].Value = Layout.tick;
+            row.Cells[2].Value = DriverHoundApp.Layout.tick;
 
             rowProgressBar.Rows = new DataGridViewRow[] { row };
             rowProgressBar.Progress = 100;
@@ -260,14 +260,13 @@ namespace DriverHoundApp.Content.Windows
                 }
             }
 
-            // Overall percentage. With 4 entries in ScanDriversToInstall (400 total), 2 tasks left
-            // and 30% on the current one, current = 400 - 230 = 170, which gives 42%.
-            float totalPercentage = Cytebex.DriverHound.DataHolder.DataHolder.ScanDriversToInstall.Count * 100;
-            float current = totalPercentage - (_downloader.Tasks.Count * 100 + progress);
+            // Overall percentage. With 4 queued archives (400 total) and 2 tasks left, the current
+            // one at 30%, current = 400 - (200 - 30) = 230, which gives 57%.
+            float totalPercentage = driversToDownload.Count * 100;
+            float current = totalPercentage - (_downloader.Tasks.Count * 100 - progress);
             int percentage = (int)((current / totalPercentage) * 100.0);
 
-            // Clamped to 0..100 because the count comes from ScanDriversToInstall rather than from
-            // the queued tasks.
+            // Clamped to 0..100.
             progressBar.Value = (percentage < 0) ? 0 : (percentage > 100) ? 100 : percentage;
 
             rowProgressBar.Rows = new DataGridViewRow[] { row };

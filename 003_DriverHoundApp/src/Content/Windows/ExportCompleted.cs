@@ -12,7 +12,7 @@ namespace DriverHoundApp.Content.Windows
         public ExportCompleted()
         {
             InitializeComponent();
-            statusBar1.StatusImage = DriverHoundApp.Properties.Layout.completed;
+            statusBar1.StatusImage = DriverHoundApp.Layout.completed;
         }
 
         /// <summary>

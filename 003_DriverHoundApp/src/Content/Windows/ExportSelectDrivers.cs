@@ -121,7 +121,7 @@ namespace DriverHoundApp.Content.Windows
         {
             Helpers.ScreenBlocker.MakeInactive("Please Wait, Scanning Devices...");
             this.scanDriversControl.Clear();
-            this.scanDriversControl.StartScan(true, ScanType.Drivers);
+            this.scanDriversControl.StartScan(true, ScanType.Upgrade);
         }
 
         private void scanDriversControl_ScanCompleted(object sender, EventArgs e)
@@ -170,7 +170,7 @@ namespace DriverHoundApp.Content.Windows
 
             var driverRequest = new DriverRequest
             {
-                Operation = RequestType.Download,
+                Operation = RequestType.Upgrade,
                 OperationSpecified = true,
                 System = new SystemInfo(),
                 Id = (Guid.NewGuid()).ToString(),

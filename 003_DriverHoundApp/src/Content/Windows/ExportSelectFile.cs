@@ -4,6 +4,7 @@ using System.Drawing;
 using DriverHoundApp.Controls;
 using Cytebex.Utils.UILib.Layout;
 using Cytebex.Utils.UILib;
+using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DataHolder;
 using CommonUtils;
 using System.ComponentModel;

@@ -12,7 +12,7 @@ namespace DriverHoundApp.Content.Windows
 	{
 		private IContainer components;
 
-		private StatusBar statusBar1;
+		private DriverHoundApp.Controls.StatusBar statusBar1;
 
 		private Timer goToDashboard;
 
@@ -28,7 +28,7 @@ namespace DriverHoundApp.Content.Windows
 		private void InitializeComponent()
 		{
 			ComponentResourceManager resources = new ComponentResourceManager(typeof(ImportCompleted));
-			statusBar1 = new StatusBar();
+			statusBar1 = new DriverHoundApp.Controls.StatusBar();
 			SuspendLayout();
 			statusBar1.Font = new Font("Myriad Web Pro", 18f, FontStyle.Bold, GraphicsUnit.Point);
 			statusBar1.ForeColor = Color.FromArgb(255, 153, 0);

@@ -36,7 +36,7 @@ namespace DriverHoundApp.Content.Windows
             restoreControl.SendToBack();
             // The restore control needs categories and a history file before StartRestore can run.
             restoreControl.Categories = Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.GetCategories();
-            restoreControl.HistoryFileName = AppPathes.GetPath(ItemType.History);
+            restoreControl.HistoryFileName = AppPathes.GetPath(ItemType.PackageHistoryPath);
             // Next stays disabled until a package is picked here or one is remembered in
             // DataHolder (see NowWillShow).
             nextButton1.Enabled = false;
@@ -186,7 +186,7 @@ namespace DriverHoundApp.Content.Windows
 
             // If the product is not registered, nothing is installed. The chosen path is kept, so
             // the user can retry after registering.
-            if (AppRegistration.Validate() != RegistrationStates.OK)
+            if (AppRegistration.Validate() != RegistartionState.Registered)
             {
                 AppRegistration.RequestRegistration(this);
                 return;
@@ -198,7 +198,7 @@ namespace DriverHoundApp.Content.Windows
             // this screen then starts with no package.
             Cytebex.DriverHound.DataHolder.DataHolder.ImportSelectedFile = String.Empty;
 
-            restoreControl.StartRestore(InstallationType.WPAKImport);
+            restoreControl.StartRestore(InstallationType.Package);
         }
 
         private void btnSelectFolder_Click(object sender, EventArgs e)
