@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Cytebex.DriverHound.CommonEntities;
+using Cytebex.DriverHound.Configuration;
+using Cytebex.DriverHound.DataHolder.DataAccess;
+using Cytebex.DriverHound.DriverManagement;
+using Cytebex.DriverHound.DriverStore;
+using Cytebex.DriverHound.Index;
+using Cytebex.DriverHound.Managers;
+using Cytebex.Utils.Log;
+using Xunit;
+
+namespace DriverHound.Tests
+{
+    public class CoreTests
+    {
+        private static readonly string Windows = Environment.GetEnvironmentVariable("SystemRoot");
+
+        private static string NewTempPath(string name)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "dh-core-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, name);
+        }
+
+        [Fact]
+        public void IndexManagerExportsTheDevicesAndImportsThemBackWithTheIgnoredDrivers()
+        {
+            string userData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.GetDirectoryName(NewTempPath("user")));
+            try
+            {
+                var display = new Device
+                {
+                    Id = @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4&REV_02\4&1A2B3C4D&0&0010",
+                    Name = "Contoso Display Adapter",
+                    HardwareIDs = new[] { new HardwareId { Value = @"PCI\VEN_1AB4&DEV_0A10" } },
+                    CurrentDriver = new Driver { InfFilePath = "oem3.inf", CurrentDriverVersion = "8.15.10.2000", CurrentDriverDate = new DateTime(2019, 3, 1) }
+                };
+                var mouse = new Device { Id = @"HID\VID_1E7D&PID_2E22\7&1F2E3D4C&0&0000", Name = "HID-compliant mouse", CurrentDriver = new Driver { InfFilePath = "msmouse.inf" } };
+                new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath)).IgnoreDriver(new IgnoredDriver { Name = display.Name, Code = display.Id });
+                string file = NewTempPath("index.xml");
+
+                new IndexManager().Export(new List<Device> { display, mouse }, file);
+                DriverRequest request = new IndexManager().Import(file);
+
+                Assert.Equal(new[] { display.Id, mouse.Id }, request.Devices.Select(d => d.Id));
+                Assert.Equal("8.15.10.2000", request.Devices[0].CurrentDriver.CurrentDriverVersion);
+                Assert.Equal(@"PCI\VEN_1AB4&DEV_0A10", request.Devices[0].HardwareIDs.Single().Value);
+                Assert.Equal("oem3.inf", request.Ignores.Drivers.Single().InfFilePath);
+                Assert.Equal("Contoso PC 100", request.System.Os.Model);
+                Assert.Equal(AppPathes.InstanceID, request.System.Instance);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
+            }
+        }
+
+        [Fact]
+        public void IgnoreManagerIgnoresAndStopsIgnoringADriverAndADeviceInItsFile()
+        {
+            string file = NewTempPath("Ignores.xml");
+            var driver = new IgnoredDriver { Name = "Contoso Display Adapter 8.17", Code = @"PCI\VEN_1AB4&DEV_0A10\4&1A2B3C4D&0&0010" };
+            var device = new IgnoredDevice { Name = "HID-compliant mouse", Code = @"HID\VID_1E7D&PID_2E22\7&1F2E3D4C&0&0000" };
+
+            new IgnoreManager(file).IgnoreDriver(driver);
+            new IgnoreManager(file).IgnoreDevice(device);
+            IIgnoreManager reread = new IgnoreManager(file);
+            Assert.True(new IgnoreManager(file).IsDriverIgnored(driver));
+            Assert.Equal(driver.Code, reread.IgnoredDriver.Single().Code);
+            Assert.Equal(device.Name, reread.IgnoredDevices.Single().Name);
+
+            reread.StopIgnoringDriver(driver);
+            reread.StopIgnoringDevice(device);
+            var after = new IgnoreManager(file);
+            Assert.False(after.IsDriverIgnored(driver));
+            Assert.False(after.IsDeviceIgnored(device));
+            Assert.Empty(after.IgnoredDevices);
+        }
+
+        [Fact]
+        public void BackupManagerBacksUpADriversFilesListsOpensAndDeletesTheBackup()
+        {
+            // The display adapter's driver as the scan of the backup screen finds it.
+            AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
+            CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
+            Driver driver = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Backup, false)
+                .SearchResults["Win32_VideoController"].Single().CurrentDriver;
+            string backupFile = NewTempPath("backup.dhb");
+            string backupsInfo = NewTempPath("Backups.xml");
+            var manager = new BackupManager();
+
+            string written = manager.CreateInternalBackup(new List<Driver> { driver }, backupFile, backupsInfo, false);
+
+            BackupInfo listed = manager.GetBackups(backupsInfo).Single();
+            Assert.Equal(backupFile, written);
+            Assert.Equal(written, listed.Path);
+            BackupInfo opened = manager.OpenBackup(listed.Path);
+            string driverFolder = Path.Combine(opened.Path, Path.GetDirectoryName(opened.Drivers.Single().InfFilePath.Replace('\\', '/')));
+            Assert.Equal(new[] { "cdisp.cat", "cdisp.sys", "cdispum.dll", "oem3.inf" }, Directory.GetFiles(driverFolder).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Windows, "System32", "drivers", "cdisp.sys")), File.ReadAllBytes(Path.Combine(driverFolder, "cdisp.sys")));
+
+            File.Delete(listed.Path);
+            Assert.Empty(manager.GetBackups(backupsInfo));
+        }
+
+        [Fact]
+        public void CategoryManagerReadsTheShippedCategoriesAndTheSetupClasses()
+        {
+            AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
+            CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
+
+            IList<DeviceGroup> groups = CategoryManager.GetCategories();
+
+            Assert.Equal(new[] { "Win32_VideoController", "Win32_NetworkAdapter", "Win32_SoundDevice", "Win32_PointingDevice", "Win32_USBController" },
+                groups.SelectMany(g => g.DeviceCategories).Select(c => c.Code));
+            Assert.All(groups, g => Assert.All(g.DeviceCategories, c => Assert.Same(g, c.ParentGroup)));
+            Assert.All(groups, g => Assert.True(File.Exists(CategoryManager.IconForCategory(g.Icon))));
+            DeviceCategory display = CategoryManager.GetSystemCategories(ScanType.Backup).Single(c => c.Name == "Display");
+            Assert.Equal(groups[0].DeviceCategories[0].Id, "{" + display.Id + "}");
+        }
+
+        [Fact]
+        public void DriverRestoreRollsAnInstalledDriverBackToThePreviousOne()
+        {
+            // A machine of its own, since the install and the rollback change it.
+            string machine = Environment.GetEnvironmentVariable("DH_MACHINE");
+            using (var copy = new Machine())
+            {
+                Environment.SetEnvironmentVariable("DH_MACHINE", copy.Folder);
+                Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(copy.Folder, "Windows"));
+                try
+                {
+                    LoggerConfiguration.RootFolder = Path.GetDirectoryName(NewTempPath("logs"));
+                    LoggerConfiguration.ApplicationVersion = new Version(2, 1);
+                    Logger.Initialize();
+                    AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
+                    DriverInstaller.DPInstPath = AppPathes.GetPath(ItemType.DriverInstallerPath);
+                    string package = Path.Combine(Machine.Root, "stubs", "server", "catalog", "contoso_display_8.17.12.5000", "cdxdisp.inf");
+                    bool reboot;
+                    int status;
+
+                    Assert.True(DriverInstaller.InstallDriver("17", package, out reboot, "Contoso Display Adapter", out status, @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4"));
+                    Device display = ScanDisplay();
+                    Assert.Equal("8.17.12.5000", display.CurrentDriver.CurrentDriverVersion);
+
+                    Assert.True(DriverRestore.Restore(display, out reboot));
+                    Assert.Equal("8.15.10.2000", ScanDisplay().CurrentDriver.CurrentDriverVersion);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("DH_MACHINE", machine);
+                    Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine, "Windows"));
+                }
+            }
+        }
+
+        private static Device ScanDisplay()
+        {
+            CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
+            return DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false)
+                .SearchResults["Win32_VideoController"].Single();
+        }
+
+        [Fact]
+        public void DriverInfReadsTheVersionDateHardwareIdsAndFilesOfAnInf()
+        {
+            DriverInf inf = DriverInf.Parse(Path.Combine(Windows, "inf", "oem3.inf"));
+
+            DriverInfDirective driverVer = inf.Sections.Single(s => s.Name == "version").Directives.Single(d => d.DirectiveName == "DriverVer");
+            Assert.Equal(new[] { "03/01/2019", "8.15.10.2000" }, driverVer.DirectiveValues);
+            DriverInfDirective model = inf.Sections.Single(s => s.Name == "contoso.ntamd64").Directives.First();
+            Assert.Equal(new[] { "CDisp_Inst", @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4&REV_02" }, model.DirectiveValues);
+            Dictionary<string, string> files = inf.GetDriverFiles(new Driver());
+            Assert.Equal(new[] { "cdisp.cat", "cdisp.sys", "cdispum.dll", "oem3.inf" }, files.Keys.OrderBy(k => k));
+            Assert.All(files.Values, path => Assert.True(File.Exists(path), path));
+        }
+    }
+}
