@@ -144,6 +144,16 @@ namespace Cytebex.DriverHound.ClientConnection
                 if (!isAlreadyInList) updatesList.Add(du);
             }
             response.DeviceDrivers = updatesList.ToArray();
+
+            // A connection made with a last response file keeps the response there, where
+            // GetLastResponse reads it.
+            if (!string.IsNullOrEmpty(LastResponseFilePath))
+            {
+                using (FileStream fs = new FileStream(LastResponseFilePath, FileMode.Create))
+                {
+                    new XmlSerializer(typeof(DriverResponse)).Serialize(fs, response);
+                }
+            }
             
             return response;
         }
