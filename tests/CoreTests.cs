@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Cytebex.DriverHound.ClientConnection;
 using Cytebex.DriverHound.CommonEntities;
 using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DataHolder.DataAccess;
@@ -57,6 +58,27 @@ namespace DriverHound.Tests
             {
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             }
+        }
+
+        [Fact]
+        public void ConnectionFindsTheUpdatesOfTheScannedDevicesAndKeepsTheLastResponse()
+        {
+            AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
+            CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
+            Device[] devices = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), false, ScanType.Scan, false)
+                .SearchResults.Values.SelectMany(d => d).ToArray();
+            var request = new DriverRequest
+            {
+                Operation = RequestType.Scan, OperationSpecified = true, Id = Guid.NewGuid().ToString(), Devices = devices,
+                System = new SystemInfo { Instance = AppPathes.InstanceID },
+                Ignores = new Ignore { Drivers = new Driver[0], Hardware = new HardwareId[0] }
+            };
+            string lastResponse = NewTempPath("LastResponse.xml");
+
+            DriverResponse response = new Connection(lastResponse).CheckNewDrivers(string.Empty, request, false);
+
+            Assert.Contains(response.DeviceDrivers, u => u.NewVersion == "8.17.12.5000" && u.DeviceId == devices[0].Id);
+            Assert.Equal(response.DeviceDrivers.Select(u => u.DriverId), new Connection(lastResponse).GetLastResponse(lastResponse).DeviceDrivers.Select(u => u.DriverId));
         }
 
         [Fact]
