@@ -367,6 +367,9 @@ namespace Cytebex.DriverHound.UI.Scan
             grid.Columns.Add("Date", "Date");
 
             CheckedDrivers = new List<ScanDriverItem>();
+            // Mono sets the values of an added row one by one and raises CellValueChanged for each,
+            // before the row holds its name; the lists are filled here instead.
+            grid.CellValueChanged -= grid_CellValueChanged;
             foreach (ScanDriverItem driverItem in FoundDrivers)
             {
                 Color color = grid.RowsDefaultCellStyle.ForeColor;
@@ -405,6 +408,7 @@ namespace Cytebex.DriverHound.UI.Scan
                     grid.Rows[grid.Rows.GetLastRow(DataGridViewElementStates.Visible)].Cells[i].Style.Font = font;
                 }
             }
+            grid.CellValueChanged += grid_CellValueChanged;
 
             // Handlers are raised before any worker error is logged, and they see whatever
             // FoundDrivers holds at that point.
