@@ -47,7 +47,7 @@ namespace DriverHoundApp.Content.Index
             // Next does nothing until a file has been chosen.
             if (!string.IsNullOrEmpty(DataHolder.OpenIndexSelectedFile))
             {
-                // Any result other than Valid asks for registration and stays on this screen. The
+                // Any result other than Registered asks for registration and stays on this screen. The
                 // check runs only once a file is chosen.
                 if (AppRegistration.Validate() != RegistartionState.Registered)
                 {
