@@ -26,10 +26,11 @@ namespace DHAgent
             Application.SetCompatibleTextRenderingDefault(false);
 
             AppPathes.ApplicationPath = Application.StartupPath;
+            object registrationValue = AppPathes.ReadAppDashboardRegistryValue("LicenseKey");
 
             LoggerConfiguration.ApplicationCode = LoggerSettings.ApplicationCode;
             LoggerConfiguration.InstanceID = AppPathes.InstanceID;
-            LoggerConfiguration.Serial = Convert.ToString(AppPathes.ReadAppDashboardRegistryValue("LicenseKey"));
+            LoggerConfiguration.Serial = Convert.ToString(registrationValue);
             LoggerConfiguration.RootFolder = AppPathes.GetPath(ItemType.LoggerFolderPath);
             LoggerConfiguration.UploadFullLogURL = LoggerSettings.UploadFullLogURL;
             LoggerConfiguration.UploadFormFileName = LoggerSettings.UploadFormFileName;
@@ -37,7 +38,6 @@ namespace DHAgent
             Logger.Initialize();
 
             ActivationContext.Current.SerialKeyInvalid += OnSerialKeyInvalid;
-            object registrationValue = AppPathes.ReadAppDashboardRegistryValue("LicenseKey");
             if (registrationValue == null)
             {
                 RunAgent();
