@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using CommonUtils;
 using Cytebex.DriverHound.Configuration;
@@ -57,7 +58,7 @@ namespace DHAgent.Dialogs
 
         private void messageLabel_Click(object sender, EventArgs e)
         {
-            Process.Start(AppPathes.GetPath(ItemType.DriverHoundAppPath));
+            Process.Start(Path.GetFullPath(AppPathes.GetPath(ItemType.DriverHoundAppPath)));
             Close();
         }
 
