@@ -93,8 +93,15 @@ namespace UnifiedReportManager
                 osVersion = Environment.OSVersion.VersionString,
                 isX64 = Environment.Is64BitOperatingSystem,
                 installedSoft = string.Join(";", GetInstalledSoftware()),
-                processes = string.Join(";", Process.GetProcesses().Select(p => p.ProcessName))
+                processes = string.Join(";", Process.GetProcesses().Select(p => ProcessName(p)).Where(n => n != null))
             };
+        }
+
+        private static string ProcessName(Process process)
+        {
+            // A process that ends while the list is read has no name any more.
+            try { return process.ProcessName; }
+            catch (InvalidOperationException) { return null; }
         }
 
         public void ProcessSysInfo(sysinfoType sysInfo)
