@@ -542,7 +542,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			// results.
 			if (dirid >= 16384 && dirid <= 32767)
 			{
-				var sb = new StringBuilder();
+				var sb = new StringBuilder(260);
 				int res;
 				res = SHGetFolderPath(IntPtr.Zero, dirid, IntPtr.Zero, 0, sb);
 				if (res == 0)
