@@ -14,6 +14,9 @@ using CommonUtils;
 
 namespace DriverHoundApp
 {
+    public delegate void Registration();
+    public delegate void Unregistration();
+
     public static class AppRegistration
     {
         #region Registry keys
@@ -66,7 +69,10 @@ namespace DriverHoundApp
                 registration();
         }
 
-        public static RegistartionState CurrentState { get; set; }
+        /// <summary>
+        /// Unregistered until the activation of a stored key answers that it is valid.
+        /// </summary>
+        public static RegistartionState CurrentState { get; set; } = RegistartionState.Unregistered;
 
         private static Unregistration _unregistration;
         public static event Unregistration UnregistrationSucceded
@@ -160,7 +166,7 @@ namespace DriverHoundApp
             // still deleted.
             try
             {
-                SystemUtils.AutostartUtil.UnSetAutoStart("DHAgent", false);
+                CommonUtils.SystemUtils.AutostartUtil.UnSetAutoStart("DHAgent", false);
             }
             catch (Exception e)
             {

@@ -17,10 +17,10 @@ namespace DriverHoundApp
             Application.ThreadException += Application_ThreadException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-            ClientConnection.Connection.RequestSent += DriversConnection_RequestSent;
-            ClientConnection.Connection.ResponseRetrieved += DriversConnection_ResponseRetrieved;
-            ClientConnection.ServerResultConnection.InstallResultRequestSent += ServerResultConnection_InstallResultRequestSent;
-            ClientConnection.ServerResultConnection.InstallResultResponseRetrieved += ServerResultConnection_InstallResultResponseRetrieved;
+            Cytebex.DriverHound.ClientConnection.Connection.RequestSent += DriversConnection_RequestSent;
+            Cytebex.DriverHound.ClientConnection.Connection.ResponseRetrieved += DriversConnection_ResponseRetrieved;
+            Cytebex.DriverHound.ClientConnection.ServerResultConnection.InstallResultRequestSent += ServerResultConnection_InstallResultRequestSent;
+            Cytebex.DriverHound.ClientConnection.ServerResultConnection.InstallResultResponseRetrieved += ServerResultConnection_InstallResultResponseRetrieved;
         }
 
         private static void Application_ApplicationExit(object sender, EventArgs e)

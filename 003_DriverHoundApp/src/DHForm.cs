@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using CommonUtils;
-using CommonUtils.UIControls.Tree;
 using DriverHoundApp.Content.Windows;
 using DriverHoundApp.Controls;
 using DriverHoundApp.Dialogs;
@@ -13,7 +12,6 @@ using Cytebex.DriverHound.CommonEntities;
 using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DataAccess;
 using Cytebex.DriverHound.DataHolder;
-using Cytebex.DriverHound.Engine;
 using Cytebex.Utils.Log;
 using Cytebex.Utils.UILib;
 using Cytebex.Utils.UILib.Layout;
@@ -134,9 +132,9 @@ namespace DriverHoundApp
 		{
 			CommandArgs = args;
 			InitializeComponent();
-			BackgroundImage = Properties.Layout.background;
-			Icon = Properties.Layout.driverhound_main;
-			pictureBox6.BackgroundImage = Properties.Layout.helpful_tips;
+			BackgroundImage = DriverHoundApp.Layout.background;
+			Icon = DriverHoundApp.Layout.driverhound_main;
+			pictureBox6.BackgroundImage = DriverHoundApp.Layout.helpful_tips;
 			Closing += new CancelEventHandler(DHForm_Closing);
 			UIManager.Instance.OnRedirected += new EventHandler(UIManager_OnRedirected);
 
@@ -274,7 +272,7 @@ namespace DriverHoundApp
 		void advertisementsWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			const string advertisementsUrl = "http://ads.example/advertisements.xml";
-			string advertisementsPath = AppPathes.GetPath(ItemType.AdvertisementsData);
+			string advertisementsPath = AppPathes.GetPath(ItemType.AdvertisementsIgnoresFilePath);
 			AdvertisementsManager manager = new AdvertisementsManager(advertisementsUrl, advertisementsPath);
 			List<AdvertisementInfo> advertisementInfos;
 			try
@@ -307,12 +305,12 @@ namespace DriverHoundApp
 
 				//check the registration role
 				RegistartionState comp = AppRegistration.Validate();
-				// Registered-role entries need a registered copy, Trial-role entries are hidden
+				// Registered-role entries need a registered copy, Unregistered-role entries are hidden
 				// from one, and other roles pass.
 				if (info.DestinationUserRole == AdvertisementInfo.RegistrationRole.Registered && comp != RegistartionState.Registered)
 					continue;
 
-				if (info.DestinationUserRole == AdvertisementInfo.RegistrationRole.Trial && comp == RegistartionState.Registered)
+				if (info.DestinationUserRole == AdvertisementInfo.RegistrationRole.Unregistered && comp == RegistartionState.Registered)
 					continue;
 
 				if (manager.IsIgnored(info))

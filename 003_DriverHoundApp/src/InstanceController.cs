@@ -3,9 +3,9 @@ using Microsoft.VisualBasic.ApplicationServices;
 
 using Cytebex.Utils.Log;
 using Cytebex.Activation;
-using Cytebex.Common.UI;
-using Cytebex.DriverHound.Server;
-using Cytebex.Utils.UI;
+using Cytebex.DriverHound.Configuration;
+using ActivationContext = Cytebex.Activation.ActivationContext;
+using ActivationService = Cytebex.Activation.ActivationService;
 
 namespace DriverHoundApp
 {
@@ -36,12 +36,29 @@ namespace DriverHoundApp
 			}
 		}
 
+		/// <summary>
+		/// The splash shows on its own thread while the main form is built.
+		/// </summary>
+		protected override void OnCreateSplashScreen()
+		{
+			this.SplashScreen = new Dialogs.SplashScreenDialog();
+		}
+
 		protected override void OnCreateMainForm()
 		{
 			// A stored license key triggers activation; without one the copy is marked
 			// unregistered before the main form is built.
 			if (Cytebex.DriverHound.Configuration.AppPathes.ReadAppDashboardRegistryValue("LicenseKey") != null)
 			{
+				// The answer's event sets the state, now or when the activation retries later.
+				ActivationContext.Current.SerialKeyValid += args => SetRegistrationState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyNearExpiration += args => SetRegistrationState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyValidAndActivationJustOccured += args => SetRegistrationState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyInvalid += args => SetRegistrationState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyBlocked += args => SetRegistrationState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyExistAndDeactivationJustOccured += args => SetRegistrationState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyExpired += args => SetRegistrationState(RegistartionState.Expired);
+				ActivationContext.Current.NumberOfActivationsExceeded += args => SetRegistrationState(RegistartionState.Exhausted);
 				ActivationContext.Current.ActivateInstance(ActivationService.Product.DriverHound,
 					(string)Cytebex.DriverHound.Configuration.AppPathes.ReadAppDashboardRegistryValue("LicenseKey"), Cytebex.DriverHound.Configuration.AppPathes.UserLocalDataPath, true);
 			}
@@ -49,6 +66,19 @@ namespace DriverHoundApp
 				AppRegistration.CurrentState = RegistartionState.Unregistered;
 
 			this.MainForm = new DHForm(Environment.GetCommandLineArgs());
+		}
+
+		/// <summary>
+		/// Tells the menus and links when the copy turns registered or stops being so.
+		/// </summary>
+		private static void SetRegistrationState(RegistartionState state)
+		{
+			bool wasRegistered = AppRegistration.CurrentState == RegistartionState.Registered;
+			AppRegistration.CurrentState = state;
+			if (state == RegistartionState.Registered && !wasRegistered)
+				AppRegistration.InvokeRegistrationSucceded();
+			else if (state != RegistartionState.Registered && wasRegistered)
+				AppRegistration.InvokeUnregistrationSucceded();
 		}
 	}
 }

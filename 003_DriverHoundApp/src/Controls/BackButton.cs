@@ -38,7 +38,7 @@ namespace DriverHoundApp.Controls
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-			this.BackgroundImage = Properties.Layout.back_button;
+			this.BackgroundImage = DriverHoundApp.Layout.back_button;
 			this.Cursor = System.Windows.Forms.Cursors.Hand;
 			this.Name = "BackButton";
 			this.Size = new System.Drawing.Size(109, 37);

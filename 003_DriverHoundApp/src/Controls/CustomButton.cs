@@ -13,7 +13,7 @@ namespace DriverHoundApp.Controls
 	public class CustomButton : UserControl
 	{
 		private IContainer components;
-		private LabelEx label1;
+		protected LabelEx label1;
 		private bool _active;
 
 		/// <summary> 

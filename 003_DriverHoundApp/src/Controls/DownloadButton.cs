@@ -41,7 +41,7 @@ namespace DriverHoundApp.Controls
             InitializeComponent();
 			// The image is assigned after InitializeComponent, so the control has no background
 			// image until this line runs.
-			BackgroundImage = global::Layout.download_button;
+			BackgroundImage = DriverHoundApp.Layout.download_button;
         }
     }
 }

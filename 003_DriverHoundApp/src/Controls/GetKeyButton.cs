@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using Cytebex.DriverHound.Configuration;
-using Layout = Cytebex.DriverHound.Configuration.Layout;
 namespace DriverHoundApp.Controls
 {
 	/// <summary>
@@ -15,7 +14,7 @@ namespace DriverHoundApp.Controls
 			
 			// Set after InitializeComponent because the designer leaves the background empty; with
 			// no text of its own, the image is the whole button.
-			this.BackgroundImage = Cytebex.DriverHound.Configuration.Layout.getLicenseKey;
+			this.BackgroundImage = DriverHoundApp.Layout.getLicenseKey;
 		}
 
 		/// <summary>

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Cytebex.DriverHound.UI;
 using Cytebex.Utils.UILib;
 using CommonUtils;
+using Cytebex.DriverHound.Configuration;
 
 namespace DriverHoundApp.Controls
 {
@@ -163,7 +164,7 @@ namespace DriverHoundApp.Controls
 			if (!DesignMode)
 			{
 				// hide the register button if the app is already registered.
-				if (AppRegistration.Validate() == RegistrationStatus.Registered)
+				if (AppRegistration.Validate() == RegistartionState.Registered)
 				{
 					// The separator goes with the link so no dangling "|" is left in the bar.
 					lblRegister.Hide();

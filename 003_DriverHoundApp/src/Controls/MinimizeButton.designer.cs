@@ -21,7 +21,7 @@ namespace DriverHoundApp.Controls
             // MinimizeButton
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            this.BackgroundImage = global::DriverHoundApp.Properties.Layout.minimize_button;
+            this.BackgroundImage = global::DriverHoundApp.Layout.minimize_button;
             this.Cursor = System.Windows.Forms.Cursors.Hand;
             this.Name = "MinimizeButton";
             this.Size = new System.Drawing.Size(12, 12);

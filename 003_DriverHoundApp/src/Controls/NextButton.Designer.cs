@@ -22,7 +22,7 @@ namespace DriverHoundApp.Controls
             // NextButton
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            this.BackgroundImage = DriverHoundApp.Properties.Layout.next_button;
+            this.BackgroundImage = DriverHoundApp.Layout.next_button;
             this.Cursor = System.Windows.Forms.Cursors.Hand;
             this.Name = "NextButton";
             this.Size = new System.Drawing.Size(109, 37);

@@ -13,7 +13,7 @@ namespace DriverHoundApp.Controls
 
             set
             {
-                BackgroundImage = (value ? DriverHoundApp.Properties.Layout.next_button_inactive : DriverHoundApp.Properties.Layout.next_button);
+                BackgroundImage = (value ? DriverHoundApp.Layout.next_button_inactive : DriverHoundApp.Layout.next_button);
                 _grayed = value;
             }
         }
@@ -31,7 +31,7 @@ namespace DriverHoundApp.Controls
 
         void NextButton_EnabledChanged(object sender, EventArgs e)
         {
-            BackgroundImage = (Enabled ? DriverHoundApp.Properties.Layout.next_button : DriverHoundApp.Properties.Layout.next_button_inactive);
+            BackgroundImage = (Enabled ? DriverHoundApp.Layout.next_button : DriverHoundApp.Layout.next_button_inactive);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace DriverHoundApp.Controls
             // ProfessionalButton
             // 
             this.AutoScaleMode = AutoScaleMode.None;
-            this.BackgroundImage = global::Layout.professional_button;
+            this.BackgroundImage = DriverHoundApp.Layout.professional_button;
             this.Name = "ProfessionalButton";
             this.Size = new Size(208, 38);
             this.ResumeLayout(false);

@@ -39,7 +39,7 @@ namespace DriverHoundApp.Controls
             // ScanButton
             // 
             this.AutoScaleMode = AutoScaleMode.None;
-            this.BackgroundImage = global::Layout.scan_button;
+            this.BackgroundImage = DriverHoundApp.Layout.scan_button;
             this.Cursor = Cursors.Hand;
             this.Name = "ScanButton";
             this.Size = new Size(226, 37);

@@ -18,7 +18,7 @@ namespace DriverHoundApp.Controls
         {
             InitializeComponent();
 
-            BackgroundImage = DriverHoundApp.Properties.Layout.status_bar;
+            BackgroundImage = DriverHoundApp.Layout.status_bar;
         }
 
         public string Status
@@ -29,11 +29,11 @@ namespace DriverHoundApp.Controls
 
         public bool IsGrayed
         {
-            get { return BackgroundImage == DriverHoundApp.Properties.Layout.status_bar; }
+            get { return BackgroundImage == DriverHoundApp.Layout.status_bar; }
 
             set
             {
-                BackgroundImage = (value ? DriverHoundApp.Properties.Layout.status_bar_grayed : DriverHoundApp.Properties.Layout.status_bar);
+                BackgroundImage = (value ? DriverHoundApp.Layout.status_bar_grayed : DriverHoundApp.Layout.status_bar);
             }
         }
 

@@ -85,7 +85,7 @@ namespace DriverHoundApp.Dialogs
 
         #endregion
 
-        private Cytebex.DriverHound.UI.LabelEx lblMessage;
+        protected Cytebex.DriverHound.UI.LabelEx lblMessage;
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Button button2;
 

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using DriverHoundApp.Properties;
-using Cytebex.DriverHound.Server;
 using Cytebex.DriverHound;
 
 namespace DriverHoundApp.Helpers

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Cytebex.Utils.UILib;
 using DriverHoundApp.Controls;
 using Cytebex.Utils.Log;
+using Cytebex.DriverHound.Configuration;
 
 namespace DriverHoundApp.Navigation
 {
@@ -29,11 +30,11 @@ namespace DriverHoundApp.Navigation
 
             MethodInvoker registrationLocked = null;
 
-            this.BackgroundImage = Layout.left_menu_header;
+            this.BackgroundImage = DriverHoundApp.Layout.left_menu_header;
 
             // The designer shows the register button and hides the professional one, and only a
             // registered state swaps them here.
-            if (AppRegistration.Validate() == RegistrationStatus.Registered)
+            if (AppRegistration.Validate() == RegistartionState.Registered)
             {
                 if (InvokeRequired)
                 {

@@ -13,7 +13,7 @@ namespace DriverHoundApp.Navigation
 	{
 		private IContainer components;
 
-		private LabelEx label1;
+		protected LabelEx label1;
 
 		private bool _active;
 
