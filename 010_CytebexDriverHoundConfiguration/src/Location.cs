@@ -107,6 +107,8 @@ namespace Cytebex.DriverHound.Configuration
 
             else if (result.Contains(AppRootString))
                 result = result.Replace(AppRootString, AppPathes.ApplicationPath);
+            // The settings hold Windows paths; GDI+ (Image.FromFile) takes only the platform's separator.
+            result = result.Replace('\\', Path.DirectorySeparatorChar);
             Directory.CreateDirectory(Path.GetDirectoryName(result));
             return result;
         }
