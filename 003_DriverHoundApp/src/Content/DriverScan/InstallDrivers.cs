@@ -501,7 +501,7 @@ namespace DriverHoundApp.Content.DriverScan
         /// </summary>
         private bool CheckDiskSpace()
         {
-            DriveInfo di = new DriveInfo(Environment.SystemDirectory);
+            DriveInfo di = new DriveInfo(Environment.GetEnvironmentVariable("SystemRoot"));
             while (di.AvailableFreeSpace < 1073741824)
             {
                 var spaceDlg = new InstallDiskSpaceDialog();
