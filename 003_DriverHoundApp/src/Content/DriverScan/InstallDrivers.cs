@@ -321,12 +321,12 @@ namespace DriverHoundApp.Content.DriverScan
                 driver.ResultSpecified = true;
                 driver.WindowsRollbackResultSpecified = true;
             }
+            // The rescan marks the drivers that did not take before the history is saved.
+            SendInstallResults();
             scanHistory.AppendResults(installationFilePath, new List<InstallationResult> { history });
             // This value is read by installerWorker_RunWorkerCompleted to decide whether to
             // reboot.
             e.Result = restartRequired;
-
-            SendInstallResults();
         }
 
         /// <summary>
@@ -370,6 +370,14 @@ namespace DriverHoundApp.Content.DriverScan
             progressBar.ShowInTaskbar = false;
             if (e.Error != null)
                 Logger.LogException(e.Error);
+
+            // A driver that the rescan found not installed goes to the finishing page, which rolls
+            // back the devices left failing and ends the installation in the same way.
+            if (e.Error == null && history.Drivers.Exists(d => d.Result == DriverInstallationResult.Fail))
+            {
+                UIManager.Instance.UIRedirect("driverScan_FinishInstallation");
+                return;
+            }
 
             // Reading e.Result throws when the worker failed, so e.Error is checked first. An
             // error means no reboot is offered.

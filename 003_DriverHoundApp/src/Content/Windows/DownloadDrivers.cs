@@ -38,6 +38,13 @@ namespace DriverHoundApp.Content.Windows
         private Windows7ProgressBar progressBar = new Windows7ProgressBar();
 
         /// <summary>
+        /// The page that installs the downloaded drivers, set by the layout where this page
+        /// downloads the updates chosen after a scan. Left empty, it downloads the drivers of the
+        /// Windows export and packs them into the package.
+        /// </summary>
+        public string InstallCode { get; set; }
+
+        /// <summary>
         /// Row model bound to the grid. DisplayName sets the column headers.
         /// </summary>
         private class DownloadDriver
@@ -110,19 +117,33 @@ namespace DriverHoundApp.Content.Windows
 
             _devices = new List<Device>();
             _updates = new List<DriverUpdate>();
-            foreach (ScanDriverItem devideitem in Cytebex.DriverHound.DataHolder.DataHolder.DriversForWindowsExport)
+            DriverUpdate[] downloads;
+            if (string.IsNullOrEmpty(InstallCode))
             {
-                _devices.Add(devideitem.DeviceInstance);
+                foreach (ScanDriverItem devideitem in Cytebex.DriverHound.DataHolder.DataHolder.DriversForWindowsExport)
+                {
+                    _devices.Add(devideitem.DeviceInstance);
+                }
+                downloads = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport;
+            }
+            else
+            {
+                // The updates chosen on the scan results, for the devices that scan found.
+                foreach (var list in Cytebex.DriverHound.DataHolder.DataHolder.ScanFoundDevices.SearchResults.Values)
+                {
+                    _devices.AddRange(list);
+                }
+                downloads = Cytebex.DriverHound.DataHolder.DataHolder.ScanSelectedDrivers;
             }
             _downloadDrivers = new List<DownloadDriver>();
 
             // OrderBy is stable, so the second OrderBy sorts by DriverId and keeps the Name order
             // only as a tie-breaker between equal DriverIds.
-            Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.OrderBy(d => d.Name).OrderBy(d => d.DriverId).ToArray();
+            downloads = downloads.OrderBy(d => d.Name).OrderBy(d => d.DriverId).ToArray();
 
-            for (int i = 0; i < Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length; i++)
+            for (int i = 0; i < downloads.Length; i++)
             {
-                DriverUpdate du = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport[i];
+                DriverUpdate du = downloads[i];
 
                 Device device = null;
 
@@ -161,8 +182,8 @@ namespace DriverHoundApp.Content.Windows
                 }
             }
             grid.DataSource = _downloadDrivers;
-            pictureBox1.Image = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length > 1 ? DriverHoundApp.Layout.downloading_text : DriverHoundApp.Layout.downloading_singular_text;
-            lblDriversCount.Text = Cytebex.DriverHound.DataHolder.DataHolder.DownloadDriversForWindowsExport.Length.ToString();
+            pictureBox1.Image = downloads.Length > 1 ? DriverHoundApp.Layout.downloading_text : DriverHoundApp.Layout.downloading_singular_text;
+            lblDriversCount.Text = downloads.Length.ToString();
         }
         private bool CheckDiskSpace(string url, string location)
         {
@@ -222,8 +243,16 @@ namespace DriverHoundApp.Content.Windows
                 grid.FirstDisplayedScrollingRowIndex = row.Index - 4;
             }
 
-            // The backup worker starts only when the downloader has no tasks left.
-            if (_downloader.Tasks.Count == 0)
+            // Only when the downloader has no tasks left, the installer takes each update with the
+            // archive downloaded for it, or the backup worker starts.
+            if (_downloader.Tasks.Count == 0 && !string.IsNullOrEmpty(InstallCode))
+            {
+                progressBar.ShowInTaskbar = false;
+                Cytebex.DriverHound.DataHolder.DataHolder.ScanDriversToInstall = driversToDownload;
+                Cytebex.DriverHound.DataHolder.DataHolder.ScanDriversToInstallTotal = _updates;
+                UIManager.Instance.UIRedirect(InstallCode);
+            }
+            else if (_downloader.Tasks.Count == 0)
             {
                 ScreenBlocker.MakeInactive("Please Wait, Creating Backup...");
 
@@ -274,7 +303,7 @@ namespace DriverHoundApp.Content.Windows
         }
         private void nextButton1_Click(object sender, EventArgs e)
         {
-            UIManager.Instance.UIRedirect("backup_WinExportCompleted");
+            UIManager.Instance.UIRedirect(string.IsNullOrEmpty(InstallCode) ? "backup_WinExportCompleted" : InstallCode);
         }
 
         private void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
