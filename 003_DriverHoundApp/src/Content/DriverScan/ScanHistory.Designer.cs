@@ -67,6 +67,8 @@ namespace DriverHoundApp.Content.DriverScan
 			InitializeComponent();
 			Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right;
 			scanHistoryControl1.ScanHistoryFileName = new FileInfo(AppPathes.GetPath(ItemType.ScanHistoryFilePath)).FullName;
+			// The counts are of the devices the scan saved in the index, by category.
+			scanHistoryControl1.IndexFileName = new FileInfo(AppPathes.GetPath(ItemType.IndexFilePath)).FullName;
 		}
 
 		protected override void NowWillShow()
