@@ -170,12 +170,11 @@ namespace UnifiedReportManager
 
         private void SaveReport()
         {
+            string folder = Path.Combine(rootFolder, ReportsFolderName);
+            // Made again each time: clearing the cache deletes it while the program runs.
+            Directory.CreateDirectory(folder);
             if (reportPath == null)
-            {
-                string folder = Path.Combine(rootFolder, ReportsFolderName);
-                Directory.CreateDirectory(folder);
                 reportPath = Path.Combine(folder, string.Format("{0}_{1:yyyy-MM-dd_HH-mm-ss}.xml", appCode, DateTime.Now));
-            }
 
             XmlSerializerNamespaces noNamespaces = new XmlSerializerNamespaces();
             noNamespaces.Add("", "");
