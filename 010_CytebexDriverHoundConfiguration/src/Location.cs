@@ -117,6 +117,10 @@ namespace Cytebex.DriverHound.Configuration
         public static void Set(ItemType itemType, object value)
         {
             Cytebex.DriverHound.Configuration.Properties.Settings.Default[itemType.ToString()] = value;
+            // Each value is set to itself, so that Mono's settings provider saves the ones still at
+            // their default as that default and not as empty text.
+            foreach (System.Configuration.SettingsPropertyValue setting in Cytebex.DriverHound.Configuration.Properties.Settings.Default.PropertyValues)
+                setting.PropertyValue = setting.PropertyValue;
             Cytebex.DriverHound.Configuration.Properties.Settings.Default.Save();
         }
 
