@@ -40,6 +40,11 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 
 		public bool ShutdownAfterUpdatingDrivers { get; set; }
 
+		/// <summary>
+		/// The codes of the user's shortcuts (ShortcutsManager.UserCodes); null until the user
+		/// chooses any.
+		/// </summary>
+		public string[] Shortcuts { get; set; }
 
 		#endregion
 
@@ -67,7 +72,9 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 					CreateRollbackPointBeforeUpdatingDrivers = true,
 					PromptIfRebootRequired = true,
 					PromptMePriorToDownloadingUpdates = false,
-					ShutdownAfterUpdatingDrivers = false
+					ShutdownAfterUpdatingDrivers = false,
+					// Restoring the defaults leaves the shortcuts as they are.
+					Shortcuts = this.Shortcuts
 				};
 			}
 		}
@@ -143,6 +150,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 			this.PromptIfRebootRequired = settings.PromptIfRebootRequired;
 			this.PromptMePriorToDownloadingUpdates = settings.PromptMePriorToDownloadingUpdates;
 			this.ShutdownAfterUpdatingDrivers = settings.ShutdownAfterUpdatingDrivers;
+			this.Shortcuts = settings.Shortcuts;
 		}
 
 		#endregion
