@@ -89,6 +89,7 @@ namespace DriverHoundApp.Content.Settings
 			this.tbDirectoryForDownloadingDrivers.Text=AppPathes.GetPath(ItemType.DownloadsDirectoryPath);
 			// The reset values are saved before the checkboxes are updated, so storage holds the
 			// defaults even though the handler is detached below.
+			this.settings.Load();
 			this.settings.Reset();
 			this.settings.Save();
 			
@@ -130,6 +131,8 @@ namespace DriverHoundApp.Content.Settings
 		/// </summary>
 		private void cbAny_CheckStateChanged(object sender, EventArgs e)
         {
+            // Read again first, so values other pages saved since (the shortcuts) are kept.
+            this.settings.Load();
             this.settings.CheckForUpdatesAutomatically=this.cbCheckForUpdatesAutomatically.Checked;
 			this.settings.AutomaticallyDownloadNewDriversAfterScan=this.cbAutomaticallyDownloadNewDriversAfterScan.Checked;
 			this.settings.AutomaticallyUpdateDriversAfterDownloading=this.cbAutomaticallyUpdateDriversAfterDownloading.Checked;
