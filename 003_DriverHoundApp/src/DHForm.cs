@@ -271,9 +271,8 @@ namespace DriverHoundApp
 
 		void advertisementsWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			const string advertisementsUrl = "http://ads.example/advertisements.xml";
 			string advertisementsPath = AppPathes.GetPath(ItemType.AdvertisementsIgnoresFilePath);
-			AdvertisementsManager manager = new AdvertisementsManager(advertisementsUrl, advertisementsPath);
+			AdvertisementsManager manager = new AdvertisementsManager(AppSettings.AdvertisementsServiceUrl, advertisementsPath);
 			List<AdvertisementInfo> advertisementInfos;
 			try
 			{

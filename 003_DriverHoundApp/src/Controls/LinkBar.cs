@@ -212,7 +212,7 @@ namespace DriverHoundApp.Controls
 
 		private void lblAbout_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Helper.OpenBrowser("http://www.cytebex.com/products/driverhound/about.php");
+			Helper.OpenBrowser(AppSettings.ContactUrl);
 		}
 
 		private void lblRegister_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -223,7 +223,7 @@ namespace DriverHoundApp.Controls
 
 		private void lblHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Helper.OpenBrowser("http://www.cytebex.com/products/driverhound/support.php");
+			Helper.OpenBrowser(AppSettings.HelpUrl);
 		}
 	}
 }

@@ -10,6 +10,7 @@ using Drawing = System.Drawing;
 using System.Resources;
 using DriverHoundApp.Controls;
 using Cytebex.Common;
+using Cytebex.DriverHound.Configuration;
 
 namespace DriverHoundApp.Content.DX
 {
@@ -247,7 +248,7 @@ namespace DriverHoundApp.Content.DX
 
 		private void searchCurrentWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			DirectXInfo di = new DirectXInfo("http://dh.cytebex.com/directx.xml");
+			DirectXInfo di = new DirectXInfo(AppSettings.DirectXServiceUrl);
 			_version = di.LibrariesVersion;
 			_versionShort = di.VersionTitle;
 		}
@@ -277,7 +278,7 @@ namespace DriverHoundApp.Content.DX
 
 		private void searchLatestWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			DirectXInfo di = new DirectXInfo("http://dh.cytebex.com/directx.xml");
+			DirectXInfo di = new DirectXInfo(AppSettings.DirectXServiceUrl);
 			// On failure _latestVersion is left null, which the completion handler shows as a
 			// connection error and ShowInfo treats as nothing to compare.
 			try
