@@ -106,7 +106,7 @@ namespace DriverHoundApp.Content.Settings
 			this.lblSendReport.Name = "lblSendReport";
 			this.lblSendReport.Size = new System.Drawing.Size(420, 48);
 			this.lblSendReport.TabIndex = 4;
-			this.lblSendReport.Text = "Send Report\r\nSend the logs to DriverHound support to help solve a problem.";
+			this.lblSendReport.Text = "Send Report\r\nSend the logs to DriverHound support.";
 			this.lblSendReport.Click += new System.EventHandler(this.btnSendReport_Click);
 			// 
 			// Feedback
