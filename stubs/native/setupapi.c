@@ -429,7 +429,14 @@ EXPORT void *SetupOpenInfFileW(const char *file_name, const char *inf_class, uns
 		errno = ERROR_INVALID_PARAMETER;
 		return INVALID_HANDLE_VALUE;
 	}
-	path = resolve(file_name);
+	if (!strpbrk(file_name, "/\\") && getenv("SystemRoot")) {
+		/* A bare file name is one of the Windows inf folder, as Windows looks it up. */
+		char *inf_path = malloc(strlen(getenv("SystemRoot")) + strlen(file_name) + 6);
+		sprintf(inf_path, "%s/inf/%s", getenv("SystemRoot"), file_name);
+		path = resolve(inf_path);
+		free(inf_path);
+	} else
+		path = resolve(file_name);
 	file = fopen(path, "rb");
 	if (!file) {
 		free(path);
