@@ -154,12 +154,6 @@ namespace DriverHoundApp
 			}
 			UIComposer composer = new UIComposer(content, this);
 			composer.PrepareUI();
-			// Scheduled scans skip the advertisement feed, so no dialogs interrupt them.
-			if (!DataHolder.ScheduledScanMode)
-			{
-				advertisementsWorker.DoWork += advertisementsWorker_DoWork;
-				advertisementsWorker.RunWorkerAsync();
-			}
 		}
 
 		protected override void WndProc(ref Message m)
@@ -197,6 +191,13 @@ namespace DriverHoundApp
 
 		private void DHForm_Load(object sender, EventArgs e)
 		{
+			// Scheduled scans skip the advertisement feed, so no dialogs interrupt them. The feed is
+			// read once the window has its handle, which the dialogs are invoked on.
+			if (!DataHolder.ScheduledScanMode)
+			{
+				advertisementsWorker.DoWork += advertisementsWorker_DoWork;
+				advertisementsWorker.RunWorkerAsync();
+			}
 			FilesManager manager = new FilesManager();
 			bool loaded = manager.Open(CommandArgs);
 			this.Activate();
