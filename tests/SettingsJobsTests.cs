@@ -371,11 +371,10 @@ namespace DriverHound.Tests
 
         private static void Yes(Form dialog)
         {
+            // Its buttons may not be there yet.
             Button yes = All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
             if (yes != null)
                 yes.PerformClick();
-            else
-                dialog.Close();
         }
 
         /// <summary>Clicks as the user would, then waits for the page to finish what it started.</summary>
