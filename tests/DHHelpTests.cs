@@ -1,3 +1,4 @@
+using System.Threading;
 using Xunit;
 
 namespace DriverHound.Tests
@@ -7,10 +8,13 @@ namespace DriverHound.Tests
         [Fact]
         public void OpensTheSupportPageTheInstallerRegistered()
         {
+            const string opened = "url.dll,FileProtocolHandler http://www.cytebex.com/products/driverhound/support.php";
             using (var machine = new Machine())
             {
                 Assert.Equal(0, machine.Start("DHHelp"));
-                Assert.Contains("url.dll,FileProtocolHandler http://www.cytebex.com/products/driverhound/support.php", machine.ToolsLog);
+                // The program ends without waiting for the browser it starts.
+                SpinWait.SpinUntil(() => machine.ToolsLog.Contains(opened), 10000);
+                Assert.Contains(opened, machine.ToolsLog);
             }
         }
     }
