@@ -139,7 +139,9 @@ namespace DriverHound.Tests
                 try
                 {
                     WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
-                    Click(Item("settings_Feedback"));
+                    // The completion page goes back to the feedback page by itself, on a timer that
+                    // would otherwise move a page shown later (in this window or the next one).
+                    Wait(() => UI.CurrentContent.Code == "settings_SendReportCompleted");
                     Click(Field<Control>(UI.CurrentContent, "btnSendReport"));
                     Click(Field<Control>(UI.CurrentContent, "btnSend"));
                 }
@@ -150,6 +152,7 @@ namespace DriverHound.Tests
                 Assert.Equal("settings_SendReportCompleted", UI.CurrentContent.Code);
                 Assert.True(File.Exists(desktopZip));
                 File.Delete(desktopZip);
+                Wait(() => UI.CurrentContent.Code == "settings_SendReportCompleted");
             }
         }
 
