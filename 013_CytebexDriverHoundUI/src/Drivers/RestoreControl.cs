@@ -280,8 +280,9 @@ namespace Cytebex.DriverHound.UI.Drivers {
         }
 
         private static bool IsInsideFolder(string folder, string filePath) {
-            // The trailing backslash keeps "C:\a\bc\x.inf" from passing as inside "C:\a\b".
-            string root = Path.GetFullPath(folder).TrimEnd('\\') + "\\";
+            // The trailing separator keeps "C:\a\bc\x.inf" from passing as inside "C:\a\b". It is
+            // the platform's, which GetFullPath gives the file path too.
+            string root = Path.GetFullPath(folder).TrimEnd('\\', Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string full = Path.GetFullPath(filePath);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }

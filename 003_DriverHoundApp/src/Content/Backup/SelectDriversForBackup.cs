@@ -117,10 +117,12 @@ namespace DriverHoundApp.Content.Backup
             foreach (var ins in (List<ScanDriverItem>)scanDriversControl.CheckedDrivers)
             {
                 // Only checked items that have a driver with an INF path are backed up. The list's
-                // device name is copied onto the driver so the progress events can show it.
+                // device name is copied onto the driver so the progress events can show it, and the
+                // device's hardware ids, which a restore installs the driver for.
                 if (ins.Checked && ins.DriverInstance != null && !string.IsNullOrEmpty(ins.DriverInstance.InfFilePath))
                 {
                     ins.DriverInstance.DeviceName = ins.DeviceName;
+                    ins.DriverInstance.HardwareIds = ins.DeviceInstance.HardwareIDs;
                     drivers.Add(ins.DriverInstance);
                 }
             }

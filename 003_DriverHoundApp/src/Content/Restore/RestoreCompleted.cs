@@ -18,15 +18,6 @@ namespace DriverHoundApp.Content.Restore
 
         protected override void NowWillShow()
         {
-            if (UIManager.Instance.PreviousContent.Code != "restore_SelectRestore")
-            {
-                UIManager.Instance.UIRedirect("restore_Restore");
-            }
-        }
-
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
             // Only arrival from restore selection keeps this screen; otherwise return to restore
             // start at once.
             if (UIManager.Instance.PreviousContent.Code != "restore_SelectRestore")
