@@ -13,6 +13,7 @@ using Cytebex.DriverHound.DataHolder;
 using Cytebex.DriverHound.DataHolder.DataAccess;
 using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
+using Cytebex.DriverHound.Index;
 using Cytebex.Utils.UILib;
 using DriverHoundApp;
 using DriverHoundApp.Helpers;
@@ -140,6 +141,72 @@ namespace DriverHound.Tests
             }
         }
 
+        [Fact]
+        public void ExportCopiesEachCheckedDriverIntoAFolderNamedAfterItsDevice()
+        {
+            Menu("backup");
+            Click(Left("backup_Export"));
+            Assert.Equal("backup_WelcomeExport", ui.CurrentContent.Code);
+            Click("nextButton");
+            Assert.Equal("backup_Export", ui.CurrentContent.Code);
+            Click("nextButton1");
+            string export = Path.Combine(folder, "export");
+            Answer(Field<FolderBrowserDialog>(ui.CurrentContent, "folderBrowserDialog"), export);
+            Click("btnSelectFolder");
+            Click("nextButton1");
+            Completed("backup_ExportCompleted", "backup_WelcomeExport");
+
+            Assert.Equal(new[] { "Contoso Display Adapter", "Fabrikam Gigabit Ethernet Controller", "HID-compliant mouse", "Northwind High Definition Audio", "Woodgrove USB 3.0 eXtensible Host Controller" },
+                Directory.GetDirectories(export).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { "cdisp.cat", "cdisp.sys", "cdispum.dll", "oem3.inf" },
+                Directory.GetFiles(Path.Combine(export, "Contoso Display Adapter")).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void CreateIndexSavesTheCheckedDevicesInAnIndexFile()
+        {
+            Menu("backup");
+            Click(Left("backup_CreateIndex"));
+            Assert.Equal("backup_WelcomeIndex", ui.CurrentContent.Code);
+            Click("nextButton");
+            Assert.Equal("backup_CreateIndex", ui.CurrentContent.Code);
+            Click("nextButton1");
+            string index = Path.Combine(folder, "pc.dhi");
+            Answer(Field<FileDialog>(ui.CurrentContent, "saveIndexDialog"), index);
+            Click("customButton1");
+            Click("nextButton1");
+            Completed("backup_CreateIndexCompleted", "backup_WelcomeIndex");
+
+            Assert.Equal(5, new IndexManager().Import(index).Devices.Length);
+        }
+
+        [Fact]
+        public void OpenIndexWaitsForTheRegistrationThenDownloadsTheNewerDriversOfItsDevicesIntoABackup()
+        {
+            // The index of an offline PC: this one, with its older drivers.
+            string index = Path.Combine(folder, "pc.dhi");
+            new IndexManager().Export(DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), false, ScanType.Index, false)
+                .SearchResults.Values.SelectMany(d => d).ToList(), index);
+            Menu("restore");
+            Click(Left("restore_OpenIndex"));
+            Answer(Field<FileDialog>(ui.CurrentContent, "dlgOpenIndexFile"), index);
+            Click("btnSelectFolder");
+            Click("nextButton1");
+            Assert.Equal("settings_Registration", ui.CurrentContent.Code);
+
+            // Past the check, as the page goes on for a registered copy.
+            WaitWhile(() => ScreenBlocker.IsBlocked, () => ui.UIRedirect("restore_OpenIndexOpen"));
+            string backup = Path.Combine(folder, "for the offline pc.dhb");
+            Answer(Field<FileDialog>(ui.CurrentContent, "dlgSaveFile"), backup);
+            Click("nextButton1");
+            Completed("restore_OpenIndexCompleted", "restore_OpenIndex");
+
+            BackupInfo opened = new BackupManager().OpenBackup(backup);
+            Assert.Equal(new[] { "Contoso Display Adapter 8.17.12.5000", "Fabrikam Gigabit Ethernet Controller 1.4.3.2", "Woodgrove USB 3.0 eXtensible Host Controller 1.16.61.1" },
+                opened.Drivers.Select(d => d.DeviceName + " " + d.CurrentDriverVersion).OrderBy(n => n));
+            Assert.All(opened.Drivers, d => Assert.True(File.Exists(Path.Combine(opened.Path, d.InfFilePath.TrimStart('\\').Replace('\\', '/')))));
+        }
+
         private void BackUp(string type, string file = null)
         {
             Menu("backup");
@@ -161,12 +228,19 @@ namespace DriverHound.Tests
             new DriverRemover().Remove(DisplayDriver().InfFilePath, @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4&REV_02");
         }
 
-        /// <summary>The job's last page, which goes back to the job's first after a while.</summary>
+        /// <summary>Waits for the job's last page, which goes back to the job's first after a while.</summary>
         private void Completed(string code, string next)
         {
+            WaitWhile(() => ui.CurrentContent.Code != code);
             Assert.Equal(code, ui.CurrentContent.Code);
             WaitWhile(() => ui.CurrentContent.Code == code);
             Assert.Equal(next, ui.CurrentContent.Code);
+        }
+
+        private Control Left(string item)
+        {
+            var left = (LeftMenu)ui.Selectors["LeftMenu"];
+            return left.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LeftMenuButton>()).Single(b => (string)b.Tag == item);
         }
 
         /// <summary>Clicks the top menu's item, as the user would.</summary>
@@ -198,22 +272,23 @@ namespace DriverHound.Tests
                 () => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
-        private FileDialog answered;
+        private CommonDialog answered;
         private string answer;
 
-        /// <summary>The file the user picks when the page opens this file dialog next.</summary>
-        private void Answer(FileDialog dialog, string file)
+        /// <summary>The file or folder the user picks when the page opens this dialog next.</summary>
+        private void Answer(CommonDialog dialog, string path)
         {
             answered = dialog;
-            answer = file;
-            // The folder the dialog opens in (else the last one it showed, which may be gone).
-            dialog.InitialDirectory = Path.GetDirectoryName(file);
+            answer = path;
+            // The folder a file dialog opens in (else the last one it showed, which may be gone).
+            if (dialog is FileDialog)
+                ((FileDialog)dialog).InitialDirectory = Path.GetDirectoryName(path);
         }
 
         /// <summary>
         /// Starts what is given, then runs the window while the condition holds (a minute at
-        /// most): the file dialog of Answer gets its file typed in and confirmed, any other
-        /// dialog is closed.
+        /// most): the dialog of Answer gets its file or folder and is confirmed, any other dialog
+        /// is closed.
         /// </summary>
         private void WaitWhile(Func<bool> condition, Action start = null)
         {
@@ -224,9 +299,19 @@ namespace DriverHound.Tests
                 {
                     if (answered != null && dialog == Field<Form>(answered, "form", typeof(CommonDialog)))
                     {
-                        Field<ComboBox>(answered, "fileNameComboBox", typeof(FileDialog)).Text = answer;
+                        Button ok;
+                        if (answered is FileDialog)
+                        {
+                            Field<ComboBox>(answered, "fileNameComboBox", typeof(FileDialog)).Text = answer;
+                            ok = Field<Button>(answered, "openSaveButton", typeof(FileDialog));
+                        }
+                        else
+                        {
+                            typeof(FolderBrowserDialog).GetField("selectedPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(answered, answer);
+                            ok = Field<Button>(answered, "okButton");
+                        }
                         // Clicked after this tick, so that a message the dialog shows gets closed.
-                        dialog.BeginInvoke(new MethodInvoker(Field<Button>(answered, "openSaveButton", typeof(FileDialog)).PerformClick));
+                        dialog.BeginInvoke(new MethodInvoker(ok.PerformClick));
                         answered = null;
                     }
                     else
