@@ -14,6 +14,7 @@ using Cytebex.DriverHound.DataHolder.DataAccess;
 using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.Index;
+using Cytebex.DriverHound.UI.Drivers;
 using Cytebex.Utils.UILib;
 using DriverHoundApp;
 using DriverHoundApp.Helpers;
@@ -204,7 +205,68 @@ namespace DriverHound.Tests
             BackupInfo opened = new BackupManager().OpenBackup(backup);
             Assert.Equal(new[] { "Contoso Display Adapter 8.17.12.5000", "Fabrikam Gigabit Ethernet Controller 1.4.3.2", "Woodgrove USB 3.0 eXtensible Host Controller 1.16.61.1" },
                 opened.Drivers.Select(d => d.DeviceName + " " + d.CurrentDriverVersion).OrderBy(n => n));
-            Assert.All(opened.Drivers, d => Assert.True(File.Exists(Path.Combine(opened.Path, d.InfFilePath.TrimStart('\\').Replace('\\', '/')))));
+            Assert.All(opened.Drivers, d => Assert.True(File.Exists(Path.Combine(opened.Path, d.InfFilePath.Replace('\\', '/').TrimStart('/')))));
+        }
+
+        [Fact]
+        public void WindowsExportWaitsForTheRegistrationThenPacksTheDriversOfTheChosenWindowsVersion()
+        {
+            Menu("backup");
+            Click(Left("backup_CreatePackage"));
+            // Windows 7, 32 bit.
+            Field<ComboBox>(ui.CurrentContent, "cmbWindows").SelectedIndex = 3;
+            Field<ComboBox>(ui.CurrentContent, "cmbArch").SelectedIndex = 1;
+            Click("nextButton1");
+            Assert.Equal("backup_WinExportSelectDrivers", ui.CurrentContent.Code);
+            Click("nextButton1");
+            Assert.Equal("backup_WinExportSelectFile", ui.CurrentContent.Code);
+            string package = Path.Combine(folder, "windows 7.dhu");
+            Answer(Field<FileDialog>(ui.CurrentContent, "saveFileDialog"), package);
+            Click("btnSelectFolder");
+            Click("nextButton");
+            Assert.Equal("settings_Registration", ui.CurrentContent.Code);
+
+            // Past the check, as the page goes on for a registered copy.
+            ui.UIRedirect("backup_WinExportDownloadDrivers");
+            Completed("backup_WinExportCompleted", "backup_WinExportSelectDrivers");
+            WaitWhile(() => ScreenBlocker.IsBlocked);
+
+            // The 32 bit network driver, and no USB driver, which the catalog has for 64 bit only.
+            BackupInfo opened = new BackupManager().OpenBackup(package);
+            Assert.Equal(new[] { "Contoso Display Adapter 8.17.12.5000", "Fabrikam Gigabit Ethernet Controller 1.5.0.1", "Northwind High Definition Audio 6.0.1.8000" },
+                opened.Drivers.Select(d => d.DeviceName + " " + d.CurrentDriverVersion).OrderBy(n => n));
+            Assert.All(opened.Drivers, d => Assert.True(File.Exists(Path.Combine(opened.Path, d.InfFilePath.Replace('\\', '/').TrimStart('/')))));
+        }
+
+        [Fact]
+        public void WindowsImportWaitsForTheRegistrationThenInstallsThePackagesDrivers()
+        {
+            // A package with the newer display driver, as the Windows export packs one.
+            string drivers = Path.Combine(folder, "package");
+            string display = Directory.CreateDirectory(Path.Combine(drivers, "Contoso Display Adapter")).FullName;
+            foreach (string file in Directory.GetFiles(Path.Combine(Machine.Root, "stubs", "server", "catalog", "contoso_display_8.17.12.5000")))
+                File.Copy(file, Path.Combine(display, Path.GetFileName(file)));
+            string package = Path.Combine(folder, "windows 7.dhu");
+            new BackupManager().CreateIndexBackup(new List<Driver> { new Driver
+            {
+                DeviceId = @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4&REV_02\4&1A2B3C4D&0&0010", DeviceName = "Contoso Display Adapter", Id = "Contoso Display Adapter",
+                InfFilePath = @"\Contoso Display Adapter\cdxdisp.inf", CurrentDriverVersion = "8.17.12.5000", CurrentDriverDate = new DateTime(2021, 6, 15),
+                HardwareIds = new[] { new HardwareId { Value = @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4" } }, Files = new string[0]
+            } }, package, drivers);
+
+            Menu("restore");
+            Click(Left("restore_OpenPackage"));
+            Answer(Field<FileDialog>(ui.CurrentContent, "openFileDialog"), package);
+            Click("btnSelectFolder");
+            Click("nextButton1");
+            Assert.Equal("settings_Registration", ui.CurrentContent.Code);
+
+            // Past the check, as the page goes on for a registered copy.
+            var restore = Field<RestoreControl>(ui.ContentControls["restore_OpenPackage"], "restoreControl");
+            restore.BackupFileName = package;
+            restore.StartRestore(InstallationType.Package);
+            Completed("restore_ImportCompleted", "restore_OpenPackage");
+            Assert.Equal("8.17.12.5000", DisplayDriver().CurrentDriverVersion);
         }
 
         private void BackUp(string type, string file = null)
