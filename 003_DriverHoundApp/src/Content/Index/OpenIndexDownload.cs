@@ -14,7 +14,6 @@ using Cytebex.DriverHound.DataHolder;
 using Cytebex.DriverHound.DataHolder.DataAccess;
 
 using Cytebex.DriverHound.DriverStore;
-using Cytebex.DriverHound.CommonEntities;
 using Cytebex.Utils.Log;
 using Cytebex.Utils.UILib;
 using DriverHoundApp.Helpers;
