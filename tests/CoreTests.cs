@@ -10,7 +10,6 @@ using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.Index;
 using Cytebex.DriverHound.Managers;
-using Cytebex.Utils.Log;
 using Xunit;
 
 namespace DriverHound.Tests
@@ -143,48 +142,6 @@ namespace DriverHound.Tests
             Assert.All(groups, g => Assert.True(File.Exists(CategoryManager.IconForCategory(g.Icon))));
             DeviceCategory display = CategoryManager.GetSystemCategories(ScanType.Backup).Single(c => c.Name == "Display");
             Assert.Equal(groups[0].DeviceCategories[0].Id, "{" + display.Id + "}");
-        }
-
-        [Fact]
-        public void DriverRestoreRollsAnInstalledDriverBackToThePreviousOne()
-        {
-            // A machine of its own, since the install and the rollback change it.
-            string machine = Environment.GetEnvironmentVariable("DH_MACHINE");
-            using (var copy = new Machine())
-            {
-                Environment.SetEnvironmentVariable("DH_MACHINE", copy.Folder);
-                Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(copy.Folder, "Windows"));
-                try
-                {
-                    LoggerConfiguration.RootFolder = Path.GetDirectoryName(NewTempPath("logs"));
-                    LoggerConfiguration.ApplicationVersion = new Version(2, 1);
-                    Logger.Initialize();
-                    AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
-                    DriverInstaller.DPInstPath = AppPathes.GetPath(ItemType.DriverInstallerPath);
-                    string package = Path.Combine(Machine.Root, "stubs", "server", "catalog", "contoso_display_8.17.12.5000", "cdxdisp.inf");
-                    bool reboot;
-                    int status;
-
-                    Assert.True(DriverInstaller.InstallDriver("17", package, out reboot, "Contoso Display Adapter", out status, @"PCI\VEN_1AB4&DEV_0A10&SUBSYS_00011AB4"));
-                    Device display = ScanDisplay();
-                    Assert.Equal("8.17.12.5000", display.CurrentDriver.CurrentDriverVersion);
-
-                    Assert.True(DriverRestore.Restore(display, out reboot));
-                    Assert.Equal("8.15.10.2000", ScanDisplay().CurrentDriver.CurrentDriverVersion);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("DH_MACHINE", machine);
-                    Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine, "Windows"));
-                }
-            }
-        }
-
-        private static Device ScanDisplay()
-        {
-            CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
-            return DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false)
-                .SearchResults["Win32_VideoController"].Single();
         }
 
         [Fact]

@@ -111,7 +111,7 @@ namespace DriverHound.Tests
             Assert.Equal("settings_Registration", ui.CurrentContent.Code);
             Assert.DoesNotContain("dpinst", machine.ToolsLog);
 
-            // A folder where the display driver's file goes keeps its package from installing.
+            // A folder where the display driver's file goes leaves its new driver unable to start.
             Directory.CreateDirectory(Path.Combine(machine.Folder, "Windows", "System32", "drivers", "cdxdisp.sys"));
             var pages = new List<string>();
             ui.OnRedirected += (s, e) => pages.Add(ui.CurrentContent.Code);
@@ -122,7 +122,10 @@ namespace DriverHound.Tests
             Assert.Equal(new[] { "driverScan_Download", "driverScan_Install", "driverScan_FinishInstallation", "driverScan_Completed", "driverScan_Scan" }, pages.Distinct());
             Dictionary<string, Device> devices = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories())
                 .SearchResults.Values.SelectMany(d => d).ToDictionary(d => d.Name);
+            // The finishing page rolled the display back to the driver it had.
+            Assert.Contains(@"dpinst /u", machine.ToolsLog);
             Assert.Equal("8.15.10.2000", devices[Display].CurrentDriver.CurrentDriverVersion);
+            Assert.False(devices[Display].HasProblem);
             Assert.Equal("1.4.3.2", devices[Ethernet].CurrentDriver.CurrentDriverVersion);
             Assert.Equal("1.16.61.1", devices[Usb].CurrentDriver.CurrentDriverVersion);
             // The drivers replaced were backed up first, with a restore point.

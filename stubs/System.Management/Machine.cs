@@ -145,16 +145,17 @@ namespace System.Management
 
 		/// <summary>
 		/// What Win32_PnPEntity and the device classes (Win32_VideoController ...) have in common.
-		/// A device without a driver reports problem 28 (its drivers are not installed).
+		/// A device without a driver reports problem 28 (its drivers are not installed), one with a
+		/// driver the problem the driver tools left on it (ConfigManagerErrorCode), if any.
 		/// </summary>
 		private static Dictionary<string, object> DeviceProperties(XElement device)
 		{
 			var properties = Typed(device, "Name", "PNPDeviceID", "Manufacturer");
-			bool hasDriver = device.Element("driver") != null;
+			uint problem = device.Element("driver") == null ? 28u : ((uint?)device.Attribute("ConfigManagerErrorCode") ?? 0u);
 			properties["DeviceID"] = (string)device.Attribute("PNPDeviceID");
 			properties["Description"] = (string)device.Attribute("Name");
-			properties["ConfigManagerErrorCode"] = hasDriver ? 0u : 28u;
-			properties["Status"] = hasDriver ? "OK" : "Error";
+			properties["ConfigManagerErrorCode"] = problem;
+			properties["Status"] = problem == 0 ? "OK" : "Error";
 			return properties;
 		}
 
