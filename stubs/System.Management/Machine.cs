@@ -97,6 +97,7 @@ namespace System.Management
 				throw new ManagementException("Invalid namespace");
 
 			var devices = machine.Elements("device").Where(d => (string)d.Attribute("present") != "false").ToList();
+			var ofClass = devices.Where(d => className.Equals((string)d.Attribute("class"), StringComparison.OrdinalIgnoreCase)).ToList();
 			if (className.Equals("Win32_PnPEntity", StringComparison.OrdinalIgnoreCase))
 			{
 				foreach (XElement device in devices)
@@ -127,9 +128,9 @@ namespace System.Management
 					result.Add(new ManagementObject(ns, "Win32_PnPSignedDriver", properties));
 				}
 			}
-			else if (devices.Any(d => className.Equals((string)d.Attribute("class"), StringComparison.OrdinalIgnoreCase)))
+			else if (ofClass.Count > 0)
 			{
-				foreach (XElement device in devices.Where(d => className.Equals((string)d.Attribute("class"), StringComparison.OrdinalIgnoreCase)))
+				foreach (XElement device in ofClass)
 					result.Add(new ManagementObject(ns, className, DeviceProperties(device)));
 			}
 			else

@@ -194,7 +194,8 @@ def find_updates(request, host):
     ignores = child(request, "Ignores")
     ignored_devices = set(text(d, "DeviceId") for d in items(ignores, "Drivers")) - {None}
     ignored_ids = set((text(h, "Value") or "").upper() for h in items(ignores, "Hardware"))
-    packages = catalog()
+    # The models that apply to the PC, of each package, once for every device.
+    offers = [(package, list(package.models(arch.lower(), os_version))) for package in catalog()]
     answer = []
     for device in items(request, "Devices"):
         driver = child(device, "CurrentDriver")
@@ -204,8 +205,8 @@ def find_updates(request, host):
         ids = [i for i in device_ids(device) if i not in ignored_ids]
         current = (version_key(text(driver, "CurrentDriverVersion")), parse_date(text(driver, "CurrentDriverDate")) or datetime.date.min)
         best = None
-        for package in packages:
-            for description, hwid in package.models(arch.lower(), os_version):
+        for package, models in offers:
+            for description, hwid in models:
                 if hwid.upper() in ids:
                     offer = (version_key(package.version), package.date)
                     if offer > current and (best is None or offer > best[0]):
