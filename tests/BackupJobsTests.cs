@@ -20,6 +20,7 @@ using DriverHoundApp;
 using DriverHoundApp.Helpers;
 using DriverHoundApp.Navigation;
 using Xunit;
+using static DriverHound.Tests.Forms;
 using Timer = System.Windows.Forms.Timer;
 
 namespace DriverHound.Tests
@@ -32,8 +33,8 @@ namespace DriverHound.Tests
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "dh-backup-" + Guid.NewGuid().ToString("N"));
         private readonly string userData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        private readonly string machine = Environment.GetEnvironmentVariable("DH_MACHINE");
-        private readonly Machine copy = new Machine();
+        // A machine of its own, since the jobs change its drivers and disc.
+        private readonly Machine copy = new Machine().Use();
         private readonly IUIManager ui;
         private readonly DHForm form;
         private readonly SynchronizationContext context = SynchronizationContext.Current;
@@ -41,9 +42,6 @@ namespace DriverHound.Tests
         public BackupJobsTests()
         {
             Directory.CreateDirectory(folder);
-            // A machine of its own, since the jobs change its drivers and disc.
-            Environment.SetEnvironmentVariable("DH_MACHINE", copy.Folder);
-            Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(copy.Folder, "Windows"));
             // The user's data (backups and their list) inside the test's folder.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
@@ -52,7 +50,7 @@ namespace DriverHound.Tests
             ui = UIManager.Instance;
             form = new DHForm(new string[0]);
             form.Show();
-            var advertisements = (BackgroundWorker)typeof(DHForm).GetField("advertisementsWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var advertisements = Field<BackgroundWorker>(form, "advertisementsWorker");
             WaitWhile(() => advertisements.IsBusy);
         }
 
@@ -61,8 +59,6 @@ namespace DriverHound.Tests
             form.Dispose();
             SynchronizationContext.SetSynchronizationContext(context);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
-            Environment.SetEnvironmentVariable("DH_MACHINE", machine);
-            Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine, "Windows"));
             copy.Dispose();
             Directory.Delete(folder, true);
         }
@@ -359,13 +355,13 @@ namespace DriverHound.Tests
             {
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
-                    if (answered != null && dialog == Field<Form>(answered, "form", typeof(CommonDialog)))
+                    if (answered != null && dialog == Field<Form>(answered, "form"))
                     {
                         Button ok;
                         if (answered is FileDialog)
                         {
-                            Field<ComboBox>(answered, "fileNameComboBox", typeof(FileDialog)).Text = answer;
-                            ok = Field<Button>(answered, "openSaveButton", typeof(FileDialog));
+                            Field<ComboBox>(answered, "fileNameComboBox").Text = answer;
+                            ok = Field<Button>(answered, "openSaveButton");
                         }
                         else
                         {
@@ -390,11 +386,6 @@ namespace DriverHound.Tests
                 Thread.Sleep(20);
             }
             closer.Stop();
-        }
-
-        private static T Field<T>(object owner, string name, Type type = null)
-        {
-            return (T)(type ?? owner.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
     }
 }

@@ -20,6 +20,7 @@ using Cytebex.Utils.UILib;
 using DriverHoundApp;
 using DriverHoundApp.Helpers;
 using Xunit;
+using static DriverHound.Tests.Forms;
 using Timer = System.Windows.Forms.Timer;
 
 namespace DriverHound.Tests
@@ -35,31 +36,26 @@ namespace DriverHound.Tests
         private const string Ethernet = "Fabrikam Gigabit Ethernet Controller";
         private const string Usb = "Woodgrove USB 3.0 eXtensible Host Controller";
 
-        private readonly Machine machine = new Machine();
-        private readonly string previousMachine = Environment.GetEnvironmentVariable("DH_MACHINE");
+        private readonly Machine machine = new Machine().Use();
         private readonly string previousUserData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly IUIManager ui;
         private readonly DHForm form;
 
         public DriverJobsTests()
         {
-            Environment.SetEnvironmentVariable("DH_MACHINE", machine.Folder);
-            Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine.Folder, "Windows"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(machine.Folder, "user"));
             typeof(UIManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Program.Initialize(new string[0]);
             ui = UIManager.Instance;
             form = new DHForm(new string[0]);
             form.Show();
-            var advertisements = (BackgroundWorker)typeof(DHForm).GetField("advertisementsWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var advertisements = Field<BackgroundWorker>(form, "advertisementsWorker");
             RunWhile(() => advertisements.IsBusy, DialogResult.Cancel);
         }
 
         public void Dispose()
         {
             form.Dispose();
-            Environment.SetEnvironmentVariable("DH_MACHINE", previousMachine);
-            Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(previousMachine, "Windows"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousUserData);
             machine.Dispose();
         }
@@ -156,7 +152,7 @@ namespace DriverHound.Tests
 
         private static string[] Counts(Control results)
         {
-            var grid = (DataGridView)typeof(Cytebex.DriverHound.UI.LastScanControl).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(results);
+            var grid = Field<DataGridView>(results, "grid");
             return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value + " " + r.Cells[2].Value).ToArray();
         }
 
@@ -220,11 +216,6 @@ namespace DriverHound.Tests
         {
             var tree = Field<TreeView>(ui.CurrentContent, "treeUpdates");
             return tree.Nodes.Cast<TreeNode>().SelectMany(c => c.Nodes.Cast<TreeNode>()).Select(n => (string)n.Tag).ToArray();
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         /// <summary>Clicks as the user would and runs the window until the page has done its work.</summary>

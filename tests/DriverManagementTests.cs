@@ -84,25 +84,14 @@ namespace DriverHound.Tests
 
         private static void OnOwnMachine(Action<string> test)
         {
-            string machine = Environment.GetEnvironmentVariable("DH_MACHINE");
-            using (var copy = new Machine())
+            using (var copy = new Machine().Use())
             {
-                Environment.SetEnvironmentVariable("DH_MACHINE", copy.Folder);
-                Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(copy.Folder, "Windows"));
-                try
-                {
-                    LoggerConfiguration.RootFolder = Path.Combine(copy.Folder, "Logs");
-                    LoggerConfiguration.ApplicationVersion = new Version(2, 1);
-                    Logger.Initialize();
-                    AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
-                    DriverRemover.ToolPath = AppPathes.GetPath(ItemType.DriverRemoverPath);
-                    test(copy.Folder);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("DH_MACHINE", machine);
-                    Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine, "Windows"));
-                }
+                LoggerConfiguration.RootFolder = Path.Combine(copy.Folder, "Logs");
+                LoggerConfiguration.ApplicationVersion = new Version(2, 1);
+                Logger.Initialize();
+                AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
+                DriverRemover.ToolPath = AppPathes.GetPath(ItemType.DriverRemoverPath);
+                test(copy.Folder);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -30,6 +31,45 @@ namespace DriverHound.Tests
             control.CreateControl();
             InvokeControl.SetValue(null, control);
             SynchronizationContext.SetSynchronizationContext(context);
+        }
+    }
+
+    /// <summary>What the tests of the pages and forms do to them.</summary>
+    public static class Forms
+    {
+        /// <summary>The value of a non-public field, declared by the owner's type or a base type.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Runs the form's message loop until it closes (at most a minute), so that background work
+        /// reports back on this thread.
+        /// </summary>
+        public static void Run(Form form)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            using (var timeout = new System.Windows.Forms.Timer { Interval = 60000 })
+            {
+                timeout.Tick += (s, e) => form.Close();
+                timeout.Start();
+                try
+                {
+                    Application.Run(form);
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(previous);
+                }
+            }
         }
     }
 }

@@ -14,6 +14,8 @@ namespace DriverHound.Tests
 
         public string Folder { get; private set; }
 
+        private string previous;
+
         public Machine()
         {
             Folder = Path.Combine(Path.GetTempPath(), "dh-machine-" + Guid.NewGuid().ToString("N"));
@@ -47,9 +49,28 @@ namespace DriverHound.Tests
             }
         }
 
+        /// <summary>
+        /// Makes this the machine of the tests' own process (DH_MACHINE, SystemRoot) until it is
+        /// disposed.
+        /// </summary>
+        public Machine Use()
+        {
+            previous = Environment.GetEnvironmentVariable("DH_MACHINE");
+            SetMachine(Folder);
+            return this;
+        }
+
         public void Dispose()
         {
+            if (previous != null)
+                SetMachine(previous);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+
+        private static void SetMachine(string folder)
+        {
+            Environment.SetEnvironmentVariable("DH_MACHINE", folder);
+            Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(folder, "Windows"));
         }
 
         private static void Copy(string from, string to)

@@ -17,6 +17,7 @@ using DriverHoundApp.Helpers;
 using DriverHoundApp.Navigation;
 using Microsoft.Win32;
 using Xunit;
+using static DriverHound.Tests.Forms;
 using AppRegistration = DriverHoundApp.AppRegistration;
 using Timer = System.Windows.Forms.Timer;
 
@@ -31,7 +32,7 @@ namespace DriverHound.Tests
             using (var form = new DHForm(new string[0]))
             {
                 form.Show();
-                var advertisements = (BackgroundWorker)typeof(DHForm).GetField("advertisementsWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var advertisements = Field<BackgroundWorker>(form, "advertisementsWorker");
                 WaitAnsweringDialogs(() => advertisements.IsBusy);
                 // An unregistered copy opens on the scan page.
                 Assert.Equal("driverScan_Scan", ui.CurrentContent.Code);

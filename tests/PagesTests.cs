@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using CommonUtils.SchedTasks;
 using Cytebex.Common.Scheduler.UI;
@@ -9,6 +8,7 @@ using DriverHoundApp;
 using DriverHoundApp.Content.DX;
 using DriverHoundApp.Content.Settings;
 using Xunit;
+using static DriverHound.Tests.Forms;
 
 namespace DriverHound.Tests
 {
@@ -83,37 +83,9 @@ namespace DriverHound.Tests
             Assert.True(offered);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static void Call(object owner, string handler)
         {
             owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { owner, EventArgs.Empty });
-        }
-
-        /// <summary>
-        /// Runs the form's message loop until it closes (at most a minute), so that background work
-        /// reports back on this thread.
-        /// </summary>
-        private static void Run(Form form)
-        {
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            using (var timeout = new System.Windows.Forms.Timer { Interval = 60000 })
-            {
-                timeout.Tick += (s, e) => form.Close();
-                timeout.Start();
-                try
-                {
-                    Application.Run(form);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-            }
         }
     }
 }

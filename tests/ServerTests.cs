@@ -126,40 +126,29 @@ namespace DriverHound.Tests
         public void TheDownloadedPackageOfAnUpdateInstallsWithDpinst()
         {
             // A machine of its own, since the install changes it.
-            string machine = Environment.GetEnvironmentVariable("DH_MACHINE");
-            using (var copy = new Machine())
+            using (new Machine().Use())
             {
-                Environment.SetEnvironmentVariable("DH_MACHINE", copy.Folder);
-                Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(copy.Folder, "Windows"));
-                try
-                {
-                    string folder = NewTempFolder();
-                    LoggerConfiguration.RootFolder = Path.Combine(folder, "logs");
-                    LoggerConfiguration.ApplicationVersion = new Version(2, 1);
-                    Logger.Initialize();
-                    DriverUpdate update = new Connection().CheckNewDrivers(string.Empty, ScanRequest(), false).DeviceDrivers
-                        .Single(u => u.Name == "Woodgrove USB 3.0 eXtensible Host Controller");
+                string folder = NewTempFolder();
+                LoggerConfiguration.RootFolder = Path.Combine(folder, "logs");
+                LoggerConfiguration.ApplicationVersion = new Version(2, 1);
+                Logger.Initialize();
+                DriverUpdate update = new Connection().CheckNewDrivers(string.Empty, ScanRequest(), false).DeviceDrivers
+                    .Single(u => u.Name == "Woodgrove USB 3.0 eXtensible Host Controller");
 
-                    var task = new SequentialDownloadTask { URL = update.DownloadUrl, Location = Path.Combine(folder, "usb.zip") };
-                    var downloaded = new ManualResetEvent(false);
-                    var downloader = new SequentialDownloader();
-                    downloader.OnDownloadStateChange += t => { if (t.Status == SequentialDownloadTaskStatus.FINISHED || t.Status == SequentialDownloadTaskStatus.FAILED) downloaded.Set(); };
-                    downloader.AddDownload(task);
-                    Assert.True(downloaded.WaitOne(60000));
-                    Assert.Equal(SequentialDownloadTaskStatus.FINISHED, task.Status);
-                    ZipUtil.UnZipFiles(task.Location, Path.Combine(folder, "usb"), string.Empty, true);
-                    DriverInstaller.DPInstPath = AppPathes.GetPath(ItemType.DriverInstallerPath);
-                    bool reboot;
-                    int status;
+                var task = new SequentialDownloadTask { URL = update.DownloadUrl, Location = Path.Combine(folder, "usb.zip") };
+                var downloaded = new ManualResetEvent(false);
+                var downloader = new SequentialDownloader();
+                downloader.OnDownloadStateChange += t => { if (t.Status == SequentialDownloadTaskStatus.FINISHED || t.Status == SequentialDownloadTaskStatus.FAILED) downloaded.Set(); };
+                downloader.AddDownload(task);
+                Assert.True(downloaded.WaitOne(60000));
+                Assert.Equal(SequentialDownloadTaskStatus.FINISHED, task.Status);
+                ZipUtil.UnZipFiles(task.Location, Path.Combine(folder, "usb"), string.Empty, true);
+                DriverInstaller.DPInstPath = AppPathes.GetPath(ItemType.DriverInstallerPath);
+                bool reboot;
+                int status;
 
-                    Assert.True(DriverInstaller.InstallDriver(update.DriverId, Path.Combine(folder, "usb", update.RunFile), out reboot, update.Name, out status, update.InstallHwid));
-                    Assert.DoesNotContain(new Connection().CheckNewDrivers(string.Empty, ScanRequest(), false).DeviceDrivers, u => u.DeviceId == update.DeviceId);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("DH_MACHINE", machine);
-                    Environment.SetEnvironmentVariable("SystemRoot", Path.Combine(machine, "Windows"));
-                }
+                Assert.True(DriverInstaller.InstallDriver(update.DriverId, Path.Combine(folder, "usb", update.RunFile), out reboot, update.Name, out status, update.InstallHwid));
+                Assert.DoesNotContain(new Connection().CheckNewDrivers(string.Empty, ScanRequest(), false).DeviceDrivers, u => u.DeviceId == update.DeviceId);
             }
         }
     }

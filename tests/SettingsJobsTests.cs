@@ -21,6 +21,7 @@ using DriverHoundApp.Dialogs;
 using DriverHoundApp.Helpers;
 using DriverHoundApp.Navigation;
 using Xunit;
+using static DriverHound.Tests.Forms;
 using AppRegistration = DriverHoundApp.AppRegistration;
 using Timer = System.Windows.Forms.Timer;
 
@@ -412,17 +413,6 @@ namespace DriverHound.Tests
                     Thread.Sleep(20);
                 }
             }, answer);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (field != null)
-                    return (T)field.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Cytebex.DriverHound.CommonEntities;
 using Cytebex.DriverHound.DataAccess;
@@ -15,6 +14,7 @@ using Cytebex.DriverHound.UI;
 using Cytebex.DriverHound.UI.Scan;
 using Cytebex.DriverHound.UI.Tree;
 using Xunit;
+using static DriverHound.Tests.Forms;
 
 namespace DriverHound.Tests
 {
@@ -154,29 +154,6 @@ namespace DriverHound.Tests
         private static string[] Rows(DataGridView grid)
         {
             return grid.Rows.Cast<DataGridViewRow>().Select(row => string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => cell.Value))).ToArray();
-        }
-
-        /// <summary>
-        /// Runs the form's message loop until it closes (at most a minute), so that background work
-        /// reports back on this thread.
-        /// </summary>
-        private static void Run(Form form)
-        {
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            using (var timeout = new System.Windows.Forms.Timer { Interval = 60000 })
-            {
-                timeout.Tick += (s, e) => form.Close();
-                timeout.Start();
-                try
-                {
-                    Application.Run(form);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-            }
         }
     }
 }
