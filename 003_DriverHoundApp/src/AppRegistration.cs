@@ -129,6 +129,20 @@ namespace DriverHoundApp
             return CurrentState;
         }
 
+        /// <summary>
+        /// Sets the state and tells the menus and links when the copy turns registered or stops
+        /// being so.
+        /// </summary>
+        public static void SetState(RegistartionState state)
+        {
+            bool wasRegistered = CurrentState == RegistartionState.Registered;
+            CurrentState = state;
+            if (state == RegistartionState.Registered && !wasRegistered)
+                InvokeRegistrationSucceded();
+            else if (state != RegistartionState.Registered && wasRegistered)
+                InvokeUnregistrationSucceded();
+        }
+
         public static void UpdateRegistrationState(string key, bool registered)
         {
             if (registered) LicenseKey = key;

@@ -51,14 +51,14 @@ namespace DriverHoundApp
 			if (Cytebex.DriverHound.Configuration.AppPathes.ReadAppDashboardRegistryValue("LicenseKey") != null)
 			{
 				// The answer's event sets the state, now or when the activation retries later.
-				ActivationContext.Current.SerialKeyValid += args => SetRegistrationState(RegistartionState.Registered);
-				ActivationContext.Current.SerialKeyNearExpiration += args => SetRegistrationState(RegistartionState.Registered);
-				ActivationContext.Current.SerialKeyValidAndActivationJustOccured += args => SetRegistrationState(RegistartionState.Registered);
-				ActivationContext.Current.SerialKeyInvalid += args => SetRegistrationState(RegistartionState.Unregistered);
-				ActivationContext.Current.SerialKeyBlocked += args => SetRegistrationState(RegistartionState.Unregistered);
-				ActivationContext.Current.SerialKeyExistAndDeactivationJustOccured += args => SetRegistrationState(RegistartionState.Unregistered);
-				ActivationContext.Current.SerialKeyExpired += args => SetRegistrationState(RegistartionState.Expired);
-				ActivationContext.Current.NumberOfActivationsExceeded += args => SetRegistrationState(RegistartionState.Exhausted);
+				ActivationContext.Current.SerialKeyValid += args => AppRegistration.SetState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyNearExpiration += args => AppRegistration.SetState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyValidAndActivationJustOccured += args => AppRegistration.SetState(RegistartionState.Registered);
+				ActivationContext.Current.SerialKeyInvalid += args => AppRegistration.SetState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyBlocked += args => AppRegistration.SetState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyExistAndDeactivationJustOccured += args => AppRegistration.SetState(RegistartionState.Unregistered);
+				ActivationContext.Current.SerialKeyExpired += args => AppRegistration.SetState(RegistartionState.Expired);
+				ActivationContext.Current.NumberOfActivationsExceeded += args => AppRegistration.SetState(RegistartionState.Exhausted);
 				ActivationContext.Current.ActivateInstance(ActivationService.Product.DriverHound,
 					(string)Cytebex.DriverHound.Configuration.AppPathes.ReadAppDashboardRegistryValue("LicenseKey"), Cytebex.DriverHound.Configuration.AppPathes.UserLocalDataPath, true);
 			}
@@ -66,19 +66,6 @@ namespace DriverHoundApp
 				AppRegistration.CurrentState = RegistartionState.Unregistered;
 
 			this.MainForm = new DHForm(Environment.GetCommandLineArgs());
-		}
-
-		/// <summary>
-		/// Tells the menus and links when the copy turns registered or stops being so.
-		/// </summary>
-		private static void SetRegistrationState(RegistartionState state)
-		{
-			bool wasRegistered = AppRegistration.CurrentState == RegistartionState.Registered;
-			AppRegistration.CurrentState = state;
-			if (state == RegistartionState.Registered && !wasRegistered)
-				AppRegistration.InvokeRegistrationSucceded();
-			else if (state != RegistartionState.Registered && wasRegistered)
-				AppRegistration.InvokeUnregistrationSucceded();
 		}
 	}
 }

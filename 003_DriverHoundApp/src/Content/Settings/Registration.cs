@@ -76,8 +76,7 @@ namespace DriverHoundApp.Content.Settings
 			}
 
 			AppRegistration.UpdateRegistrationState(key, true);
-			AppRegistration.CurrentState = RegistartionState.Registered;
-			AppRegistration.InvokeRegistrationSucceded();
+			AppRegistration.SetState(RegistartionState.Registered);
 			AppRegistration.CompleteRegistration();
 			ShowState("Thank you for registering DriverHound.");
 		}
