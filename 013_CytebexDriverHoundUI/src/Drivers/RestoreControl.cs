@@ -22,7 +22,21 @@ namespace Cytebex.DriverHound.UI.Drivers {
 
         public bool IsRebootRequired { get; private set; }
 
-        public string BackupFileName { get; set; }
+        private string backupFileName;
+
+        /// <summary>
+        /// The backup file to restore. The backup is opened from it when a restore starts, so a new
+        /// file drops the backup opened from the last one.
+        /// </summary>
+        public string BackupFileName
+        {
+            get { return backupFileName; }
+            set
+            {
+                backupFileName = value;
+                Backup = null;
+            }
+        }
 
         public bool CreateRollbackPoint { get; set; }
 

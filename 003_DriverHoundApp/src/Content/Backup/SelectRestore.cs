@@ -49,9 +49,6 @@ namespace DriverHoundApp.Content.Backup
             {
                 case Cytebex.DriverHound.CommonEntities.BackupType.CD:
                 case Cytebex.DriverHound.CommonEntities.BackupType.File:
-                    // The restore control opens the file only when it holds no backup, so the one
-                    // of an earlier restore is dropped.
-                    restoreControl.Backup = null;
                     // With no preselected file the user picks one. Cancelling unblocks the screen
                     // and goes back to the restore screen.
                     if (String.IsNullOrEmpty(DataHolder.BackupSelectedFile))

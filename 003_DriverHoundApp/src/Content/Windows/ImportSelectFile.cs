@@ -194,9 +194,6 @@ namespace DriverHoundApp.Content.Windows
 
             DriverHoundApp.Helpers.ScreenBlocker.MakeInactive("Installing Windows Package, Please Wait...");
             restoreControl.BackupFileName = Cytebex.DriverHound.DataHolder.DataHolder.ImportSelectedFile;
-            // The restore control opens the file only when it holds no backup, so the package of
-            // an earlier install is dropped.
-            restoreControl.Backup = null;
             // The path is cleared only after it is handed to the restore control. A later visit to
             // this screen then starts with no package.
             Cytebex.DriverHound.DataHolder.DataHolder.ImportSelectedFile = String.Empty;
