@@ -268,16 +268,8 @@ namespace Cytebex.DriverHound.DriverManagement
         /// Returns a list of devices for the given class
         /// </summary>
         /// <param name="deviceClass"></param>
+        /// <param name="allDevices">Devices that have no signed driver are kept too, without a driver.</param>
         /// <returns></returns>
-        protected List<Device> GetDevices(string deviceClass)
-        {
-            return GetDevices(deviceClass, false);
-        }
-
-        /// <summary>
-        /// Returns a list of devices for the given class; with allDevices, devices that have no
-        /// signed driver are kept too, without a driver.
-        /// </summary>
         protected List<Device> GetDevices(string deviceClass, bool allDevices)
         {
             List<Device> devices = this.GetDevicesForClass(deviceClass);

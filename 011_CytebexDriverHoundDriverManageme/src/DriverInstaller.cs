@@ -68,7 +68,15 @@ namespace Cytebex.DriverHound.DriverManagement
 		    
 			dpInstStatus = installProcess.ExitCode;
 
-			byte[] bytes = BitConverter.GetBytes(installProcess.ExitCode);
+			return ReadExitCode(installProcess.ExitCode, out needsRestart);
+		}
+
+		/// <summary>
+		/// Reads dpinst's exit code: whether a package was done, and whether a restart is needed.
+		/// </summary>
+		internal static bool ReadExitCode(int exitCode, out bool needsRestart)
+		{
+			byte[] bytes = BitConverter.GetBytes(exitCode);
 
 			// Get the bit flags for needing restart or not
 			bool success = (bytes[0] > 0);

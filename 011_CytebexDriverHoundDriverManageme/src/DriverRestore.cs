@@ -34,11 +34,7 @@ namespace Cytebex.DriverHound.DriverManagement
             proc.Start();
             proc.WaitForExit();
 
-            // The exit code is read as DriverInstaller reads it: the low byte counts the packages
-            // done, bit 0x40 of the high byte asks for a restart.
-            byte[] bytes = BitConverter.GetBytes(proc.ExitCode);
-            rebootRequired = (bytes[3] & 0x40) != 0;
-            return bytes[0] > 0;
+            return DriverInstaller.ReadExitCode(proc.ExitCode, out rebootRequired);
         }
     }
 }

@@ -108,6 +108,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
             bi.Date = DateTime.Now;
             bi.InstanceID = AppPathes.InstanceID;
             string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string infFolder = Path.Combine(SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf");
 
             foreach (Driver driver in drivers)
             {
@@ -140,7 +141,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 
                 // The INF is parsed from the path saved before the rewrite above; parsing after it
                 // would read a relative path. A bare INF name is one of the Windows inf folder.
-                DriverInf inf = DriverInf.Parse(Path.Combine(Path.Combine(SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf"), infName));
+                DriverInf inf = DriverInf.Parse(Path.Combine(infFolder, infName));
                 Dictionary<string, string> driverFiles = inf.GetDriverFiles(driver);
 
                 // Files from nested INFs are added only when their key is new, so the main INF's
