@@ -28,14 +28,7 @@ namespace DHAgent
             AppPathes.ApplicationPath = Application.StartupPath;
             object registrationValue = AppPathes.ReadAppDashboardRegistryValue("LicenseKey");
 
-            LoggerConfiguration.ApplicationCode = LoggerSettings.ApplicationCode;
-            LoggerConfiguration.InstanceID = AppPathes.InstanceID;
-            LoggerConfiguration.Serial = Convert.ToString(registrationValue);
-            LoggerConfiguration.RootFolder = AppPathes.GetPath(ItemType.LoggerFolderPath);
-            LoggerConfiguration.UploadFullLogURL = LoggerSettings.UploadFullLogURL;
-            LoggerConfiguration.UploadFormFileName = LoggerSettings.UploadFormFileName;
-            LoggerConfiguration.ApplicationVersion = new Version(AppSettings.ProductVersion);
-            Logger.Initialize();
+            LoggerSettings.InitializeLogger(Convert.ToString(registrationValue));
 
             ActivationContext.Current.SerialKeyInvalid += OnSerialKeyInvalid;
             if (registrationValue == null)

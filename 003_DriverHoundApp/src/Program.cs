@@ -8,7 +8,6 @@ using Cytebex.DriverHound.Configuration;
 using Cytebex.DriverHound.DataHolder;
 using Cytebex.DriverHound.DataHolder.DataAccess;
 using Cytebex.DriverHound.DriverManagement;
-using Cytebex.Utils.Log;
 
 namespace DriverHoundApp
 {
@@ -35,14 +34,7 @@ namespace DriverHoundApp
 			// the program elsewhere.
 			Environment.CurrentDirectory = AppPathes.ApplicationPath;
 
-			LoggerConfiguration.ApplicationCode = LoggerSettings.ApplicationCode;
-			LoggerConfiguration.InstanceID = AppPathes.InstanceID;
-			LoggerConfiguration.Serial = AppRegistration.LicenseKey;
-			LoggerConfiguration.RootFolder = AppPathes.GetPath(ItemType.LoggerFolderPath);
-			LoggerConfiguration.UploadFullLogURL = LoggerSettings.UploadFullLogURL;
-			LoggerConfiguration.UploadFormFileName = LoggerSettings.UploadFormFileName;
-			LoggerConfiguration.ApplicationVersion = new Version(AppSettings.ProductVersion);
-			Logger.Initialize();
+			LoggerSettings.InitializeLogger(AppRegistration.LicenseKey);
 			ApplicationEvents.Initialize();
 
 			CategoryManager.CategoriesFilePath = AppPathes.GetPath(ItemType.CategoriesFilePath);
