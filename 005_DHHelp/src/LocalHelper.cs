@@ -1,8 +1,3 @@
-using System;
-using Microsoft.Win32;
-using System.Text;
-using System.Windows.Forms;
-using System.Diagnostics;
 using CommonUtils;
 using CommonUtils.Registry;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using AutoUpdater.Utils;
 
 namespace AutoUpdater.Controls
 {
@@ -60,7 +61,7 @@ namespace AutoUpdater.Controls
             set
             {
                 state = value;
-                SendMessage(new HandleRef(this, Handle), PBM_SETSTATE, (IntPtr)(int)value, IntPtr.Zero);
+                WindowsUtil.SendMessage(new HandleRef(this, Handle), PBM_SETSTATE, (IntPtr)(int)value, IntPtr.Zero);
                 UpdateTaskbar();
             }
         }
@@ -106,9 +107,6 @@ namespace AutoUpdater.Controls
         private const int TBPF_NORMAL = 0x2;
         private const int TBPF_ERROR = 0x4;
         private const int TBPF_PAUSED = 0x8;
-
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        private static extern IntPtr SendMessage(HandleRef hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
         [ComImport, Guid("56FDF344-FD6D-11d0-958A-006097C9A090"), ClassInterface(ClassInterfaceType.None)]
         private class CTaskbarList
