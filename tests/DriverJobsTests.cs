@@ -134,6 +134,10 @@ namespace DriverHound.Tests
             Assert.Equal(devices[Display].Id, history.Drivers.Single(d => d.Result == DriverInstallationResult.Fail).DeviceID);
             Assert.Equal(2, history.Drivers.Count(d => d.Result == DriverInstallationResult.OK));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("DH_SERVER_DATA"), "driverstore", "results"), "*" + history.SessionID + ".xml"));
+            // The report's request is kept with the protocol files, as a scan's is.
+            string failed = ">" + history.Drivers.Single(d => d.Result == DriverInstallationResult.Fail).DriverID + "</DriverID>";
+            Assert.Contains(Directory.GetFiles(Path.Combine(AppPathes.GetPath(ItemType.LoggerFolderPath), "proto"), "InstallationResultRequest_*.xml").Select(File.ReadAllText),
+                reported => reported.Contains(history.SessionID) && reported.Contains(failed));
             Assert.Equal(Display, new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath)).IgnoredDriver.Single().Name);
             Assert.Contains("shutdown /r", machine.ToolsLog);
         }

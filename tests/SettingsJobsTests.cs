@@ -190,6 +190,21 @@ namespace DriverHound.Tests
                 Assert.Equal("DirectX 9.0 (4.9.0.904)", Field<Control>(UI.CurrentContent, "lblCurrentVer").Text);
                 Assert.Equal("DirectX End-User Runtime (June 2010) (9.29.1974.0)", Field<Control>(UI.CurrentContent, "lblLatestVer").Text);
                 Assert.True(Field<Control>(UI.CurrentContent, "lnkDownload").Visible);
+
+                // Served older than the installed version, a refresh shows the latest-version notice alone.
+                string served = Path.Combine(Machine.Root, "stubs", "server", "www", "dh.product-vendor.example", "directx.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(served));
+                File.WriteAllText(served, "<directx><version>4.0</version></directx>");
+                try
+                {
+                    Click(Field<Control>(UI.CurrentContent, "btnRefresh"));
+                    Wait(() => Field<Control>(UI.CurrentContent, "lblCurrentVer").Text == "Checking..." || Field<Control>(UI.CurrentContent, "lblLatestVer").Text == "Checking...");
+                    Assert.True(Field<Control>(UI.CurrentContent, "lblUpToDate").Visible && !Field<Control>(UI.CurrentContent, "lnkDownload").Visible);
+                }
+                finally
+                {
+                    Directory.Delete(Path.GetDirectoryName(served), true);
+                }
             }
         }
 

@@ -1,5 +1,7 @@
 namespace Cytebex.DriverHound.ClientConnection
 {
+    using System.IO;
+    using System.Xml.Serialization;
     using CommonEntities;
     using DriverStore;
 
@@ -39,6 +41,12 @@ namespace Cytebex.DriverHound.ClientConnection
                 dii.WindowsRollbackResultSpecified = true;
             }
 
+            // Listeners get the XML before the network call, as Connection does for a scan.
+            using (StringWriter sw = new StringWriter())
+            {
+                new XmlSerializer(typeof(InstallationResult)).Serialize(sw, result);
+                OnRequestSent(sw.ToString());
+            }
 
             DriverStoreService proxy = new DriverStoreService();
             // Throws when the service call fails; nothing here catches it.

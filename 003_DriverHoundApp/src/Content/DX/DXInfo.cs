@@ -224,6 +224,7 @@ namespace DriverHoundApp.Content.DX
 			// picks one.
 			lnkDownload.Visible = false;
 			lblUpToDate.Visible = false;
+			_versionCompleted = _latestCompleted = false;
 
 			lblCurrentVer.Text = "Checking...";
 			lblLatestVer.Text = "Checking...";
