@@ -100,6 +100,7 @@ namespace Cytebex.DriverHound.UI
             grid.RowTemplate.DefaultCellStyle.Font = new Font("Myriad Web Pro", 12f, FontStyle.Regular, GraphicsUnit.Pixel);
             grid.RowTemplate.DefaultCellStyle.ForeColor = Color.FromArgb(102, 102, 102);
             grid.RowTemplate.DefaultCellStyle.Padding = new Padding(3);
+            grid.RowTemplate.Height = 28;
             grid.ScrollBars = ScrollBars.None;
             grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             grid.Size = new Size(316, 169);
@@ -134,6 +135,7 @@ namespace Cytebex.DriverHound.UI
             totalGrid.RowTemplate.DefaultCellStyle.Font = new Font("Myriad Web Pro", 12f, FontStyle.Regular, GraphicsUnit.Pixel);
             totalGrid.RowTemplate.DefaultCellStyle.ForeColor = Color.Black;
             totalGrid.RowTemplate.DefaultCellStyle.Padding = new Padding(3);
+            totalGrid.RowTemplate.Height = 28;
             totalGrid.RowTemplate.DefaultCellStyle.SelectionBackColor = Color.White;
             totalGrid.RowTemplate.DefaultCellStyle.SelectionForeColor = Color.Black;
             totalGrid.ScrollBars = ScrollBars.Vertical;

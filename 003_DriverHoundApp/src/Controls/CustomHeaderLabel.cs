@@ -11,7 +11,7 @@ namespace DriverHoundApp.Controls
         public CustomHeaderLabel()
         {
             this.Font = new Font("Myriad Web Pro", 13, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.ForeColor = Color.FromArgb(0, 0, 101, 71);
+            this.ForeColor = Color.FromArgb(0, 101, 71);
         }
     }
 }

@@ -117,7 +117,7 @@ namespace DriverHoundApp.Content.DX
 			// 
 			this.lblUpToDate.AutoSize = true;
 			this.lblUpToDate.Font = new Drawing.Font("Myriad Web Pro", 12.5F, Drawing.FontStyle.Regular, Drawing.GraphicsUnit.Pixel);
-			this.lblUpToDate.ForeColor = Drawing.Color.FromArgb(0, 0x66, 0x66, 0x66);
+			this.lblUpToDate.ForeColor = Drawing.Color.FromArgb(0x66, 0x66, 0x66);
 			this.lblUpToDate.Location = new Drawing.Point(39, 143);
 			this.lblUpToDate.Name = "lblUpToDate";
 			this.lblUpToDate.Size = new Drawing.Size(0x99, 15);
@@ -129,7 +129,7 @@ namespace DriverHoundApp.Content.DX
 			// 
 			this.lblLatestVer.AutoSize = true;
 			this.lblLatestVer.Font = new Drawing.Font("Myriad Web Pro", 12.5F, Drawing.FontStyle.Regular, Drawing.GraphicsUnit.Pixel);
-			this.lblLatestVer.ForeColor = Drawing.Color.FromArgb(0, 0x66, 0x66, 0x66);
+			this.lblLatestVer.ForeColor = Drawing.Color.FromArgb(0x66, 0x66, 0x66);
 			this.lblLatestVer.Location = new Drawing.Point(0x95, 0x74);
 			this.lblLatestVer.Name = "lblLatestVer";
 			this.lblLatestVer.Size = new Drawing.Size(0, 15);
@@ -139,7 +139,7 @@ namespace DriverHoundApp.Content.DX
 			// 
 			this.label4.AutoSize = true;
 			this.label4.Font = new Drawing.Font("Myriad Web Pro", 12.5F, Drawing.FontStyle.Regular, Drawing.GraphicsUnit.Pixel);
-			this.label4.ForeColor = Drawing.Color.FromArgb(0, 0x66, 0x66, 0x66);
+			this.label4.ForeColor = Drawing.Color.FromArgb(0x66, 0x66, 0x66);
 			this.label4.Location = new Drawing.Point(39, 0x74);
 			this.label4.Name = "label4";
 			this.label4.Size = new Drawing.Size(0x56, 15);
@@ -150,7 +150,7 @@ namespace DriverHoundApp.Content.DX
 			// 
 			this.lblCurrentVer.AutoSize = true;
 			this.lblCurrentVer.Font = new Drawing.Font("Myriad Web Pro", 12.5F, Drawing.FontStyle.Regular, Drawing.GraphicsUnit.Pixel);
-			this.lblCurrentVer.ForeColor = Drawing.Color.FromArgb(0, 0x66, 0x66, 0x66);
+			this.lblCurrentVer.ForeColor = Drawing.Color.FromArgb(0x66, 0x66, 0x66);
 			this.lblCurrentVer.Location = new Drawing.Point(0x95, 0x5b);
 			this.lblCurrentVer.Name = "lblCurrentVer";
 			this.lblCurrentVer.Size = new Drawing.Size(0, 15);
@@ -160,7 +160,7 @@ namespace DriverHoundApp.Content.DX
 			// 
 			this.label1.AutoSize = true;
 			this.label1.Font = new Drawing.Font("Myriad Web Pro", 12.5F, Drawing.FontStyle.Regular, Drawing.GraphicsUnit.Pixel);
-			this.label1.ForeColor = Drawing.Color.FromArgb(0, 0x66, 0x66, 0x66);
+			this.label1.ForeColor = Drawing.Color.FromArgb(0x66, 0x66, 0x66);
 			this.label1.Location = new Drawing.Point(39, 0x5b);
 			this.label1.Name = "label1";
 			this.label1.Size = new Drawing.Size(100, 15);

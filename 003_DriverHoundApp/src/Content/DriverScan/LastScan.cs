@@ -58,7 +58,7 @@ namespace DriverHoundApp.Content.DriverScan
 			// 
 			this.lblMessage.Dock = DockStyle.Fill;
 			this.lblMessage.Font = new Font( "Myriad Web Pro", 15F, FontStyle.Regular, GraphicsUnit.Pixel );
-			this.lblMessage.ForeColor = Color.FromArgb( 0, 102, 102, 102 );
+			this.lblMessage.ForeColor = Color.FromArgb( 102, 102, 102 );
 			this.lblMessage.Location = new Point( 0, 0 );
 			this.lblMessage.Name = "lblMessage";
 			this.lblMessage.Padding = new Padding( 50 );

@@ -45,7 +45,7 @@ namespace DriverHoundApp.Content.DriverScan
 			scanHistoryControl1.Visible = false;
 			lblMessage.Dock = DockStyle.Fill;
 			lblMessage.Font = new Font("Myriad Web Pro", 15f, FontStyle.Regular, GraphicsUnit.Point);
-			lblMessage.ForeColor = Color.FromArgb(0, 102, 102, 102);
+			lblMessage.ForeColor = Color.FromArgb(102, 102, 102);
 			lblMessage.Location = new Point(0, 0);
 			lblMessage.Name = "lblMessage";
 			lblMessage.Padding = new Padding(50);

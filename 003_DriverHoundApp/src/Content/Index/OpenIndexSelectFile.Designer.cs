@@ -66,7 +66,7 @@ namespace DriverHoundApp.Content.Index
             // 
             this.customHeaderLabel1.AutoSize = true;
             this.customHeaderLabel1.Font = new System.Drawing.Font("Myriad Web Pro", 13F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-            this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
+            this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
             this.customHeaderLabel1.Location = new System.Drawing.Point(19, 86);
             this.customHeaderLabel1.Name = "customHeaderLabel1";
             this.customHeaderLabel1.Size = new System.Drawing.Size(142, 16);

@@ -119,7 +119,7 @@ namespace DriverHoundApp.Content.Restore
             this.grid.RowTemplate.DefaultCellStyle.Padding = new Padding(3);
             this.grid.RowTemplate.DefaultCellStyle.SelectionBackColor = Color.FromArgb(224, 224, 224);
             this.grid.RowTemplate.DefaultCellStyle.SelectionForeColor = Color.FromArgb(52, 52, 52);
-            this.grid.RowTemplate.Height = 26;
+            this.grid.RowTemplate.Height = 28;
             this.grid.ScrollBars = ScrollBars.Vertical;
             this.grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.grid.Size = new Size(531, 230);

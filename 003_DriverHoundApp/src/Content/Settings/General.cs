@@ -179,7 +179,7 @@ namespace DriverHoundApp.Content.Settings
             this.tbDirectoryForDownloadingDrivers.BackColor = System.Drawing.Color.White;
             this.tbDirectoryForDownloadingDrivers.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.tbDirectoryForDownloadingDrivers.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.tbDirectoryForDownloadingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.tbDirectoryForDownloadingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.tbDirectoryForDownloadingDrivers.Location = new System.Drawing.Point(90, 290);
             this.tbDirectoryForDownloadingDrivers.Name = "tbDirectoryForDownloadingDrivers";
             this.tbDirectoryForDownloadingDrivers.ReadOnly = true;
@@ -211,7 +211,7 @@ namespace DriverHoundApp.Content.Settings
             // label1
             this.label1.AutoSize = true;
             this.label1.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.label1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.label1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.label1.Location = new System.Drawing.Point(87, 270);
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(220, 14);
@@ -220,7 +220,7 @@ namespace DriverHoundApp.Content.Settings
             // cbPromptMePriorToDownloadingUpdates
             this.cbPromptMePriorToDownloadingUpdates.AutoSize = true;
             this.cbPromptMePriorToDownloadingUpdates.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbPromptMePriorToDownloadingUpdates.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbPromptMePriorToDownloadingUpdates.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbPromptMePriorToDownloadingUpdates.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbPromptMePriorToDownloadingUpdates.Location = new System.Drawing.Point(90, 222);
             this.cbPromptMePriorToDownloadingUpdates.Name = "cbPromptMePriorToDownloadingUpdates";
@@ -233,7 +233,7 @@ namespace DriverHoundApp.Content.Settings
             this.cbCheckForUpdatesAutomatically.Checked = true;
             this.cbCheckForUpdatesAutomatically.CheckState = System.Windows.Forms.CheckState.Checked;
             this.cbCheckForUpdatesAutomatically.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbCheckForUpdatesAutomatically.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbCheckForUpdatesAutomatically.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbCheckForUpdatesAutomatically.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbCheckForUpdatesAutomatically.Location = new System.Drawing.Point(90, 90);
             this.cbCheckForUpdatesAutomatically.Name = "cbCheckForUpdatesAutomatically";
@@ -244,7 +244,7 @@ namespace DriverHoundApp.Content.Settings
             // cbShutdownAfterUpdatingDrivers
             this.cbShutdownAfterUpdatingDrivers.AutoSize = true;
             this.cbShutdownAfterUpdatingDrivers.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbShutdownAfterUpdatingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbShutdownAfterUpdatingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbShutdownAfterUpdatingDrivers.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbShutdownAfterUpdatingDrivers.Location = new System.Drawing.Point(90, 244);
             this.cbShutdownAfterUpdatingDrivers.Name = "cbShutdownAfterUpdatingDrivers";
@@ -255,7 +255,7 @@ namespace DriverHoundApp.Content.Settings
             // cbCloseAfterUpdating
             this.cbCloseAfterUpdating.AutoSize = true;
             this.cbCloseAfterUpdating.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbCloseAfterUpdating.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbCloseAfterUpdating.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbCloseAfterUpdating.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbCloseAfterUpdating.Location = new System.Drawing.Point(90, 156);
             this.cbCloseAfterUpdating.Name = "cbCloseAfterUpdating";
@@ -268,7 +268,7 @@ namespace DriverHoundApp.Content.Settings
             this.cbPromptIfRebootRequired.Checked = true;
             this.cbPromptIfRebootRequired.CheckState = System.Windows.Forms.CheckState.Checked;
             this.cbPromptIfRebootRequired.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbPromptIfRebootRequired.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbPromptIfRebootRequired.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbPromptIfRebootRequired.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbPromptIfRebootRequired.Location = new System.Drawing.Point(90, 200);
             this.cbPromptIfRebootRequired.Name = "cbPromptIfRebootRequired";
@@ -281,7 +281,7 @@ namespace DriverHoundApp.Content.Settings
             this.cbCreateRollbackPointBeforeUpdatingDrivers.Checked = true;
             this.cbCreateRollbackPointBeforeUpdatingDrivers.CheckState = System.Windows.Forms.CheckState.Checked;
             this.cbCreateRollbackPointBeforeUpdatingDrivers.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbCreateRollbackPointBeforeUpdatingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbCreateRollbackPointBeforeUpdatingDrivers.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbCreateRollbackPointBeforeUpdatingDrivers.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbCreateRollbackPointBeforeUpdatingDrivers.Location = new System.Drawing.Point(90, 178);
             this.cbCreateRollbackPointBeforeUpdatingDrivers.Name = "cbCreateRollbackPointBeforeUpdatingDrivers";
@@ -294,7 +294,7 @@ namespace DriverHoundApp.Content.Settings
             this.cbAutomaticallyUpdateDriversAfterDownloading.Checked = true;
             this.cbAutomaticallyUpdateDriversAfterDownloading.CheckState = System.Windows.Forms.CheckState.Checked;
             this.cbAutomaticallyUpdateDriversAfterDownloading.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbAutomaticallyUpdateDriversAfterDownloading.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbAutomaticallyUpdateDriversAfterDownloading.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbAutomaticallyUpdateDriversAfterDownloading.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbAutomaticallyUpdateDriversAfterDownloading.Location = new System.Drawing.Point(90, 134);
             this.cbAutomaticallyUpdateDriversAfterDownloading.Name = "cbAutomaticallyUpdateDriversAfterDownloading";
@@ -305,7 +305,7 @@ namespace DriverHoundApp.Content.Settings
             // cbAutomaticallyDownloadNewDriversAfterScan
             this.cbAutomaticallyDownloadNewDriversAfterScan.AutoSize = true;
             this.cbAutomaticallyDownloadNewDriversAfterScan.Font = new System.Drawing.Font("Myriad Web Pro", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.cbAutomaticallyDownloadNewDriversAfterScan.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
+            this.cbAutomaticallyDownloadNewDriversAfterScan.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(102)))), ((int)(((byte)(102)))), ((int)(((byte)(102)))));
             this.cbAutomaticallyDownloadNewDriversAfterScan.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cbAutomaticallyDownloadNewDriversAfterScan.Location = new System.Drawing.Point(90, 112);
             this.cbAutomaticallyDownloadNewDriversAfterScan.Name = "cbAutomaticallyDownloadNewDriversAfterScan";

@@ -55,7 +55,7 @@ namespace DriverHoundApp.Content.Windows
       // 
       this.customHeaderLabel1.AutoSize = true;
       this.customHeaderLabel1.Font = new System.Drawing.Font("Myriad Web Pro", 13F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-      this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(0, 0, 101, 71);
+      this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(0, 101, 71);
       this.customHeaderLabel1.Location = new System.Drawing.Point(19, 86);
       this.customHeaderLabel1.Name = "customHeaderLabel1";
       this.customHeaderLabel1.Size = new System.Drawing.Size(176, 15);

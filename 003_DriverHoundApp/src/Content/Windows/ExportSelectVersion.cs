@@ -52,7 +52,7 @@ namespace DriverHoundApp.Content.Windows
             // 
             this.customHeaderLabel1.AutoSize = true;
             this.customHeaderLabel1.Font = new System.Drawing.Font("Myriad Web Pro", 13F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
+            this.customHeaderLabel1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
             this.customHeaderLabel1.Location = new System.Drawing.Point(19, 86);
             this.customHeaderLabel1.Name = "customHeaderLabel1";
             this.customHeaderLabel1.Size = new System.Drawing.Size(56, 15);
@@ -121,7 +121,7 @@ namespace DriverHoundApp.Content.Windows
             // 
             this.customHeaderLabel2.AutoSize = true;
             this.customHeaderLabel2.Font = new System.Drawing.Font("Myriad Web Pro", 13F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            this.customHeaderLabel2.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
+            this.customHeaderLabel2.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(101)))), ((int)(((byte)(71)))));
             this.customHeaderLabel2.Location = new System.Drawing.Point(19, 118);
             this.customHeaderLabel2.Name = "customHeaderLabel2";
             this.customHeaderLabel2.Size = new System.Drawing.Size(85, 15);
