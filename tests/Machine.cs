@@ -34,11 +34,7 @@ namespace DriverHound.Tests
         /// <summary>Runs a program through stubs/start and returns its exit code.</summary>
         public int Start(string program, params string[] args)
         {
-            var info = new ProcessStartInfo(Path.Combine(Root, "stubs", "start"),
-                program + " " + string.Join(" ", args));
-            info.UseShellExecute = false;
-            info.EnvironmentVariables["DH_MACHINE"] = Folder;
-            using (var process = Process.Start(info))
+            using (var process = Begin(program, args))
             {
                 if (!process.WaitForExit(120000))
                 {
@@ -47,6 +43,16 @@ namespace DriverHound.Tests
                 }
                 return process.ExitCode;
             }
+        }
+
+        /// <summary>Starts a program through stubs/start and leaves it running.</summary>
+        public Process Begin(string program, params string[] args)
+        {
+            var info = new ProcessStartInfo(Path.Combine(Root, "stubs", "start"),
+                program + " " + string.Join(" ", args));
+            info.UseShellExecute = false;
+            info.EnvironmentVariables["DH_MACHINE"] = Folder;
+            return Process.Start(info);
         }
 
         /// <summary>
