@@ -15,6 +15,7 @@ using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.Index;
 using Cytebex.DriverHound.UI.Drivers;
+using Cytebex.DriverHound.UI.Scan;
 using Cytebex.Utils.UILib;
 using DriverHoundApp;
 using DriverHoundApp.Helpers;
@@ -112,6 +113,9 @@ namespace DriverHound.Tests
             BackUp("rbInternal");
             RemoveDisplayDriver();
             Assert.Null(DisplayDriver().CurrentDriverVersion);
+            // Two more internal backups, of 4 drivers and of 3, neither with a display driver.
+            BackUp("rbInternal");
+            BackUp("rbInternal", drivers: 3);
 
             // Internal: the unregistered copy is sent to the registration page.
             Menu("restore");
@@ -119,7 +123,17 @@ namespace DriverHound.Tests
             Assert.Equal("settings_Registration", ui.CurrentContent.Code);
             // Past the check, as the page goes on for a registered copy.
             ui.UIRedirect("restore_InternalBackup");
-            Field<DataGridView>(ui.CurrentContent, "grid").Rows[0].Selected = true;
+            // The list sorted by its Drivers column (3, 4, 5), as a click on the header sorts it:
+            // delete on the first row removes the 3-driver backup, Next on the last row restores
+            // the 5-driver one.
+            var grid = Field<DataGridView>(ui.CurrentContent, "grid");
+            List<BackupInfo> backups = new BackupManager().GetBackups(AppPathes.GetPath(ItemType.BackupsInfoPath));
+            grid.Sort(grid.Columns["Drivers"], ListSortDirection.Ascending);
+            WaitWhile(() => false, () => typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(3, 0) }), DialogResult.Yes);
+            Assert.Equal(new[] { 5, 4 }, backups.Where(b => File.Exists(b.Path)).Select(b => b.Drivers.Count));
+            grid.Sort(grid.Columns["Drivers"], ListSortDirection.Ascending);
+            grid.Rows[1].Selected = true;
             Click("nextButton");
             Completed("restore_Completed", "restore_Restore");
             Assert.Equal("8.15.10.2000", DisplayDriver().CurrentDriverVersion);
@@ -265,10 +279,12 @@ namespace DriverHound.Tests
             Assert.Equal("8.17.12.5000", DisplayDriver().CurrentDriverVersion);
         }
 
-        private void BackUp(string type, string file = null)
+        private void BackUp(string type, string file = null, int drivers = int.MaxValue)
         {
             Menu("backup");
             Choose(type);
+            foreach (ScanDriverItem item in Field<ScanDriversControl>(ui.CurrentContent, "scanDriversControl").CheckedDrivers.Where(d => !string.IsNullOrEmpty(d.DriverInstance?.InfFilePath)).Skip(drivers))
+                item.Checked = false;
             if (file != null)
                 Answer(Field<FileDialog>(ui.CurrentContent, "saveBackupDialog"), file);
             Click("nextButton1");
@@ -346,9 +362,9 @@ namespace DriverHound.Tests
         /// <summary>
         /// Starts what is given, then runs the window while the condition holds (a minute at
         /// most): the dialog of Answer gets its file or folder and is confirmed, any other dialog
-        /// is closed.
+        /// gets the answer given.
         /// </summary>
-        private void WaitWhile(Func<bool> condition, Action start = null)
+        private void WaitWhile(Func<bool> condition, Action start = null, DialogResult reply = DialogResult.Cancel)
         {
             var closer = new Timer { Interval = 200 };
             closer.Tick += (s, e) =>
@@ -373,7 +389,7 @@ namespace DriverHound.Tests
                         answered = null;
                     }
                     else
-                        dialog.Close();
+                        dialog.DialogResult = reply;
                 }
             };
             closer.Start();

@@ -251,8 +251,8 @@ namespace DriverHoundApp.Content.Restore
         }
 
         /// <summary>
-        /// Rows are added in the same order as _backups. The Next and delete handlers use the row
-        /// index as the index into _backups.
+        /// Each row holds its backup in its Tag, which the Next and delete handlers read, so a
+        /// sorted list still acts on the row shown.
         /// </summary>
         private void BindData()
         {
@@ -293,7 +293,7 @@ namespace DriverHoundApp.Content.Restore
 
                 // The cell order must match the column order Date, Drivers, restorePointColumn,
                 // Action.
-                grid.Rows.Add(backup.Date.ToString("MM/dd/yy, HH:mm"), backup.Drivers.Count, (passRp ? tickImage : emptyImage), "delete");
+                grid.Rows[grid.Rows.Add(backup.Date.ToString("MM/dd/yy, HH:mm"), backup.Drivers.Count, (passRp ? tickImage : emptyImage), "delete")].Tag = backup;
             }
         }
 
@@ -302,7 +302,7 @@ namespace DriverHoundApp.Content.Restore
             // With no row selected, Next does nothing.
             if (grid.SelectedRows.Count == 0) return;
 
-            Cytebex.DriverHound.DataHolder.DataHolder.SelectedInternalBackup = _backups[grid.SelectedRows[0].Index];
+            Cytebex.DriverHound.DataHolder.DataHolder.SelectedInternalBackup = (BackupInfo)grid.SelectedRows[0].Tag;
             UIManager.Instance.UIRedirect("restore_SelectRestore");
         }
 
@@ -320,9 +320,8 @@ namespace DriverHoundApp.Content.Restore
                 var result = MessageBox.Show(Properties.Resources.DeleteInternalBackupMessage, "DriverHound", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
-                    System.IO.File.Delete(_backups[e.RowIndex].Path);
-                    // Rebinding rebuilds both the rows and _backups, so indexes line up again
-                    // after the delete.
+                    System.IO.File.Delete(((BackupInfo)grid.Rows[e.RowIndex].Tag).Path);
+                    // Rebinding rebuilds both the rows and _backups after the delete.
                     BindData();
                 }
             }
