@@ -95,6 +95,16 @@ namespace DriverHound.Tests
             string disc = Path.Combine(Environment.GetEnvironmentVariable("DH_MACHINE"), "disc", "CdRom0");
             Assert.Equal(5, new BackupManager().OpenBackup(Directory.GetFiles(disc, "*.dhb").Single()).Drivers.Count);
             Assert.Single(new BackupManager().GetBackups(AppPathes.GetPath(ItemType.BackupsInfoPath)));
+
+            // A driver whose INF file is gone makes the backup fail: the page says so and stays.
+            Menu("backup");
+            Choose("rbFile");
+            string failed = Path.Combine(folder, "failed.dhb");
+            Answer(Field<FileDialog>(ui.CurrentContent, "saveBackupDialog"), failed);
+            File.Delete(Path.Combine(copy.Folder, "Windows", "inf", "oem5.inf"));
+            Click("nextButton1");
+            Assert.Equal("backup_SelectDrivers", ui.CurrentContent.Code);
+            Assert.False(File.Exists(failed));
         }
 
         [Fact]
@@ -144,6 +154,13 @@ namespace DriverHound.Tests
                 Menu("restore");
                 Choose(backup == file ? "rbFile" : "rbCD");
                 Assert.Equal("settings_Registration", ui.CurrentContent.Code);
+                if (backup == file)
+                {
+                    // The file choice cancelled goes back to the restore choice, and a restore
+                    // starts again on the next visit.
+                    WaitWhile(() => ScreenBlocker.IsBlocked, () => ui.UIRedirect("restore_SelectRestore"));
+                    Assert.Equal("restore_Restore", ui.CurrentContent.Code);
+                }
                 Answer(Field<FileDialog>(ui.ContentControls["restore_SelectRestore"], "openFileDialog"), backup);
                 WaitWhile(() => ScreenBlocker.IsBlocked, () => ui.UIRedirect("restore_SelectRestore"));
                 Completed("restore_Completed", "restore_Restore");
@@ -189,6 +206,14 @@ namespace DriverHound.Tests
             Completed("backup_CreateIndexCompleted", "backup_WelcomeIndex");
 
             Assert.Equal(5, new IndexManager().Import(index).Devices.Length);
+
+            // An index that cannot be written (a folder of that name) is told, and the page stays.
+            Click("nextButton");
+            Click("nextButton1");
+            Field<TextBox>(ui.CurrentContent, "textBox1").Text = folder;
+            Click("nextButton1");
+            WaitWhile(() => Field<BackgroundWorker>(ui.CurrentContent, "exportWorker").IsBusy);
+            Assert.Equal("backup_IndexFolder", ui.CurrentContent.Code);
         }
 
         [Fact]

@@ -128,8 +128,8 @@ namespace DriverHound.Tests
             BackupInfo backup = new BackupManager().GetBackups(AppPathes.GetPath(ItemType.BackupsInfoPath)).Single();
             Assert.Equal(new[] { "oem3.inf", "oem5.inf", "oem9.inf" }, backup.Drivers.Select(d => Path.GetFileName(d.OriginalInfName ?? d.InfFilePath)).OrderBy(n => n));
             Assert.Contains(SystemRestore.FindRestorePoints(), p => p.SequenceNumber == backup.RestorePointSequence);
-            // The history, the driver store and the ignore list have the failed one; the restart
-            // asked for at the end is left to the shutdown tool.
+            // The history, the driver store and the ignore list have the failed one; neither a
+            // driver nor its rollback asked for a restart, so none is offered.
             InstallationResult history = new ScanHistoryManager().GetResults(AppPathes.GetPath(ItemType.ScanHistoryFilePath)).Last();
             Assert.Equal(devices[Display].Id, history.Drivers.Single(d => d.Result == DriverInstallationResult.Fail).DeviceID);
             Assert.Equal(2, history.Drivers.Count(d => d.Result == DriverInstallationResult.OK));
@@ -139,7 +139,40 @@ namespace DriverHound.Tests
             Assert.Contains(Directory.GetFiles(Path.Combine(AppPathes.GetPath(ItemType.LoggerFolderPath), "proto"), "InstallationResultRequest_*.xml").Select(File.ReadAllText),
                 reported => reported.Contains(history.SessionID) && reported.Contains(failed));
             Assert.Equal(Display, new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath)).IgnoredDriver.Single().Name);
-            Assert.Contains("shutdown /r", machine.ToolsLog);
+            Assert.DoesNotContain("shutdown /r", machine.ToolsLog);
+        }
+
+        [Fact]
+        public void AnInstallWhoseReportCannotBeSentKeepsItsHistoryAndFreesTheWindow()
+        {
+            Scan();
+            Click(Field<Control>(ui.CurrentContent, "downloadButton1"));
+            // The server is out of reach once the drivers are downloaded.
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            ui.OnRedirected += (s, e) =>
+            {
+                if (ui.CurrentContent.Code == "driverScan_Install")
+                    WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+            };
+            try
+            {
+                ui.UIRedirect("driverScan_Download");
+                RunWhile(() => ui.CurrentContent.Code != "driverScan_Scan", DialogResult.Yes);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+
+            Assert.False(ScreenBlocker.IsBlocked);
+            InstallationResult history = new ScanHistoryManager().GetResults(AppPathes.GetPath(ItemType.ScanHistoryFilePath)).Last();
+            Assert.Equal(3, history.Drivers.Count(d => d.Result == DriverInstallationResult.OK));
+
+            // A scan history that cannot be read stops the finishing page, which frees the window.
+            File.WriteAllText(AppPathes.GetPath(ItemType.ScanHistoryFilePath), "unreadable");
+            ui.UIRedirect("driverScan_FinishInstallation");
+            RunWhile(() => ScreenBlocker.IsBlocked, DialogResult.Yes);
+            Assert.False(ScreenBlocker.IsBlocked);
         }
 
         [Fact]

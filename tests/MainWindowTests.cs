@@ -53,6 +53,13 @@ namespace DriverHound.Tests
                     }
                 }
 
+                // A left menu item ignored once the menu is built is hidden, and shown again.
+                LeftMenuButton ignored = left.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LeftMenuButton>()).First();
+                left.IgnoreItem((string)ignored.Tag, true);
+                Assert.False(ignored.Visible);
+                left.IgnoreItem((string)ignored.Tag, false);
+                Assert.True(ignored.Visible);
+
                 // The pages inside a job, with what a scan that found nothing leaves them.
                 DataHolder.ScanFoundDevices = new DeviceSearchList();
                 DataHolder.ScanUpdatesResponse = new DriverResponse { DeviceDrivers = new DriverUpdate[0] };

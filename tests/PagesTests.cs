@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CommonUtils.SchedTasks;
 using Cytebex.Common.Scheduler.UI;
@@ -59,9 +61,9 @@ namespace DriverHound.Tests
         {
             string installed = null, latest = null;
             bool offered = false;
+            var page = new DXInfo();
             using (var form = new Form())
             {
-                var page = new DXInfo();
                 form.Controls.Add(page);
                 var refresh = Field<Control>(page, "btnRefresh");
                 // Refresh appears once both versions are known, just before the comparison.
@@ -81,6 +83,20 @@ namespace DriverHound.Tests
             Assert.Equal("DirectX 9.0 (4.9.0.904)", installed);
             Assert.Equal("DirectX End-User Runtime (June 2010) (9.29.1974.0)", latest);
             Assert.True(offered);
+
+            // The feed's download address opens in the browser; one that is no web address does not.
+            string log = Path.Combine(Environment.GetEnvironmentVariable("DH_MACHINE"), "tools.log");
+            FieldInfo url = typeof(DXInfo).GetField("_latestVersionUrl", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo open = typeof(DXInfo).GetMethod("lnkDownload_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+            string served = (string)url.GetValue(page);
+            foreach (string address in new[] { "file:///etc/passwd", served })
+            {
+                url.SetValue(page, address);
+                open.Invoke(page, new object[] { page, new LinkLabelLinkClickedEventArgs(null) });
+            }
+            SpinWait.SpinUntil(() => File.Exists(log) && File.ReadAllText(log).Contains(served), 10000);
+            Assert.Contains("FileProtocolHandler " + served, File.ReadAllText(log));
+            Assert.DoesNotContain("/etc/passwd", File.ReadAllText(log));
         }
 
         private static void Call(object owner, string handler)

@@ -326,8 +326,11 @@ namespace DriverHound.Tests
             using (DHForm form = NewWindow())
             {
                 DateTime start = DateTime.Now.AddSeconds(-1);
+                string[] temporary = Directory.GetFiles(Path.GetTempPath());
                 Click(Field<Control>(UI.CurrentContent, "scanButton1"));
                 Assert.Equal("driverScan_SelectDrivers", UI.CurrentContent.Code);
+                // The protocol files are written for the log and leave nothing in the temp folder.
+                Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(temporary));
                 string protocol = Path.Combine(AppPathes.GetPath(ItemType.LoggerFolderPath), "proto");
                 Func<string, string> attached = name => File.ReadAllText(Directory.GetFiles(protocol, name + "_*.xml")
                     .Where(f => File.GetLastWriteTime(f) >= start).OrderBy(File.GetLastWriteTime).Last());

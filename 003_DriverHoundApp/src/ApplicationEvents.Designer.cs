@@ -45,13 +45,14 @@ namespace DriverHoundApp
         {
             try
             {
-                string fileName = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + ".xml");
+                string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
                 using (StreamWriter sw = File.CreateText(fileName))
                 {
                     sw.WriteLine(xml);
                 }
                 string description = "InstallationResultRequest_" + DateAndTime.Now.ToString("yyyyddMM_HHmmss");
                 Logger.AttachProtocolFile(fileName, description);
+                File.Delete(fileName);
             }
             catch (Exception ex)
             {
@@ -63,13 +64,14 @@ namespace DriverHoundApp
         {
             try
             {
-                string fileName = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + ".log");
+                string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".log");
                 using (StreamWriter sw = File.CreateText(fileName))
                 {
                     sw.WriteLine(xml);
                 }
                 string description = "InstallationResultResponse_" + DateAndTime.Now.ToString("yyyyddMM_HHmmss");
                 Logger.AttachProtocolFile(fileName, description);
+                File.Delete(fileName);
             }
             catch (Exception ex)
             {
@@ -81,13 +83,14 @@ namespace DriverHoundApp
         {
             try
             {
-                string fileName = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + ".xml");
+                string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
                 using (StreamWriter sw = File.CreateText(fileName))
                 {
                     sw.WriteLine(xml);
                 }
                 string description = "Response_" + DateAndTime.Now.ToString("yyyyddMM_HHmmss");
                 Logger.AttachProtocolFile(fileName, description);
+                File.Delete(fileName);
             }
             catch (Exception ex)
             {
@@ -99,13 +102,14 @@ namespace DriverHoundApp
         {
             try
             {
-                string fileName = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + ".xml");
+                string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
                 using (StreamWriter sw = File.CreateText(fileName))
                 {
                     sw.WriteLine(xml);
                 }
                 string description = "Request_" + DateAndTime.Now.ToString("yyyyddMM_HHmmss");
                 Logger.AttachProtocolFile(fileName, description);
+                File.Delete(fileName);
             }
             catch (Exception ex)
             {

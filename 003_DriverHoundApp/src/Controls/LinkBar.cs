@@ -31,6 +31,8 @@ namespace DriverHoundApp.Controls
 			{
 				components.Dispose();
 			}
+			AppRegistration.UnregistrationSucceded -= AppRegistration_UnregistrationSucceded;
+			AppRegistration.RegistrationSucceded -= AppRegistration_RegistrationSucceded;
 			base.Dispose(disposing);
 		}
 

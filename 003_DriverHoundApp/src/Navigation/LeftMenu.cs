@@ -231,7 +231,7 @@ namespace DriverHoundApp.Navigation
             }
 
             // Ignored items are left out of the panel on the next InitUI rebuild.
-            foreach (Control control in this.Controls)
+            foreach (Control control in buttonsPanel.Controls)
             {
                 if ((string)control.Tag == tag)
                     control.Visible = !ignore;

@@ -77,7 +77,9 @@ namespace DriverHoundApp.Navigation
 		protected override void InitUI()
 		{
 			int left = 0;
-			Controls.Clear();
+			// Each old button is disposed, which also takes it out of the menu.
+			while (Controls.Count > 0)
+				Controls[0].Dispose();
 
 			// buttons is indexed in step with Items, so SelectMenuItem and ClearSelection rely on
 			// InitUI having run for the current Items.

@@ -148,9 +148,9 @@ namespace DriverHoundApp.Content.Backup
             }
             catch (Exception ex)
             {
-                // A failure is logged and an empty path is returned, so the worker completes
-                // without an Error.
+                // A failure is logged and rethrown, so the worker completes with an Error.
                 Logger.LogException(ex);
+                throw;
             }
             finally
             {
@@ -204,7 +204,7 @@ namespace DriverHoundApp.Content.Backup
         {
             // Burns only to the first burning device found. With none, nothing is burned. On
             // completion, the burn directory is opened in Explorer.
-            if (DataHolder.BackupType == BackupType.CD)
+            if (e.Error == null && DataHolder.BackupType == BackupType.CD)
             {
                 var burnedFile = (string)e.Result;
                 var bu = new BurningUtility.BurningUtil();
@@ -221,13 +221,15 @@ namespace DriverHoundApp.Content.Backup
 
             }
 
+            // A failed backup is told and the page stays, so the user may try again.
+            ScreenBlocker.MakeActive();
             if (e.Error != null)
             {
                 Logger.LogException(e.Error);
+                MessageBox.Show(this, e.Error.Message, "DriverHound");
+                return;
             }
 
-            // Runs on every outcome, including a logged error.
-            ScreenBlocker.MakeActive();
             UIManager.Instance.UIRedirect("backup_Completed");
 
         }

@@ -193,15 +193,15 @@ namespace DriverHoundApp.Content.Backup
 
         private void exportWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // ExportingDriver is static, so the handler is removed in finally. Otherwise each
-            // export would add another handler.
-            BackupManager.ExportingDriver += new EventHandler<DriverEventArgs>(BackupManager_ExportingDriver);
             BackupManager backupekRestoreManager = new BackupManager();
 
             List<Driver> drivers = Cytebex.DriverHound.DataHolder.DataHolder.DriversForExport.ConvertAll<Cytebex.DriverHound.DriverStore.Driver>
                 (
                     item => ScanDriverItem.GetDriver(item)
                 );
+            // ExportingDriver is static, so the handler is added only just before the try and
+            // removed in finally. Otherwise each export would add another handler.
+            BackupManager.ExportingDriver += new EventHandler<DriverEventArgs>(BackupManager_ExportingDriver);
             try
             {
                 backupekRestoreManager.Export(drivers, txtExportFolder.Text);

@@ -37,11 +37,13 @@ namespace DriverHoundApp.Content.Backup
 
         private void exportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A failed export is told and the page stays, so another file can be chosen.
             if (e.Error != null)
             {
                 Logger.LogException(e.Error);
+                MessageBox.Show(this, e.Error.Message, "DriverHound");
+                return;
             }
-            // The wizard advances even when the export failed; the error is only logged.
             UIManager.Instance.UIRedirect("backup_CreateIndexCompleted");
         }
 

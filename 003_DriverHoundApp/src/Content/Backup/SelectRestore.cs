@@ -22,7 +22,8 @@ namespace DriverHoundApp.Content.Backup
     public partial class SelectRestore : ContentControl
     {
         /// <summary>
-        /// Set when a restore starts. Cleared when the finishing work completes or Back is pressed.
+        /// Set when a restore starts. Cleared when the finishing work completes, the file choice is
+        /// cancelled or Back is pressed.
         /// While set, visibility changes do not start another restore.
         /// </summary>
         private bool isRestoring = false;
@@ -49,8 +50,8 @@ namespace DriverHoundApp.Content.Backup
             {
                 case Cytebex.DriverHound.CommonEntities.BackupType.CD:
                 case Cytebex.DriverHound.CommonEntities.BackupType.File:
-                    // With no preselected file the user picks one. Cancelling unblocks the screen
-                    // and goes back to the restore screen.
+                    // With no preselected file the user picks one. Cancelling ends the restore,
+                    // unblocks the screen and goes back to the restore screen.
                     if (String.IsNullOrEmpty(DataHolder.BackupSelectedFile))
                     {
                         if (openFileDialog.ShowDialog() == DialogResult.OK)
@@ -60,6 +61,7 @@ namespace DriverHoundApp.Content.Backup
                         }
                         else
                         {
+                            isRestoring = false;
                             ScreenBlocker.MakeActive();
                             UIManager.Instance.UIRedirect(UIItem.restore_Restore);
                         }

@@ -259,11 +259,12 @@ namespace DriverHoundApp.Content.DX
 			_versionCompleted = true;
 			if (_versionShort != null)
 			{
-                lblCurrentVer.Text = string.Format("{0} ({1})", _versionShort, _version.ToString());
+                lblCurrentVer.Text = string.Format("{0} ({1})", _versionShort, _version);
 			}
 			else
 			{
-                lblCurrentVer.Text = string.Format("{0} (libraries)", _version.ToString());
+                // A failed lookup leaves _version null, which the format shows as empty.
+                lblCurrentVer.Text = string.Format("{0} (libraries)", _version);
 			}
 
 			if (_latestCompleted)
@@ -327,14 +328,20 @@ namespace DriverHoundApp.Content.DX
 
 		private void lnkDownload_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Helper.OpenBrowser(_latestVersionUrl);
+			Uri uri;
+			// The address comes from the feed: only an absolute http or https URL is opened.
+			if (Uri.TryCreate(_latestVersionUrl, UriKind.Absolute, out uri) &&
+				(uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+			{
+				Helper.OpenBrowser(uri.AbsoluteUri);
+			}
 		}
 
 		private void ShowInfo()
 		{
-			// Refresh appears once both checks finish, even when the latest version is unknown.
+			// Refresh appears once both checks finish, even when a version is unknown.
 			btnRefresh.Visible = true;
-			if (_latestVersion == null)
+			if (_latestVersion == null || _version == null)
 			{
 				return;
 			}

@@ -90,9 +90,10 @@ namespace DriverHoundApp.Content.DriverScan
                     {
                         DataHolder.ScanInstallHistory.Drivers[i].PostInstallDriverState = dev.HasProblem ? "FAIL" : "OK";
                         // ToFileTime converts local time to a UTC file time and throws if the
-                        // result falls before the file-time epoch.
-                        DataHolder.ScanInstallHistory.Drivers[i].PostInstallDriverDate = dev.CurrentDriver.CurrentDriverDate.ToFileTime();
-                        DataHolder.ScanInstallHistory.Drivers[i].PostInstallDriverVersion = dev.CurrentDriver.CurrentDriverVersion;
+                        // result falls before the file-time epoch. A device left without a
+                        // driver is sent as 0.
+                        DataHolder.ScanInstallHistory.Drivers[i].PostInstallDriverDate = dev.CurrentDriver == null ? 0 : dev.CurrentDriver.CurrentDriverDate.ToFileTime();
+                        DataHolder.ScanInstallHistory.Drivers[i].PostInstallDriverVersion = dev.CurrentDriver?.CurrentDriverVersion;
                     }
                 }
             }
@@ -124,6 +125,16 @@ namespace DriverHoundApp.Content.DriverScan
                 // Started from inside backgroundWorker's DoWork, so its completion handler, and
                 // the completion logic it calls, can run off the UI thread.
                 restoreWorker.RunWorkerAsync(newAttentionDevices);
+            }
+        }
+
+        private void backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            // Without an error the rollback goes on and its completion releases the screen.
+            if (e.Error != null)
+            {
+                Logger.LogException(e.Error);
+                ScreenBlocker.MakeActive();
             }
         }
 
@@ -205,8 +216,8 @@ namespace DriverHoundApp.Content.DriverScan
                     {
                         if (dev.Id == drv.DeviceID)
                         {
-                            drv.PostWindowsRollbackDriverDate = dev.CurrentDriver.CurrentDriverDate.ToFileTime();
-                            drv.PostWindowsRollbackDriverVersion = dev.CurrentDriver.CurrentDriverVersion;
+                            drv.PostWindowsRollbackDriverDate = dev.CurrentDriver == null ? 0 : dev.CurrentDriver.CurrentDriverDate.ToFileTime();
+                            drv.PostWindowsRollbackDriverVersion = dev.CurrentDriver?.CurrentDriverVersion;
                             drv.PostWindowsRollbackDriverState = dev.HasProblem ? "FAIL" : "OK";
                         }
                     }
@@ -215,6 +226,8 @@ namespace DriverHoundApp.Content.DriverScan
             }
             else
             {
+                // The entries already hold the state after the install; the rescan gives the
+                // state after the Windows rollback.
                 for (int i = 0; i < installationResult.Drivers.Count; i++)
                 {
                     var driver = installationResult.Drivers[i];
@@ -223,9 +236,9 @@ namespace DriverHoundApp.Content.DriverScan
                     {
                         if (dev.Id == driver.DeviceID)
                         {
-                            installationResult.Drivers[i].PostInstallDriverState = dev.HasProblem ? "FAIL" : "OK";
-                            installationResult.Drivers[i].PostInstallDriverDate = dev.CurrentDriver.CurrentDriverDate.ToFileTime();
-                            installationResult.Drivers[i].PostInstallDriverVersion = dev.CurrentDriver.CurrentDriverVersion;
+                            installationResult.Drivers[i].PostWindowsRollbackDriverState = dev.HasProblem ? "FAIL" : "OK";
+                            installationResult.Drivers[i].PostWindowsRollbackDriverDate = dev.CurrentDriver == null ? 0 : dev.CurrentDriver.CurrentDriverDate.ToFileTime();
+                            installationResult.Drivers[i].PostWindowsRollbackDriverVersion = dev.CurrentDriver?.CurrentDriverVersion;
                         }
                     }
                 }
@@ -235,6 +248,9 @@ namespace DriverHoundApp.Content.DriverScan
 
             // Results are uploaded before the restart prompt, so a reboot cannot lose them.
             resultManager.UploadInstallationResult(DataHolder.ScanSessionID, AppPathes.InstanceID, installationResult);
+
+            // The restart is offered when the rollback or an installed driver needs it.
+            bool restart = isRebootRequired || DataHolder.ScanInstallHistory.Drivers.Exists(d => d.NeedRestart);
 
             // This handler can run on a worker thread, so UI calls go through Invoke. Invoke
             // blocks until the user answers, so the shutdown and close settings below are read
@@ -246,7 +262,7 @@ namespace DriverHoundApp.Content.DriverScan
                         () =>
                         {
                             ScreenBlocker.MakeActive();
-                            DialogResult result = MessageBox.Show(this, DriverHoundApp.Properties.Resources.RestartMessage, "DriverHound", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                            DialogResult result = restart ? MessageBox.Show(this, DriverHoundApp.Properties.Resources.RestartMessage, "DriverHound", MessageBoxButtons.YesNo, MessageBoxIcon.Question) : DialogResult.No;
 
                             if (result == DialogResult.Yes)
                             {
@@ -259,7 +275,7 @@ namespace DriverHoundApp.Content.DriverScan
             else
             {
                 ScreenBlocker.MakeActive();
-                DialogResult result = MessageBox.Show(this, DriverHoundApp.Properties.Resources.RestartMessage, "DriverHound", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult result = restart ? MessageBox.Show(this, DriverHoundApp.Properties.Resources.RestartMessage, "DriverHound", MessageBoxButtons.YesNo, MessageBoxIcon.Question) : DialogResult.No;
 
                 if (result == DialogResult.Yes)
                 {
@@ -354,6 +370,7 @@ namespace DriverHoundApp.Content.DriverScan
             // backgroundWorker
             // 
             this.backgroundWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_DoWork);
+            this.backgroundWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_RunWorkerCompleted);
             // 
             // statusBar1
             // 

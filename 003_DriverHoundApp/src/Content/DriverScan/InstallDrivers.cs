@@ -321,8 +321,17 @@ namespace DriverHoundApp.Content.DriverScan
                 driver.ResultSpecified = true;
                 driver.WindowsRollbackResultSpecified = true;
             }
-            // The rescan marks the drivers that did not take before the history is saved.
-            SendInstallResults();
+            // The rescan marks the drivers that did not take before the history is saved. A failed
+            // rescan or upload is logged and releases the screen; the history is still saved.
+            try
+            {
+                SendInstallResults();
+            }
+            catch (Exception exc)
+            {
+                Logger.LogException(exc);
+                Invoke(new MethodInvoker(() => ScreenBlocker.MakeActive()));
+            }
             scanHistory.AppendResults(installationFilePath, new List<InstallationResult> { history });
             // This value is read by installerWorker_RunWorkerCompleted to decide whether to
             // reboot.
@@ -561,9 +570,9 @@ namespace DriverHoundApp.Content.DriverScan
                 {
                     if (device.Id == driver.DeviceID)
                     {
-                        // A true value here marks a failure: the device reports a problem, or its
-                        // driver date (day only) differs from the new date.
-                        bool isSuccess= device.HasProblem || device.CurrentDriver.CurrentDriverDate.Date != driver.NewDate.Date;
+                        // A true value here marks a failure: the device reports a problem, has no
+                        // driver, or its driver date (day only) differs from the new date.
+                        bool isSuccess= device.HasProblem || device.CurrentDriver == null || device.CurrentDriver.CurrentDriverDate.Date != driver.NewDate.Date;
                         history.Drivers[i].PostInstallDriverState = isSuccess ? "FAIL" : "OK";
                         
                         #region если кривой драйвер ставим в игнор

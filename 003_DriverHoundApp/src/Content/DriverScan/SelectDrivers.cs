@@ -171,6 +171,7 @@ namespace DriverHoundApp.Content.DriverScan
         private void nextButton1_Click(object sender, System.EventArgs e)
         {
             DataHolder.ScanSelectedDrivers = new DriverUpdate[0];
+            this.driverUpdates = new List<DriverUpdate>();
 
             foreach (ExtendedTreeNode node in treeUpdates.Nodes)
             {

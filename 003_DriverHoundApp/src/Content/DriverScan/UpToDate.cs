@@ -33,7 +33,15 @@ namespace DriverHoundApp.Content.DriverScan
 
         protected override void NowWillShow()
         {
-            // Each showing appends one entry to the history file. The entry has an empty driver
+            // Redirects only when a previous screen exists and it was not the scan screen, before
+            // anything is recorded. With no previous screen, this page stays put.
+            if (UIManager.Instance.PreviousContent != null && UIManager.Instance.PreviousContent.Code != "driverScan_Scan")
+            {
+                UIManager.Instance.UIRedirect("driverScan_Scan");
+                return;
+            }
+
+            // Each showing after a scan appends one entry to the history file. The entry has an empty driver
             // list and the current scan session ID, so a scan that installs nothing is still
             // recorded.
             var historyManager = new ScanHistoryManager();
@@ -50,13 +58,6 @@ namespace DriverHoundApp.Content.DriverScan
             {
                 history
             });
-
-            // Redirects only when a previous screen exists and it was not the scan screen. With no
-            // previous screen, this page stays put after the history entry is written.
-            if (UIManager.Instance.PreviousContent != null && UIManager.Instance.PreviousContent.Code != "driverScan_Scan")
-            {
-                UIManager.Instance.UIRedirect("driverScan_Scan");
-            }
         }
 
 

@@ -113,6 +113,7 @@ namespace DriverHoundApp.Content.Index
                 Logger.LogException(e.Error); //log it
                 OpenIndexOfflineDialog offlineDialog = new OpenIndexOfflineDialog();
                 DialogResult result = offlineDialog.ShowDialog(this);
+                offlineDialog.Dispose();
 
                 // Retry goes through the open-index route again. Any other result returns to index
                 // selection.

@@ -330,7 +330,7 @@ namespace DriverHoundApp.Content.Restore
         private void grid_CellMouseMove(object sender, DataGridViewCellMouseEventArgs e)
         {
             // The hand cursor appears only over the Action column, where a click offers to delete.
-            this.Cursor = (e.ColumnIndex == 3) ? Cursors.Hand : Cursors.Arrow;
+            grid.Cursor = (e.ColumnIndex == 3) ? Cursors.Hand : Cursors.Arrow;
         }
     }
 }

@@ -90,6 +90,11 @@ namespace DriverHoundApp.Content.Windows
 
         private void downloader_OnDownloadStateChange(SequentialDownloadTask dt)
         {
+            // A task dropped when the page was left reports nothing.
+            if (!_downloadTasks.ContainsKey(dt))
+            {
+                return;
+            }
             if (dt.Status == SequentialDownloadTaskStatus.FINISHED)
             {
                 // The lookup assumes every task raising events was registered in NowWillShow.
@@ -172,6 +177,12 @@ namespace DriverHoundApp.Content.Windows
                     // driver out of the downloader and returns before the grid is bound.
                     if (!CheckDiskSpace(dt.URL, dt.Location))
                     {
+                        // The drivers queued before are dropped with the page.
+                        lock (_downloader.Tasks)
+                        {
+                            _downloader.Tasks.Clear();
+                        }
+                        _downloadTasks.Clear();
                         UIManager.Instance.UIRedirect("driverScan_Scan");
                         return;
                     }
@@ -345,6 +356,7 @@ namespace DriverHoundApp.Content.Windows
             catch (Exception ex)
             {
                 Logger.LogException(ex);
+                throw;
             }
             finally
             {
@@ -365,13 +377,15 @@ namespace DriverHoundApp.Content.Windows
 
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Errors from the worker are only logged, and the screen moves to completion
-            // regardless.
+            // A package that could not be made is told, and the screen stays without Next.
+            ScreenBlocker.MakeActive();
             if (e.Error != null)
             {
                 Logger.LogException(e.Error);
+                nextButton1.Enabled = false;
+                MessageBox.Show(this, e.Error.Message, "DriverHound");
+                return;
             }
-            ScreenBlocker.MakeActive();
             UIManager.Instance.UIRedirect("backup_WinExportCompleted");
         }
 

@@ -27,8 +27,8 @@ namespace DriverHoundApp.Content.Windows
 
         private void goToDashboard_Tick(object sender, EventArgs e)
         {
-            // Stopped first so the redirect happens only once per timer.
-            goToDashboard.Stop();
+            // The ticking timer is stopped first, so the redirect happens only once per timer.
+            ((System.Windows.Forms.Timer)sender).Stop();
             UIManager.Instance.UIRedirect(UIItem.backup_WinExportSelectDrivers);
         }
     }

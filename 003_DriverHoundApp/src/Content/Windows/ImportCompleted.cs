@@ -69,8 +69,8 @@ namespace DriverHoundApp.Content.Windows
 
 		private void goToDashboard_Tick(object sender, EventArgs e)
 		{
-			// The timer is stopped before redirecting so each timer leaves the page only once.
-			goToDashboard.Stop();
+			// The ticking timer is stopped before redirecting so each timer leaves the page only once.
+			((Timer)sender).Stop();
 			UIManager.Instance.UIRedirect("restore_OpenPackage");
 		}
 	}

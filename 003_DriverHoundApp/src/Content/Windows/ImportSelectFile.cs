@@ -177,6 +177,11 @@ namespace DriverHoundApp.Content.Windows
                 txtSelectedFile.Text = Cytebex.DriverHound.DataHolder.DataHolder.ImportSelectedFile;
                 nextButton1.Enabled = true;
             }
+            else
+            {
+                txtSelectedFile.Text = String.Empty;
+                nextButton1.Enabled = false;
+            }
         }
 
         private void nextButton_Click(object sender, EventArgs e)
