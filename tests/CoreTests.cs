@@ -10,6 +10,7 @@ using Cytebex.DriverHound.DriverManagement;
 using Cytebex.DriverHound.DriverStore;
 using Cytebex.DriverHound.Index;
 using Cytebex.DriverHound.Managers;
+using Cytebex.Utils.Log;
 using Xunit;
 
 namespace DriverHound.Tests
@@ -126,6 +127,16 @@ namespace DriverHound.Tests
 
             File.Delete(listed.Path);
             Assert.Empty(manager.GetBackups(backupsInfo));
+
+            // Exported with the INF it includes, the driver keeps the path of its own INF.
+            LoggerConfiguration.RootFolder = Path.GetDirectoryName(NewTempPath("Logs"));
+            LoggerConfiguration.ApplicationVersion = new Version(2, 1);
+            Logger.Initialize();
+            string including = NewTempPath("including.inf");
+            File.WriteAllText(including, File.ReadAllText(Path.Combine(Windows, "inf", "oem3.inf")).Replace("[Version]", "[Version]\r\nInclude = oem5.inf"));
+            var exported = new Driver { DeviceName = "Contoso Display Adapter", InfFilePath = including };
+            manager.Export(new[] { exported }, Path.GetDirectoryName(NewTempPath("export")));
+            Assert.Equal(including, exported.InfFilePath);
         }
 
         [Fact]
@@ -156,6 +167,11 @@ namespace DriverHound.Tests
             Dictionary<string, string> files = inf.GetDriverFiles(new Driver());
             Assert.Equal(new[] { "cdisp.cat", "cdisp.sys", "cdispum.dll", "oem3.inf" }, files.Keys.OrderBy(k => k));
             Assert.All(files.Values, path => Assert.True(File.Exists(path), path));
+
+            // An INF without a Version section names no catalog.
+            string bare = NewTempPath("bare.inf");
+            File.WriteAllText(bare, "[Strings]\r\nContoso = \"Contoso\"\r\n");
+            Assert.Empty(DriverInf.Parse(bare).Catalogs);
         }
     }
 }

@@ -86,7 +86,7 @@ namespace Cytebex.DriverHound.ClientConnection
             StringBuilder sb = new StringBuilder();
             using (StringWriter sw = new StringWriter(sb))
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(DriverRequest), new Type[] { typeof(DriverRequest) });
+                XmlSerializer serializer = new XmlSerializer(typeof(DriverRequest));
                 serializer.Serialize(sw, request);
                 sw.Close();
             }

@@ -763,7 +763,9 @@ namespace Cytebex.DriverHound.DriverManagement
 			}
 
 			// Find catalog references.
-			var catalogFileDirs = drvInf.Sections.Find(s=>s.Name == "version").Directives.FindAll(d => d.DirectiveName.StartsWith("CatalogFile", StringComparison.InvariantCultureIgnoreCase));
+			// An INF without a Version section names no catalog.
+			var versionSection = drvInf.Sections.Find(s => s.Name.Equals("version", StringComparison.InvariantCultureIgnoreCase));
+			var catalogFileDirs = versionSection == null ? new List<DriverInfDirective>() : versionSection.Directives.FindAll(d => d.DirectiveName.StartsWith("CatalogFile", StringComparison.InvariantCultureIgnoreCase));
 			foreach (var dir in catalogFileDirs)
 			{
 				drvInf.Catalogs.Add(dir.DirectiveName, dir.DirectiveValues[0]);

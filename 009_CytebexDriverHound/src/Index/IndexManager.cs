@@ -118,7 +118,7 @@ namespace Cytebex.DriverHound.Index
 
       try
       {
-        using (FileStream stream = new FileStream(fileName, FileMode.Open))
+        using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
         {
           // The instance ID in the file is always overwritten with the one of the running
           // installation.

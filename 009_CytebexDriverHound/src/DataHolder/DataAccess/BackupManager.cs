@@ -24,10 +24,10 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
         public static event EventHandler<FileEventArgs> ProcessingDriverFile;
 
         /// <summary>
-        /// Every instance adds a handler to the static DriverInf.FileProcessing event, so each new
-        /// manager adds one more subscription.
+        /// The static DriverInf.FileProcessing event is handled once for all managers, so each
+        /// file notice is raised once.
         /// </summary>
-        public BackupManager()
+        static BackupManager()
         {
             DriverInf.FileProcessing += DriverInf_FileProcessing;
         }
@@ -36,7 +36,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
         /// Forwards a file notice only when it has a destination name; null files and empty names
         /// are dropped.
         /// </summary>
-        private void DriverInf_FileProcessing(object sender, FileProcessingEventArgs e)
+        private static void DriverInf_FileProcessing(object sender, FileProcessingEventArgs e)
         {
             if (e.File == null)
             {
@@ -333,9 +333,8 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
                 foreach (string nestedInf in di.NestedInfFiles)
                 {
                     DriverInf nestedDriverInf = DriverInf.Parse(nestedInf);
-                    // This is the same Driver object, so clearing its paths also changes the
-                    // caller's driver.
-                    Driver nestedInfDriver = driver;
+                    // A driver of its own, so the caller's driver keeps its paths.
+                    Driver nestedInfDriver = new Driver();
                     nestedInfDriver.InfFilePath = string.Empty;
                     nestedInfDriver.DriverStorePath = string.Empty;
                     nestedInfDriver.OriginalInfName = nestedInf;
@@ -425,11 +424,11 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
             }
         }
 
-        private void OnProcessingDriverFile(string fileName)
+        private static void OnProcessingDriverFile(string fileName)
         {
             if (ProcessingDriverFile != null)
             {
-                ProcessingDriverFile(this, new FileEventArgs(new FileInfo(fileName)));
+                ProcessingDriverFile(null, new FileEventArgs(new FileInfo(fileName)));
             }
         }
     }
