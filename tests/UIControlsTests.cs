@@ -68,6 +68,64 @@ namespace DriverHound.Tests
         }
 
         [Fact]
+        public void ScanDriversControlKeepsTheRowsOfTwoDevicesOfOneNameApart()
+        {
+            // An index of two mice of the same name.
+            string index = Path.Combine(folder, "Index.xml");
+            List<Device> mice = new[] { @"HID\VID_1E7D&PID_2E22\7&1F2E3D4C&0&0000", @"HID\VID_1E7D&PID_2E22\7&1F2E3D4C&0&0001" }
+                .Select(id => new Device { Id = id, Name = "HID-compliant mouse", CurrentDriver = new Driver { InfFilePath = "msmouse.inf", CurrentDriverVersion = "10.0.19041.1" } }).ToList();
+            new IndexManager().Export(mice, index);
+            bool[] checks = null;
+            string[] selected = null;
+            using (var form = new Form())
+            {
+                var control = new ScanDriversControl { CheckBoxes = true, UseIndex = true, IndexFileName = index };
+                form.Controls.Add(control);
+                form.Shown += (s, e) => control.StartScan(false);
+                control.ScanCompleted += (s, e) =>
+                {
+                    DataGridView grid = control.Controls.OfType<DataGridView>().Single();
+                    grid.ClearSelection();
+                    grid.Rows[1].Selected = true;
+                    control.CheckItem(1, false);
+                    checks = control.FoundDrivers.Select(driver => driver.Checked).ToArray();
+                    selected = control.SelectedDrivers.Select(driver => driver.DeviceInstance.Id).ToArray();
+                    form.Close();
+                };
+                Run(form);
+            }
+            Assert.Equal(new[] { true, false }, checks);
+            Assert.Equal(new[] { mice[1].Id }, selected);
+        }
+
+        [Fact]
+        public void RowProgressBarLeavesADoneRowToBePaintedOnce()
+        {
+            int paints = 0;
+            using (var form = new Form())
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                grid.Columns.Add("Name", "Name");
+                grid.Rows.Add("Contoso Display Adapter");
+                form.Controls.Add(grid);
+                var bar = new RowProgressBar { AssociatedGrid = grid };
+                grid.RowPrePaint += (s, e) => paints++;
+                var stop = new Timer { Interval = 1000 };
+                stop.Tick += (s, e) => form.Close();
+                form.Shown += (s, e) =>
+                {
+                    bar.Rows = new[] { grid.Rows[0] };
+                    bar.Progress = 100;
+                    paints = 0;
+                    stop.Start();
+                };
+                Run(form);
+                stop.Dispose();
+            }
+            Assert.InRange(paints, 0, 10);
+        }
+
+        [Fact]
         public void LastScanControlCountsTheNewestScansDriversByCategory()
         {
             string index = Path.Combine(folder, "Index.xml");

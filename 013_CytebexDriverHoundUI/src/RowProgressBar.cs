@@ -19,6 +19,10 @@ namespace Cytebex.DriverHound.UI {
 		public DataGridView AssociatedGrid {
 			get { return _associatedGrid; }
 			set {
+				// The grid assigned before stops painting the bar.
+				if (_associatedGrid != null) {
+					_associatedGrid.RowPrePaint -= AssociatedGrid_RowPrePaint;
+				}
 				_associatedGrid = value;
 				// Hooks RowPrePaint for each grid assigned; assigning null throws here.
 				_associatedGrid.RowPrePaint += AssociatedGrid_RowPrePaint;
@@ -86,10 +90,8 @@ namespace Cytebex.DriverHound.UI {
 				return;
 			}
 
-			// At 100 the row is invalidated and painted normally, so the bar disappears once the
-			// task is done.
+			// At 100 the row is painted normally, so the bar disappears once the task is done.
 			if(Progress == 100) {
-				AssociatedGrid.InvalidateRow(e.RowIndex);
 				return;
 			}
 

@@ -180,10 +180,10 @@ namespace Cytebex.DriverHound.UI.Drivers {
             Logger.Debug("Path to backup info: " + backupInfo.Path);
 
             string path;
-            // A .dhb backup is unzipped into a temp path with the .tmp suffix stripped. If the
-            // archive holds any folder, the first one becomes the backup root.
+            // A .dhb backup is unzipped into a new temp path. If the archive holds any folder, the
+            // first one becomes the backup root.
             if (backupInfo.Path.EndsWith("dhb")) {
-                path = Path.GetTempFileName().Replace(".tmp", "");
+                path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
                 try {
                     ZipUtil.UnZipFiles(backupInfo.Path, path, string.Empty, false);
@@ -281,7 +281,8 @@ namespace Cytebex.DriverHound.UI.Drivers {
                             : DriverInstallationResult.Fail,
                         NeedRestart = needRestart,
                         NewDate = driver.CurrentDriverDate,
-                        OldDate = driver.CurrentDriverDate
+                        // The date of the driver the device had before the restore.
+                        OldDate = _systemDevices.Where(d => d.Id == driver.DeviceId && d.CurrentDriver != null).Select(d => d.CurrentDriver.CurrentDriverDate).FirstOrDefault()
                     };
                     installationInfo.Add(info);
 

@@ -438,21 +438,18 @@ namespace Cytebex.DriverHound.UI.Scan
         }
 
         /// <summary>
-        /// Rebuilds CheckedDrivers from the cell values and maps each row to its driver by device
-        /// name.
+        /// Rebuilds CheckedDrivers from the cell values and maps each row to the driver of its
+        /// index, so devices with the same name stay apart.
         /// </summary>
         private void UpdateCheckedItems()
         {
             CheckedDrivers = new List<ScanDriverItem>();
             foreach (DataGridViewRow row in grid.Rows)
             {
-                SelectedDrivers.Add(FoundDrivers[row.Index]);
                 DataGridViewCheckBoxCell cell = grid.Rows[row.Index].Cells[0] as DataGridViewCheckBoxCell;
                 if (cell != null)
                 {
-                    string deviceName = (row.Cells[CheckBoxes ? 1 : 0].Value) as string;
-
-                    ScanDriverItem driver = GetFoundDriver(deviceName);
+                    ScanDriverItem driver = FoundDrivers[row.Index];
                     driver.Checked = (bool)cell.Value;
                     if (driver.Checked)
                     {
@@ -509,9 +506,8 @@ namespace Cytebex.DriverHound.UI.Scan
             SelectedDrivers.Clear();
             foreach (DataGridViewRow row in grid.SelectedRows)
             {
-                // SelectedDrivers mirrors the grid selection, looked up by device name.
-                string deviceName = (row.Cells[CheckBoxes ? 1 : 0].Value) as string;
-                SelectedDrivers.Add(GetFoundDriver(deviceName));
+                // SelectedDrivers mirrors the grid selection, through each row's index.
+                SelectedDrivers.Add(FoundDrivers[row.Index]);
             }
         }
 
