@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using CommonUtils.Http;
 using CommonUtils.ZIP;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
@@ -46,6 +49,22 @@ namespace DriverHound.Tests
 
             Assert.True(File.Exists(Path.Combine(root, "out", "inside.txt")));
             Assert.False(File.Exists(Path.Combine(root, "outside.txt")));
+        }
+
+        [Fact]
+        public void HttpUtilLoadsAPageAfterARequestTheServerAnswersWithNotFound()
+        {
+            const string source = "http://update.product-vendor.example/driverhound/";
+            var loaded = new List<string>();
+            var done = new ManualResetEventSlim();
+            var http = new HttpUtil();
+            http.OnContentLoad += (url, content) => { lock (loaded) loaded.Add(url); done.Set(); };
+
+            http.LoadContentOfURLAsync(source + "missing.info");
+            http.LoadContentOfURLAsync(source + "update.info");
+
+            Assert.True(done.Wait(30000));
+            Assert.Equal(new[] { source + "update.info" }, loaded);
         }
 
         private static string NewFolder()

@@ -60,7 +60,19 @@ namespace CommonUtils.Http
             var rs = (RequestState)ar.AsyncState;
             WebRequest req = rs.Request;
 
-            WebResponse resp = req.EndGetResponse(ar);
+            WebResponse resp;
+            try
+            {
+                resp = req.EndGetResponse(ar);
+            }
+            catch (WebException ex)
+            {
+                // An error status or a failed connection ends the request here, on the callback
+                // thread: listeners hear nothing, as for a response without content.
+                if (ex.Response != null)
+                    ex.Response.Close();
+                return;
+            }
             
             Stream responseStream = resp.GetResponseStream();
            
@@ -81,7 +93,18 @@ namespace CommonUtils.Http
         {
             var rs = (RequestState)asyncResult.AsyncState;
             Stream responseStream = rs.ResponseStream;
-            int read = responseStream.EndRead(asyncResult);
+            int read;
+            try
+            {
+                read = responseStream.EndRead(asyncResult);
+            }
+            catch (Exception)
+            {
+                // A connection dropped while reading ends the request as above, with the stream
+                // closed.
+                responseStream.Close();
+                return;
+            }
             // A read of zero bytes marks the end of the response body.
             if (read > 0)
             {
