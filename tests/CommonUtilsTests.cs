@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using CommonUtils.Http;
+using CommonUtils.Registry;
 using CommonUtils.ZIP;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
@@ -65,6 +66,18 @@ namespace DriverHound.Tests
 
             Assert.True(done.Wait(30000));
             Assert.Equal(new[] { source + "update.info" }, loaded);
+        }
+
+        [Fact]
+        public void RegistryUtilCreatesAKeyTheCallerWritesTo()
+        {
+            string path = @"HKCU\Software\DriverHound\Created" + Guid.NewGuid().ToString("N");
+
+            using (var key = RegistryUtil.CreateKey(path))
+                key.SetValue("Value", "written");
+
+            using (var key = RegistryUtil.GetKey(path))
+                Assert.Equal("written", key.GetValue("Value"));
         }
 
         private static string NewFolder()

@@ -198,10 +198,8 @@ namespace CommonUtils.Registry
             }
             finally
             {
-                if (newKey != null)
-                    newKey.Close();
-
-                // Unlike GetKey, the hive is always closed here, even when keyPath is empty.
+                // The returned key is the caller's, as with GetKey. Unlike GetKey, the hive is
+                // always closed here, even when keyPath is empty.
                 hive.Close();
             }
         }
