@@ -25,6 +25,7 @@ namespace CommonUtils.SystemUtils
             if (startupKey != null)
             {
                 startupKey.SetValue(keyName, assemblyLocation);
+                startupKey.Close();
             }
         }
 
@@ -38,6 +39,7 @@ namespace CommonUtils.SystemUtils
                 return false;
 
             string value = (string)startupKey.GetValue(keyName);
+            startupKey.Close();
 
             if (value == null)
                 return false;
