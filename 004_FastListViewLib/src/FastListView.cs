@@ -404,7 +404,8 @@ namespace FastListViewLib
 
             // Maximum is the amount by which the content overflows the control, plus a 5 px
             // margin. For example, 1000 px of content in a 410 px control gives 595. When
-            // everything fits, the bar is hidden.
+            // everything fits, the bar is hidden and its Maximum, and so its Value and what the
+            // wheel can reach, drops to 0.
             int tmp = totalHeight - this.Height + 5;
 
 
@@ -417,6 +418,8 @@ namespace FastListViewLib
             else
             {
                 scrollBar.Hide();
+
+                scrollBar.Maximum = 0;
             }
 
             this.Invalidate();
