@@ -106,87 +106,93 @@ public class frmUpdater : Form
         {
             StartProcess();
 
-            int closeAppIdx = 0;
-
-            if (CurrentStep == 0)
+            try
             {
-                // close running program instance
-                closeAppIdx = AddToLog("Killing running processes");                
-            }
+                int closeAppIdx = 0;
 
-            // Every running process named after an exe in the startup folder is killed, except
-            // ones sharing this updater's process name. This runs on resume too; only the log
-            // entry is limited to step 0.
-            string[] runningProcesses = Directory.GetFiles(Application.StartupPath, "*.exe");
-            foreach (string process in runningProcesses)
-            {
-                Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(process));
-                foreach (Process process1 in processes)
+                if (CurrentStep == 0)
                 {
-                    if (!process1.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
-                    {                        
-                        process1.Kill();
-                    }
+                    // close running program instance
+                    closeAppIdx = AddToLog("Killing running processes");                
                 }
-            }
-            if (CurrentStep == 0)
-            {
-                UpdateLog(closeAppIdx, "Ok", false);
-            }
 
-            // Steps are found by reflection: only types in the AutoUpdater.Steps namespace whose
-            // direct base type is BaseStep are used, so a step that inherits from another step is
-            // skipped. Each must have a constructor taking this form.
-            Assembly currentAssembly = Assembly.GetExecutingAssembly();
-            // gather steps.
-            Type[] availableSteps = Array.FindAll(currentAssembly.GetTypes(), type => type.Namespace == "AutoUpdater.Steps");
-
-            List<BaseStep> steps = new List<BaseStep>();
-
-            foreach (var availableStep in availableSteps)
-            {
-                if (availableStep.BaseType == typeof (BaseStep))
+                // Every running process named after an exe in the startup folder is killed, except
+                // ones sharing this updater's process name. This runs on resume too; only the log
+                // entry is limited to step 0.
+                string[] runningProcesses = Directory.GetFiles(Application.StartupPath, "*.exe");
+                foreach (string process in runningProcesses)
                 {
-                    BaseStep step = (BaseStep)Activator.CreateInstance(availableStep, new object[] {this});                    
-                    steps.Add(step);
-                }
-            }
-            
-            // Sort steps.
-            steps.Sort((x, y) => x.RunIndex == y.RunIndex ? 0 : x.RunIndex > y.RunIndex ? 1 : -1);
-
-            pbUpdate.Minimum = 0;
-            pbUpdate.Maximum = steps.Count;
-            if (CurrentStep > 0)
-            {
-                pbUpdate.Value = CurrentStep;
-            }
-
-            // The loop runs on the UI thread; DoEvents keeps the window painting, and FormClosing
-            // blocks closing while ProcessStarted is true.
-            for (int i = CurrentStep; i < steps.Count; i++)
-            {
-                Application.DoEvents();
-                try
-                {
-                    if (steps[i].Condition())
+                    Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(process));
+                    foreach (Process process1 in processes)
                     {
-                        StepExecuteResult result = steps[i].Execute();
-                        if (result == StepExecuteResult.StepExecuteFailure)
-                        {
-                            pbUpdate.State = ProgressBarState.Error;
-                            break;
+                        if (!process1.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
+                        {                        
+                            process1.Kill();
                         }
                     }
                 }
-                finally
+                if (CurrentStep == 0)
                 {
-                    pbUpdate.Value += 1;
-                    SaveLog();
+                    UpdateLog(closeAppIdx, "Ok", false);
+                }
+
+                // Steps are found by reflection: only types in the AutoUpdater.Steps namespace whose
+                // direct base type is BaseStep are used, so a step that inherits from another step is
+                // skipped. Each must have a constructor taking this form.
+                Assembly currentAssembly = Assembly.GetExecutingAssembly();
+                // gather steps.
+                Type[] availableSteps = Array.FindAll(currentAssembly.GetTypes(), type => type.Namespace == "AutoUpdater.Steps");
+
+                List<BaseStep> steps = new List<BaseStep>();
+
+                foreach (var availableStep in availableSteps)
+                {
+                    if (availableStep.BaseType == typeof (BaseStep))
+                    {
+                        BaseStep step = (BaseStep)Activator.CreateInstance(availableStep, new object[] {this});                    
+                        steps.Add(step);
+                    }
+                }
+            
+                // Sort steps.
+                steps.Sort((x, y) => x.RunIndex == y.RunIndex ? 0 : x.RunIndex > y.RunIndex ? 1 : -1);
+
+                pbUpdate.Minimum = 0;
+                pbUpdate.Maximum = steps.Count;
+                if (CurrentStep > 0)
+                {
+                    pbUpdate.Value = CurrentStep;
+                }
+
+                // The loop runs on the UI thread; DoEvents keeps the window painting, and FormClosing
+                // blocks closing while ProcessStarted is true.
+                for (int i = CurrentStep; i < steps.Count; i++)
+                {
+                    Application.DoEvents();
+                    try
+                    {
+                        if (steps[i].Condition())
+                        {
+                            StepExecuteResult result = steps[i].Execute();
+                            if (result == StepExecuteResult.StepExecuteFailure)
+                            {
+                                pbUpdate.State = ProgressBarState.Error;
+                                break;
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        pbUpdate.Value += 1;
+                        SaveLog();
+                    }
                 }
             }
-
-            StopProcess();
+            finally
+            {
+                // A step or a process that throws still ends the run, so the window can close.
+                StopProcess();
+            }
         }
 
         private void StartProcess()
