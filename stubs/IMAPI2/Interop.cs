@@ -21,9 +21,27 @@ namespace IMAPI2.Interop
 	}
 
 	/// <summary>
-	/// progress: the number of bytes written so far.
+	/// progress: an IDiscFormat2DataEventArgs, the sectors written so far.
 	/// </summary>
 	public delegate void DiscFormat2Data_EventHandler(object sender, object progress);
+
+	/// <summary>
+	/// A write's progress in sectors of 2048 bytes: the image takes SectorCount sectors from
+	/// StartLba on, and those up to LastWrittenLba are written.
+	/// </summary>
+	public interface IDiscFormat2DataEventArgs
+	{
+		int StartLba { get; }
+		int SectorCount { get; }
+		int LastWrittenLba { get; }
+	}
+
+	internal class DiscFormat2DataEventArgs : IDiscFormat2DataEventArgs
+	{
+		public int StartLba { get; set; }
+		public int SectorCount { get; set; }
+		public int LastWrittenLba { get; set; }
+	}
 
 	/// <summary>
 	/// The machine's recorders; an index gives the recorder's unique id.
@@ -126,7 +144,7 @@ namespace IMAPI2.Interop
 			string disc = Disc;
 			if (Directory.Exists(disc))
 				Directory.Delete(disc, true);
-			long written = 0;
+			int sectors = (int)((image.Stream.Length + 2047) / 2048);
 			for (string path = reader.ReadString(); path.Length > 0; path = reader.ReadString())
 			{
 				string file = Path.Combine(disc, path);
@@ -138,9 +156,12 @@ namespace IMAPI2.Interop
 						if (cancelled)
 							throw new OperationCanceledException("The write was cancelled");
 						output.Write(reader.ReadBytes(count), 0, count);
-						written += count;
 						if (Update != null)
-							Update(this, written);
+							Update(this, new DiscFormat2DataEventArgs
+							{
+								SectorCount = sectors,
+								LastWrittenLba = (int)((image.Stream.Position + 2047) / 2048),
+							});
 					}
 				}
 			}

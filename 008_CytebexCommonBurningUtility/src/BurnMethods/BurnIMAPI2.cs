@@ -125,6 +125,7 @@ namespace Cytebex.Common.BurningUtility.BurnMethods
                     out fileSystem, filesList))
                 {
                     OnBurnError("Media filesystem creation failed", null);
+                    return;
                 }
 
                 discFormatData.Update += discFormatData_Update;
@@ -136,7 +137,9 @@ namespace Cytebex.Common.BurningUtility.BurnMethods
                 }
                 catch (Exception ex)
                 {
+                    IsBurning = false;
                     OnBurnError("Burn failed", ex);
+                    return;
                 }
                 finally
                 {
@@ -179,6 +182,10 @@ namespace Cytebex.Common.BurningUtility.BurnMethods
         private void discFormatData_Update(object sender, object progress)
         {
             if (burnData == null) return;
+            IDiscFormat2DataEventArgs args = (IDiscFormat2DataEventArgs)progress;
+            burnData.startLba = args.StartLba;
+            burnData.lastWrittenLba = args.LastWrittenLba;
+            burnData.sectorCount = args.SectorCount;
             // Progress counts the sectors written since the start LBA. For example, start 1000,
             // last written 1500 and 2000 sectors give 100 * 500 / 2000 = 25%. Multiplying before
             // dividing keeps the integer result from dropping to 0.
