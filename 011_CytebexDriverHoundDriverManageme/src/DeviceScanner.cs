@@ -169,7 +169,11 @@ namespace Cytebex.DriverHound.DriverManagement
                     }
                 }
             }
-            catch (Exception) {}
+            catch (Exception e)
+            {
+                // A class that cannot be queried is written out and gives no devices.
+                Console.WriteLine(e);
+            }
 
             return devicesRetVal;
         }
@@ -250,9 +254,12 @@ namespace Cytebex.DriverHound.DriverManagement
 
                 driver.CurrentDriverVersion = (string) winAppDriver.GetPropertyValue("DriverVersion");
                 driver.DeviceId = (string) winAppDriver.GetPropertyValue("DeviceID");
-                // Each DeviceID must be non-null and unique; otherwise Add throws out of
-                // GetDrivers and Init.
-                appliedDrivers.Add(driver.DeviceId, driver);
+                // A record without a DeviceID matches no device and is skipped; when a DeviceID
+                // appears more than once, the first record is kept.
+                if (driver.DeviceId != null && !appliedDrivers.ContainsKey(driver.DeviceId))
+                {
+                    appliedDrivers.Add(driver.DeviceId, driver);
+                }
             }
 
             return appliedDrivers;
