@@ -69,19 +69,19 @@ namespace Cytebex.DriverHound.DriverManagement
 
 		/// <summary>
 		/// Returns candidate paths, not verified ones; callers check existence. A name that does
-		/// not exist relative to the working directory yields an empty list.
+		/// not exist in the Windows inf folder yields an empty list.
 		/// </summary>
 		public List<string> FindDriversFiles(string infFullName)
 		{
-			if (!File.Exists(infFullName))
-				return new List<string>();
 			var result = new List<string>();
 			var content = new Dictionary<string, string>();
 
-			string currentdir = Path.Combine(Environment.SystemDirectory, "inf"); //infFullName is only filename without path.
+			string currentdir = Path.Combine(CommonUtils.SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf"); //infFullName is only filename without path.
 			// Path.Combine keeps infFullName unchanged when it is already rooted, so a full path
 			// still works.
 			infFullName = Path.Combine(currentdir, infFullName);
+			if (!File.Exists(infFullName))
+				return new List<string>();
 			string s;
 			using (StreamReader sr = File.OpenText(infFullName))
 			{
@@ -116,8 +116,8 @@ namespace Cytebex.DriverHound.DriverManagement
 			string correspondPnf = infFullName.Replace(".inf", ".pnf");
 			result.Add(correspondPnf);
 
-			// Version and Strings are read unguarded, so an INF with DestinationDirs but lacking
-			// either section throws KeyNotFoundException.
+			// Version is read unguarded, so an INF with DestinationDirs but no Version section
+			// throws KeyNotFoundException; Strings is optional.
 			var dictVersion = FindValues(content[InfSections.Version.ToLower()]);
 
 			// we search in folder catroot for catalog file and also in the driverstore folder incase we requesting logo certification
@@ -137,7 +137,9 @@ namespace Cytebex.DriverHound.DriverManagement
 					result.Add(res[0]);
 			}
 
-			var stringsDict = FindValues(content[InfSections.Strings.ToLower()]);
+			var stringsDict = content.ContainsKey(InfSections.Strings.ToLower())
+				? FindValues(content[InfSections.Strings.ToLower()])
+				: new Dictionary<string, string>();
 			var dirDict = FindValues(content[InfSections.DestinationDirs.ToLower()]);
 
 			foreach (var item in dirDict)
@@ -270,7 +272,7 @@ namespace Cytebex.DriverHound.DriverManagement
 		{
 			var files = new List<string>();
 			// gets all file names like %value%.value (beer.exe)
-			var regExp = new Regex(@"([a-zA-Z0-9]|\.|_|-)*\.([a-zA-Z0-9]+)");
+			var regExp = new Regex(@";.*|([a-zA-Z0-9]|\.|_|-)*\.([a-zA-Z0-9]+)");
 			var fileMatch = regExp.Match(value);
 			while (fileMatch.Success)
 			{
