@@ -67,8 +67,9 @@ namespace Cytebex.DriverHound.DriverManagement
             driverInstallLogger.CopyLog();
 		    
 			dpInstStatus = installProcess.ExitCode;
+			installProcess.Dispose();
 
-			return ReadExitCode(installProcess.ExitCode, out needsRestart);
+			return ReadExitCode(dpInstStatus, out needsRestart);
 		}
 
 		/// <summary>
@@ -100,6 +101,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			installProcess.Start();
 
 			installProcess.WaitForExit();
+			installProcess.Dispose();
 		}
 	}
 }
