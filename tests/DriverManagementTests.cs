@@ -74,6 +74,40 @@ namespace DriverHound.Tests
             });
         }
 
+        [Fact]
+        public void DeviceScannerSkipsSignedDriversWithoutADeviceIdOrWithARepeatedOne()
+        {
+            OnOwnMachine(folder =>
+            {
+                // A printer's signed driver without a device id, and a print queue listed twice.
+                string machine = Path.Combine(folder, "machine.xml");
+                string driver = "<driver InfName=\"prnlw001.inf\" DriverVersion=\"1.0.0.0\" DriverDate=\"2015-01-01\" /></device>";
+                string printer = "<device class=\"Win32_Printer\" Name=\"Litware Printer\">" + driver;
+                string queue = "<device class=\"Win32_PrintQueue\" PNPDeviceID=\"SWD\\PRINTENUM\\LITWARE\" Name=\"Litware Queue\">" + driver;
+                File.WriteAllText(machine, File.ReadAllText(machine).Replace("</machine>", printer + queue + queue + "</machine>"));
+
+                Assert.Equal(5, Scan().Count);
+            });
+        }
+
+        [Fact]
+        public void DriverExtractorCopiesTheFilesOfAnInfOfTheInfFolderNamedWithoutAPath()
+        {
+            OnOwnMachine(folder =>
+            {
+                // An INF without a Strings section, whose one file goes to the Windows folder (10).
+                File.WriteAllText(Path.Combine(folder, "Windows", "inf", "oem11.inf"), "[Version]\r\nSignature = \"$WINDOWS NT$\"\r\n" +
+                    "DriverVer = 05/01/2020,1.0.0.0\r\n\r\n[DestinationDirs]\r\nLitware.Files = 10\r\n\r\n[Litware.Files]\r\nlitware.dll\r\n");
+                File.WriteAllText(Path.Combine(folder, "Windows", "litware.dll"), "litware");
+                string extracted = Directory.CreateDirectory(Path.Combine(folder, "extracted")).FullName;
+
+                DriverExtractor.Instance.ExtractDriversFiles("oem11.inf", extracted);
+
+                Assert.True(File.Exists(Path.Combine(extracted, "oem11.inf")));
+                Assert.Equal("litware", File.ReadAllText(Path.Combine(extracted, "litware.dll")));
+            });
+        }
+
         private static List<Device> Scan()
         {
             AppPathes.ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
