@@ -133,7 +133,12 @@ namespace DriverHound.Tests
             InstallationResult history = new ScanHistoryManager().GetResults(AppPathes.GetPath(ItemType.ScanHistoryFilePath)).Last();
             Assert.Equal(devices[Display].Id, history.Drivers.Single(d => d.Result == DriverInstallationResult.Fail).DeviceID);
             Assert.Equal(2, history.Drivers.Count(d => d.Result == DriverInstallationResult.OK));
-            Assert.NotEmpty(Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("DH_SERVER_DATA"), "driverstore", "results"), "*" + history.SessionID + ".xml"));
+            string[] reports = Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("DH_SERVER_DATA"), "driverstore", "results"), "*" + history.SessionID + ".xml");
+            // The finishing page's report keeps the state after the install apart from the state
+            // after the rollback.
+            string finished = File.ReadAllText(reports.OrderBy(f => f).Last());
+            Assert.Contains("<PostInstallDriverVersion>8.17.12.5000</PostInstallDriverVersion>", finished);
+            Assert.Contains("<PostWindowsRollbackDriverVersion>8.15.10.2000</PostWindowsRollbackDriverVersion>", finished);
             // The report's request is kept with the protocol files, as a scan's is.
             string failed = ">" + history.Drivers.Single(d => d.Result == DriverInstallationResult.Fail).DriverID + "</DriverID>";
             Assert.Contains(Directory.GetFiles(Path.Combine(AppPathes.GetPath(ItemType.LoggerFolderPath), "proto"), "InstallationResultRequest_*.xml").Select(File.ReadAllText),
