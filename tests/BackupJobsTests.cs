@@ -261,7 +261,16 @@ namespace DriverHound.Tests
             Click("nextButton");
             Assert.Equal("settings_Registration", ui.CurrentContent.Code);
 
-            // Past the check, as the page goes on for a registered copy.
+            // Past the check, as the page goes on for a registered copy. A package that cannot be
+            // written (a folder of that name) is told, and the page stays.
+            Assert.Equal(package, DataHolder.WindowsExportFileName);
+            DataHolder.WindowsExportFileName = folder;
+            bool packed = false;
+            Field<BackgroundWorker>(ui.ContentControls["backup_WinExportDownloadDrivers"], "backgroundWorker").RunWorkerCompleted += (s, e) => packed = true;
+            WaitWhile(() => !packed, () => ui.UIRedirect("backup_WinExportDownloadDrivers"));
+            Assert.True(packed);
+            Assert.Equal("backup_WinExportDownloadDrivers", ui.CurrentContent.Code);
+            DataHolder.WindowsExportFileName = package;
             ui.UIRedirect("backup_WinExportDownloadDrivers");
             Completed("backup_WinExportCompleted", "backup_WinExportSelectDrivers");
             WaitWhile(() => ScreenBlocker.IsBlocked);
