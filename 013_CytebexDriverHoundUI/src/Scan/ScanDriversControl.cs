@@ -306,24 +306,6 @@ namespace Cytebex.DriverHound.UI.Scan
         }
 
         /// <summary>
-        /// Returns the first item whose name matches, or null. Drivers with duplicate names all
-        /// resolve to the first one.
-        /// </summary>
-        private ScanDriverItem GetFoundDriver(string deviceName)
-        {
-            foreach (ScanDriverItem driver in FoundDrivers)
-            {
-                if (driver.DeviceName == deviceName)
-                {
-                    return driver;
-                }
-            }
-
-            return null;
-        }
-
-
-        /// <summary>
         /// Runs on the worker thread and must not touch the grid.
         /// </summary>
         private void scanWorker_DoWork(object sender, DoWorkEventArgs e)

@@ -146,12 +146,6 @@ namespace DriverHoundApp.Content.Backup
                     backupPath = bm.CreateBackup(drivers, backupFileName);
                 }
             }
-            catch (Exception ex)
-            {
-                // A failure is logged and rethrown, so the worker completes with an Error.
-                Logger.LogException(ex);
-                throw;
-            }
             finally
             {
                 BackupManager.BackingUpDriver -= new EventHandler<DriverEventArgs>(BackupManager_BackingUpDriver);

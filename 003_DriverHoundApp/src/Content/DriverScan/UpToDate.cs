@@ -41,8 +41,8 @@ namespace DriverHoundApp.Content.DriverScan
                 return;
             }
 
-            // Each showing after a scan appends one entry to the history file. The entry has an empty driver
-            // list and the current scan session ID, so a scan that installs nothing is still
+            // Each showing after a scan appends one entry to the history file. The entry has an empty
+            // driver list and the current scan session ID, so a scan that installs nothing is still
             // recorded.
             var historyManager = new ScanHistoryManager();
             var historyFile = AppPathes.GetPath(ItemType.ScanHistoryFilePath);

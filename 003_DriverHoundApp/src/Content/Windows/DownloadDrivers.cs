@@ -353,11 +353,6 @@ namespace DriverHoundApp.Content.Windows
             {
                 backupManager.CreateIndexBackup(list, Cytebex.DriverHound.DataHolder.DataHolder.WindowsExportFileName, _downloadPath);
             }
-            catch (Exception ex)
-            {
-                Logger.LogException(ex);
-                throw;
-            }
             finally
             {
                 BackupManager.BackingUpDriver -= BackupManager_BackingUpDriver;

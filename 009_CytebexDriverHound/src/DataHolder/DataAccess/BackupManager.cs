@@ -333,11 +333,9 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
                 foreach (string nestedInf in di.NestedInfFiles)
                 {
                     DriverInf nestedDriverInf = DriverInf.Parse(nestedInf);
-                    // A driver of its own, so the caller's driver keeps its paths.
-                    Driver nestedInfDriver = new Driver();
-                    nestedInfDriver.InfFilePath = string.Empty;
-                    nestedInfDriver.DriverStorePath = string.Empty;
-                    nestedInfDriver.OriginalInfName = nestedInf;
+                    // A driver of its own, as in CreateBackup, so the caller's driver keeps its
+                    // paths.
+                    Driver nestedInfDriver = new Driver { OriginalInfName = nestedInf };
                     Dictionary<string, string> nestedDriverFiles = nestedDriverInf.GetDriverFiles(nestedInfDriver);
                     foreach (KeyValuePair<string, string> nestedItem in nestedDriverFiles)
                     {
