@@ -109,8 +109,7 @@ namespace FastListViewLib
         {
             // The sign is inverted so that wheeling up (positive Delta) moves toward the top. One
             // 120-unit notch scrolls 12 px. The result is clamped to the range 0 to Maximum.
-            int tmp = -e.Delta / 10;
-            int value = tmp + scrollBar.Value;
+            int value = -e.Delta / 10 + scrollBar.Value;
 
             if (value < 0)
             {
@@ -273,9 +272,7 @@ namespace FastListViewLib
                     // visible.
                     int delta = scrollBar.Value - tdy;
 
-                    int itemCount = delta / Delegate.ItemHeightInSection(this, i);
-
-                    index = itemCount;
+                    index = delta / Delegate.ItemHeightInSection(this, i);
 
                     current_y += (index) * Delegate.ItemHeightInSection(this, i);
 
