@@ -226,9 +226,9 @@ namespace FastListViewLib
                 if (current_y > scrollBar.Value + Height)
                     return;
 
-                int tdy = current_y + Delegate.SectionTitleHeightForSection(this, i);
+                int titleBottom = current_y + Delegate.SectionTitleHeightForSection(this, i);
 
-                int endSection = tdy;
+                int endSection = titleBottom;
 
                 if (isExpanded[i])
                 {
@@ -252,7 +252,7 @@ namespace FastListViewLib
 
 
                   ///// Draw Section Titile
-                  if (tdy > scrollBar.Value)
+                  if (titleBottom > scrollBar.Value)
                   {
                     // The header bottom is below the scroll top, so the header is at least partly
                     // visible. Its screen y may be negative, and the drawing is then clipped.
@@ -267,10 +267,10 @@ namespace FastListViewLib
 
 
                     // The header has scrolled out of view, so skip the items that lie wholly above
-                    // the top. For example, with tdy 100, scroll 150 and 20 px items, delta is 50
+                    // the top. For example, with titleBottom 100, scroll 150 and 20 px items, delta is 50
                     // and index is 2. Item 2 starts at content y 140 and is drawn at -10, partly
                     // visible.
-                    int delta = scrollBar.Value - tdy;
+                    int delta = scrollBar.Value - titleBottom;
 
                     index = delta / Delegate.ItemHeightInSection(this, i);
 
