@@ -248,7 +248,7 @@ namespace FastListViewLib
                 else
                 { 
                   int index = 0;
-                  int journal = 0;
+                  int skippedAbove = 0;
 
 
                   ///// Draw Section Titile
@@ -276,7 +276,7 @@ namespace FastListViewLib
 
                     current_y += (index) * Delegate.ItemHeightInSection(this, i);
 
-                    journal = index;
+                    skippedAbove = index;
                   }
 
 
@@ -299,10 +299,10 @@ namespace FastListViewLib
                       realCount++;
                     }
 
-                    // Steps over the items that were not drawn, both those skipped above (journal)
+                    // Steps over the items that were not drawn, both those skipped above (skippedAbove)
                     // and those cut off below. This keeps current_y aligned with the next section.
-                    // With 10 items, journal 2 and 5 drawn, it adds 3 item heights.
-                    current_y += (Delegate.ItemsInSection(this, i) - realCount - journal) * Delegate.ItemHeightInSection(this, i);
+                    // With 10 items, skippedAbove 2 and 5 drawn, it adds 3 item heights.
+                    current_y += (Delegate.ItemsInSection(this, i) - realCount - skippedAbove) * Delegate.ItemHeightInSection(this, i);
                   } 
                 }
             }
