@@ -403,14 +403,14 @@ namespace FastListViewLib
             // margin. For example, 1000 px of content in a 410 px control gives 595. When
             // everything fits, the bar is hidden and its Maximum, and so its Value and what the
             // wheel can reach, drops to 0.
-            int tmp = totalHeight - this.Height + 5;
+            int maximum = totalHeight - this.Height + 5;
 
 
-            if (tmp > 0)
+            if (maximum > 0)
             {
                 scrollBar.Show();
 
-                scrollBar.Maximum = tmp;
+                scrollBar.Maximum = maximum;
             }
             else
             {
