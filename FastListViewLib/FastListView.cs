@@ -456,11 +456,11 @@ namespace FastListViewLib
                     {
                         Point mouse = this.PointToClient(Control.MousePosition);
 
-                        string tt = Delegate.TooltipForItem(this, this.toolTipSection, this.toolTipItem);
+                        string tooltipText = Delegate.TooltipForItem(this, this.toolTipSection, this.toolTipItem);
 
-                        if (tt != null)
+                        if (tooltipText != null)
                         {
-                            toolTip.Show(tt, this, mouse, 2 * 1000);
+                            toolTip.Show(tooltipText, this, mouse, 2 * 1000);
                         }
                     }
                 }
