@@ -179,7 +179,7 @@ namespace FastListViewLib
 
                     if (isExpanded[i])
                     {
-                        // This is a header hit test, so y is at or below current_y here. For
+                        // The header hit test failed, so y is at or below current_y here. For
                         // example, with a 20 px header, 18 px items and a point 60 px below the
                         // section start, (60 - 20) / 18 gives item 2 with LocalY 4. An index at or
                         // past ItemsInSection means the point lies below this section.
