@@ -64,8 +64,7 @@ namespace Cytebex.Common.BurningUtility.BurnMethods
             // The indexed entry from the disc master is the recorder's unique id. It is kept in
             // burnData so that Burn can open its own recorder with it.
             discRecorder.InitializeDiscRecorder(mstDatRec2[burnDevice.Index]);
-            IDiscRecorder2 discRecorder2 = discRecorder;
-            burnData.uniqueRecorderId = discRecorder2.ActiveDiscRecorder;
+            burnData.uniqueRecorderId = discRecorder.ActiveDiscRecorder;
 
             List<IMAPI2.MediaItem.IMediaItem> fileList = new List<IMAPI2.MediaItem.IMediaItem>();
             foreach (var file in files)
