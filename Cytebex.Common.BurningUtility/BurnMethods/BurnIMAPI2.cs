@@ -58,12 +58,12 @@ namespace Cytebex.Common.BurningUtility.BurnMethods
         public void StartBurn(IEnumerable<string> files, IBurningDevice burnDevice)
         {
             burnData = new BurnData();
-            MsftDiscMaster2 mstDatRec2 = new MsftDiscMaster2Class();
+            MsftDiscMaster2 discMaster = new MsftDiscMaster2Class();
             MsftDiscRecorder2 discRecorder = new MsftDiscRecorder2Class();
 
             // The indexed entry from the disc master is the recorder's unique id. It is kept in
             // burnData so that Burn can open its own recorder with it.
-            discRecorder.InitializeDiscRecorder(mstDatRec2[burnDevice.Index]);
+            discRecorder.InitializeDiscRecorder(discMaster[burnDevice.Index]);
             burnData.uniqueRecorderId = discRecorder.ActiveDiscRecorder;
 
             List<IMAPI2.MediaItem.IMediaItem> fileList = new List<IMAPI2.MediaItem.IMediaItem>();
