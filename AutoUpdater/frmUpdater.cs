@@ -119,11 +119,9 @@ public class frmUpdater : Form
                 // Every running process named after an exe in the startup folder is killed, except
                 // ones sharing this updater's process name. This runs on resume too; only the log
                 // entry is limited to step 0.
-                string[] runningProcesses = Directory.GetFiles(Application.StartupPath, "*.exe");
-                foreach (string process in runningProcesses)
+                foreach (string process in Directory.GetFiles(Application.StartupPath, "*.exe"))
                 {
-                    Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(process));
-                    foreach (Process process1 in processes)
+                    foreach (Process process1 in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(process)))
                     {
                         if (!process1.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
                         {                        
@@ -149,8 +147,7 @@ public class frmUpdater : Form
                 {
                     if (availableStep.BaseType == typeof (BaseStep))
                     {
-                        BaseStep step = (BaseStep)Activator.CreateInstance(availableStep, new object[] {this});                    
-                        steps.Add(step);
+                        steps.Add((BaseStep)Activator.CreateInstance(availableStep, new object[] {this}));
                     }
                 }
             
@@ -173,8 +170,7 @@ public class frmUpdater : Form
                     {
                         if (steps[i].Condition())
                         {
-                            StepExecuteResult result = steps[i].Execute();
-                            if (result == StepExecuteResult.StepExecuteFailure)
+                            if (steps[i].Execute() == StepExecuteResult.StepExecuteFailure)
                             {
                                 pbUpdate.State = ProgressBarState.Error;
                                 break;
