@@ -119,13 +119,13 @@ public class frmUpdater : Form
                 // Every running process named after an exe in the startup folder is killed, except
                 // ones sharing this updater's process name. This runs on resume too; only the log
                 // entry is limited to step 0.
-                foreach (string process in Directory.GetFiles(Application.StartupPath, "*.exe"))
+                foreach (string executable in Directory.GetFiles(Application.StartupPath, "*.exe"))
                 {
-                    foreach (Process process1 in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(process)))
+                    foreach (Process process in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(executable)))
                     {
-                        if (!process1.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
+                        if (!process.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
                         {                        
-                            process1.Kill();
+                            process.Kill();
                         }
                     }
                 }
