@@ -88,7 +88,7 @@ public class frmUpdater : Form
             LVS_EX styles;
 
             // read the current style
-            styles = (LVS_EX)(int)(IntPtr)WindowsUtil.SendMessage(new HandleRef(this, lstLog.Handle), (uint)LVM.LVM_GETEXTENDEDLISTVIEWSTYLE, (IntPtr)0, (IntPtr)0);
+            styles = (LVS_EX)(int)WindowsUtil.SendMessage(new HandleRef(this, lstLog.Handle), (uint)LVM.LVM_GETEXTENDEDLISTVIEWSTYLE, (IntPtr)0, (IntPtr)0);
 
             // enable double buffering and border select
             styles |= LVS_EX.LVS_EX_DOUBLEBUFFER | LVS_EX.LVS_EX_BORDERSELECT;
