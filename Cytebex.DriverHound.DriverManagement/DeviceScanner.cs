@@ -150,18 +150,18 @@ namespace Cytebex.DriverHound.DriverManagement
                 {
                     try
                     {
-                        var deviceClass = new Device();
+                        var device = new Device();
                         // A null Name makes ToString throw; the catch below then skips only that
                         // object.
-                        deviceClass.Name = mo.GetPropertyValue("Name").ToString();
+                        device.Name = mo.GetPropertyValue("Name").ToString();
 
                         // ID stays null when the object has no PNPDeviceID.
                         if (mo.GetPropertyValue("PNPDeviceID") != null)
                         {
-                            deviceClass.Id = mo.GetPropertyValue("PNPDeviceID").ToString();
+                            device.Id = mo.GetPropertyValue("PNPDeviceID").ToString();
                         }
 
-                        devicesRetVal.Add(deviceClass);
+                        devicesRetVal.Add(device);
                     }
                     catch (Exception)
                     {
