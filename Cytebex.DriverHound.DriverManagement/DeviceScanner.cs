@@ -190,12 +190,12 @@ namespace Cytebex.DriverHound.DriverManagement
 
             var appliedDrivers = new Dictionary<string, Driver>();
 
-            foreach (ManagementBaseObject winAppDriver in searcher.Get())
+            foreach (ManagementBaseObject signedDriver in searcher.Get())
             {
                 var driver = new Driver();
 
                 // Get the path relative to the windows inf folder
-                driver.InfFilePath = (string)winAppDriver.GetPropertyValue("InfName");
+                driver.InfFilePath = (string)signedDriver.GetPropertyValue("InfName");
 
                 // Get the real path by looking up the path in the inf folder
                 var pathToInfFile = Environment.GetEnvironmentVariable("SystemRoot") + "\\inf\\" + driver.InfFilePath;
@@ -239,7 +239,7 @@ namespace Cytebex.DriverHound.DriverManagement
                     // In some cases we didn't get a driver date. This happens typically when 
                     // the DriverDate is not in a supported format. Get it using the alternate 
                     // (but unreliable) means
-                    var driverDateTime = (string)winAppDriver.GetPropertyValue("DriverDate");
+                    var driverDateTime = (string)signedDriver.GetPropertyValue("DriverDate");
 
                     // DriverDate is a CIM datetime such as "20060621000000.000000-000", which
                     // gives 2006-06-21. The check ensures Substring(6, 2) has eight characters to
@@ -252,8 +252,8 @@ namespace Cytebex.DriverHound.DriverManagement
                     }
                 }
 
-                driver.CurrentDriverVersion = (string) winAppDriver.GetPropertyValue("DriverVersion");
-                driver.DeviceId = (string) winAppDriver.GetPropertyValue("DeviceID");
+                driver.CurrentDriverVersion = (string) signedDriver.GetPropertyValue("DriverVersion");
+                driver.DeviceId = (string) signedDriver.GetPropertyValue("DeviceID");
                 // A record without a DeviceID matches no device and is skipped; when a DeviceID
                 // appears more than once, the first record is kept.
                 if (driver.DeviceId != null && !appliedDrivers.ContainsKey(driver.DeviceId))
