@@ -207,14 +207,14 @@ namespace Cytebex.DriverHound.DriverManagement
                 // the WMI fallback below runs only after the file opened.
                 if (infFile.Open() == 0)
                 {
-                    var curDriver = infFile.FindFirstKey("Version", "DriverVer");
-                    if (curDriver != null)
+                    var driverVerLine = infFile.FindFirstKey("Version", "DriverVer");
+                    if (driverVerLine != null)
                     {
                         // if index is 1, returns driver date as it is in the inf...
                         string currentDriverDate;
                         try
                         {
-                            currentDriverDate = curDriver.GetString(1);
+                            currentDriverDate = driverVerLine.GetString(1);
                             string[] date = currentDriverDate.Split('/');
                             // driver dates get entered in format mm/dd/yyyy in the inf => DriverDate
                             // However also possible even though they don't adhere to the msdn documentation are
