@@ -391,10 +391,10 @@ namespace Cytebex.DriverHound.DriverManagement
                 foreach (var category in classNames)
                 {
                     OnCategoryScanning(category);
-                    List<Device> therawDevices = this.GetDevices(category.Code, allDevices);
+                    List<Device> rawDevices = this.GetDevices(category.Code, allDevices);
                     var deviceFinalList = new List<Device>();
 
-                    foreach (Device device in therawDevices)
+                    foreach (Device device in rawDevices)
                     {
                         device.Category = category;
 
