@@ -184,9 +184,7 @@ namespace Cytebex.DriverHound.DriverManagement
         /// <returns></returns>
         private Dictionary<string, Driver> GetDrivers()
         {
-            string csQuery = "Select * from Win32_PnPSignedDriver";
-
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(csQuery);
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * from Win32_PnPSignedDriver");
 
             var appliedDrivers = new Dictionary<string, Driver>();
 
@@ -340,8 +338,7 @@ namespace Cytebex.DriverHound.DriverManagement
                         continue;
                     }
 
-                    var appliedDriver = drivers[dev.Id];
-                    retDev.CurrentDriver = appliedDriver;
+                    retDev.CurrentDriver = drivers[dev.Id];
                 }
 
                 retVal.Add(retDev);

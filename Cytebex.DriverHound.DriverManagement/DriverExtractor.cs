@@ -113,8 +113,7 @@ namespace Cytebex.DriverHound.DriverManagement
 
 			result.Add(infFullName);
 			// append pnf added because it in most packages in remote section (DestinationDirs)
-			string correspondPnf = infFullName.Replace(".inf", ".pnf");
-			result.Add(correspondPnf);
+			result.Add(infFullName.Replace(".inf", ".pnf"));
 
 			// Version is read unguarded, so an INF with DestinationDirs but no Version section
 			// throws KeyNotFoundException; Strings is optional.
@@ -151,8 +150,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				// section are ignored.
 				if (content.ContainsKey(key))
 				{
-					var val = content[item.Key];
-					foreach (var file in FindFileEntries(val))
+					foreach (var file in FindFileEntries(content[item.Key]))
 						result.Add(Path.Combine(path, file));
 				}
 			}
@@ -184,11 +182,9 @@ namespace Cytebex.DriverHound.DriverManagement
 		{
 			var result = new List<string>();
 			var infDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "inf"); //infFullName is only filename without path.
-			var inffilePath = Path.Combine(infDir, infFullName);
-			result.Add(inffilePath);
+			result.Add(Path.Combine(infDir, infFullName));
 			//inf corresponding pnf
-			string correspondPnf = infFullName.Replace(".inf", ".pnf");
-			result.Add(correspondPnf);
+			result.Add(infFullName.Replace(".inf", ".pnf"));
 
 			// The reader is never disposed, so the file handle stays open until finalization.
 			var s = new StreamReader(infFullName);
@@ -201,8 +197,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				var driverFile = driverFiles[i].Value.ToLower();
 				if (!result.Contains(driverFile))
 				{
-					var driverFilePath = Path.Combine(Environment.SystemDirectory, driverFile);
-					result.Add(driverFilePath);
+					result.Add(Path.Combine(Environment.SystemDirectory, driverFile));
 				}
 			}
 			return result;
@@ -302,8 +297,7 @@ namespace Cytebex.DriverHound.DriverManagement
 					item = item.NextMatch();
 				else
 				{
-					var value = item.Groups["value"].Value;
-					var newVal = value.Trim(new[] { '"', ' ' });
+					var newVal = item.Groups["value"].Value.Trim(new[] { '"', ' ' });
 					// Keys are lower-cased; a repeated key in one section throws ArgumentException
 					// from Dictionary.Add.
 					vars.Add(key.ToLower().Trim(), newVal.Trim());

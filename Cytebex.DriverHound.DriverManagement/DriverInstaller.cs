@@ -22,8 +22,7 @@ namespace Cytebex.DriverHound.DriverManagement
         {
             get
             {
-                var path = Architecture + @"\dpinst.exe";
-                return System.IO.Path.Combine(_dpInstPath, path);
+                return System.IO.Path.Combine(_dpInstPath, Architecture + @"\dpinst.exe");
             }
             set
             {
@@ -83,9 +82,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			bool success = (bytes[0] > 0);
 			// BitConverter uses the machine's byte order, which is little-endian on Windows. An
 			// exit code of 0x40000001 gives bytes[0] = 1 (success) and bytes[3] = 0x40 (restart).
-			bool reboot = (bytes[3] & 0x40) != 0;
-
-			needsRestart = reboot;
+			needsRestart = (bytes[3] & 0x40) != 0;
 
 			return success;
 		}
