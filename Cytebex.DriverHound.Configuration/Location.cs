@@ -55,8 +55,7 @@ namespace Cytebex.DriverHound.Configuration
             get
             {
 
-                string userApplicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                var directory = new DirectoryInfo(Path.Combine(userApplicationDataPath, "DriverHound"));
+                var directory = new DirectoryInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DriverHound"));
                 if (!directory.Exists)
                 {
                     directory.Create();
