@@ -40,8 +40,7 @@ namespace Cytebex.Utils.Log
 
             // The resource name must match the embedded file's namespace-qualified name exactly; a
             // mismatch yields a null stream.
-            Stream data = Assembly.GetExecutingAssembly().GetManifestResourceStream("Cytebex.Utils.Log.LogConfiguration.xml");
-            log4net.Config.XmlConfigurator.Configure(data);
+            log4net.Config.XmlConfigurator.Configure(Assembly.GetExecutingAssembly().GetManifestResourceStream("Cytebex.Utils.Log.LogConfiguration.xml"));
         }
 
         public static log4net.ILog GetClassLogger(Type type)
@@ -88,8 +87,7 @@ namespace Cytebex.Utils.Log
             // processes from Split, is swallowed so logging never throws.
             try
             {
-                var client = new UnifiedReportManager.ReportingServiceReference.ReportingService();
-                client.SubmitErrorAsync(new ApplicationError()
+                new UnifiedReportManager.ReportingServiceReference.ReportingService().SubmitErrorAsync(new ApplicationError()
                 {
                     ComputerId = FingerPrint.Value(),
                     Description = ex.Message,
@@ -114,8 +112,7 @@ namespace Cytebex.Utils.Log
             sb.AppendFormat("File: {0}{1}", filePath, Environment.NewLine);
             try
             {
-                Process[] processes = Win32Processes.GetProcessesLockingFile(filePath);
-                foreach (var p in processes)
+                foreach (var p in Win32Processes.GetProcessesLockingFile(filePath))
                 {
                     sb.AppendFormat("Locked by process: {0}{1}", p.ProcessName, Environment.NewLine);
                 }
