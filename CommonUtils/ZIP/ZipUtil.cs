@@ -142,12 +142,12 @@ namespace CommonUtils.ZIP
         private static ArrayList GenerateFileList(string Dir)
         {
             // Files of a folder come before its subfolders, depth first.
-            ArrayList fils = new ArrayList();
+            ArrayList files = new ArrayList();
 
             bool Empty = true;
             foreach (string file in Directory.GetFiles(Dir)) // add each file in directory
             {
-                fils.Add(file);
+                files.Add(file);
                 Empty = false;
             }
 
@@ -157,16 +157,16 @@ namespace CommonUtils.ZIP
             {
                 if (Directory.GetDirectories(Dir).Length == 0)
                 {
-                    fils.Add(Dir + @"/");
+                    files.Add(Dir + @"/");
                 }
             }
 
             foreach (string dirs in Directory.GetDirectories(Dir)) // recursive
             {
                 foreach (object obj in GenerateFileList(dirs))
-                    fils.Add(obj);                                 // add files in sub-directory
+                    files.Add(obj);                                 // add files in sub-directory
             }
-            return fils; // return file list
+            return files; // return file list
         }
 
         /// <summary>Unzips a file to a specified folder</summary>
