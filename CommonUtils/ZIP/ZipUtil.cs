@@ -116,17 +116,17 @@ namespace CommonUtils.ZIP
 
             oZipStream.SetLevel(9);
             ZipEntry oZipEntry;
-            foreach (string Fil in ar) // for each file, generate a zipentry
+            foreach (string file in ar) // for each file, generate a zipentry
             {
-                oZipEntry = new ZipEntry(Fil.Remove(0, TrimLength));
+                oZipEntry = new ZipEntry(file.Remove(0, TrimLength));
                 oZipEntry.Flags = (int)GeneralBitFlags.UnicodeText;
                 oZipStream.PutNextEntry(oZipEntry);
 
                 // Names ending in "/" are the empty-folder markers from GenerateFileList; they get
                 // an entry but no data.
-                if (!Fil.EndsWith(@"/"))
+                if (!file.EndsWith(@"/"))
                 {
-                    ostream = File.OpenRead(Fil);
+                    ostream = File.OpenRead(file);
                     obuffer = new byte[ostream.Length];
                     ostream.Read(obuffer, 0, obuffer.Length);
                     oZipStream.Write(obuffer, 0, obuffer.Length);
