@@ -93,7 +93,7 @@ namespace CommonUtils.ZIP
             ZipFilesToFolder(ar, inputFolderPath, outputPathAndFile, password);
         }
 
-        public static void ZipFilesToFolder(ArrayList ar, string inputFolderPath, string outputPathAndFile, string password)
+        public static void ZipFilesToFolder(ArrayList files, string inputFolderPath, string outputPathAndFile, string password)
         {
             // Entry names keep the input folder's own name: for "C:\data\docs" the parent
             // "C:\data" is 7 characters, plus 1 for the separator gives 8, so "C:\data\docs\a.txt"
@@ -116,7 +116,7 @@ namespace CommonUtils.ZIP
 
             oZipStream.SetLevel(9);
             ZipEntry oZipEntry;
-            foreach (string file in ar) // for each file, generate a zipentry
+            foreach (string file in files) // for each file, generate a zipentry
             {
                 oZipEntry = new ZipEntry(file.Remove(0, TrimLength));
                 oZipEntry.Flags = (int)GeneralBitFlags.UnicodeText;
