@@ -39,8 +39,7 @@ namespace CommonUtils.Http
         /// </summary>
         public void LoadContentOfURLAsync(String url)
         {
-            var uriStart = new Uri(url);
-            WebRequest myHttpWebRequest = WebRequest.Create(uriStart);
+            WebRequest myHttpWebRequest = WebRequest.Create(new Uri(url));
 
             var rs = new RequestState();
             rs.startURL = url;
@@ -112,8 +111,7 @@ namespace CommonUtils.Http
                 // The decoder keeps state between calls, so a multi-byte UTF-8 character split
                 // across two reads is completed on the next read rather than garbled.
                 int len = rs.StreamDecode.GetChars(rs.BufferRead, 0, read, charBuffer, 0);
-                String str = new String(charBuffer, 0, len);
-                rs.RequestData.Append(str);
+                rs.RequestData.Append(new String(charBuffer, 0, len));
 
                 responseStream.BeginRead(rs.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), rs);
             }

@@ -138,9 +138,8 @@ namespace CommonUtils.Registry
          */
         public static RegistryKey GetHiveRegistryKey(string name)
         {
-            string value = name;
             // Matching is case-sensitive, so "hklm" falls to the default branch and throws.
-            switch (value)
+            switch (name)
             {
                 case "HKCR":
                 case "HKEY_CLASSES_ROOT":

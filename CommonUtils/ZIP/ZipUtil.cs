@@ -89,8 +89,7 @@ namespace CommonUtils.ZIP
         {
             // The list is built before the output file is created, so an archive placed inside the
             // input folder is not zipped into itself.
-            ArrayList ar = GenerateFileList(inputFolderPath);
-            ZipFilesToFolder(ar, inputFolderPath, outputPathAndFile, password);
+            ZipFilesToFolder(GenerateFileList(inputFolderPath), inputFolderPath, outputPathAndFile, password);
         }
 
         public static void ZipFilesToFolder(ArrayList files, string inputFolderPath, string outputPathAndFile, string password)
@@ -103,8 +102,7 @@ namespace CommonUtils.ZIP
             TrimLength += 1; //remove '\'
             FileStream ostream;
             byte[] obuffer;
-            string outPath = outputPathAndFile;
-            ZipOutputStream oZipStream = new ZipOutputStream(File.Create(outPath)); // create zip stream
+            ZipOutputStream oZipStream = new ZipOutputStream(File.Create(outputPathAndFile)); // create zip stream
             // No Zip64 extensions are written, so readers without Zip64 support can open the
             // archive.
             oZipStream.UseZip64 = UseZip64.Off;
