@@ -178,7 +178,7 @@ namespace CommonUtils.ZIP
             {
                 zipStream.Password = password;
             }
-            string OutPath, OutFolder;
+            string OutPath, fileName;
             ZipEntry ent;
             int size = 2048;
             while ((ent = zipStream.GetNextEntry()) != null) // extract each entry in .zip
@@ -186,9 +186,9 @@ namespace CommonUtils.ZIP
                 OutPath = outputFolder;
                 // Folder entries end in a separator, so their file name is empty and they write
                 // nothing; folders are created only as parents of extracted files.
-                OutFolder = Path.GetFileName(ent.Name);
+                fileName = Path.GetFileName(ent.Name);
                 if (OutPath != "") Directory.CreateDirectory(OutPath);
-                if (OutFolder != String.Empty)
+                if (fileName != String.Empty)
                 {
                     string outPath = OutPath + @"\" + ent.Name;
                     // Drops a space after any backslash, e.g. "out\ a.txt" becomes "out\a.txt".
