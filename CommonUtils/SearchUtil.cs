@@ -68,17 +68,17 @@ namespace CommonUtils
         /// </summary>
         public static string GetLatestDirectory(IEnumerable<string> dirs)
         {
-            string latestFile = "";
+            string latestDirectory = "";
             DateTime latest = DateTime.MinValue;
             foreach (string dir in dirs)
             {
                 if (latest < Directory.GetCreationTime(dir))
                 {
                     latest = Directory.GetCreationTime(dir);
-                    latestFile = dir;
+                    latestDirectory = dir;
                 }
             }
-            return latestFile;
+            return latestDirectory;
         }
     }
 }
