@@ -23,12 +23,12 @@ namespace CommonUtils.ZIP
 
         public static void ZipFile(string inputPath, string outputPath)
         {
-            FileInfo fi = new FileInfo(outputPath);
-            FileInfo fi2 = new FileInfo(inputPath);
+            FileInfo outputFile = new FileInfo(outputPath);
+            FileInfo inputFile = new FileInfo(inputPath);
 
-            if (!Directory.Exists(fi.Directory.FullName))
+            if (!Directory.Exists(outputFile.Directory.FullName))
             {
-                Directory.CreateDirectory(fi.Directory.FullName);
+                Directory.CreateDirectory(outputFile.Directory.FullName);
             }
 
             using (FileStream fsOut = File.Create(outputPath))
@@ -38,7 +38,7 @@ namespace CommonUtils.ZIP
                 zipStream.SetLevel(9);
                 //suggest 9 since this is to be uploaded
 
-                ZipEntry entry = new ZipEntry(fi2.Name);
+                ZipEntry entry = new ZipEntry(inputFile.Name);
                 // Marks entry names as UTF-8 so names outside ASCII survive.
                 entry.Flags = (int)GeneralBitFlags.UnicodeText; //Unicode filenames
 
