@@ -159,9 +159,9 @@ namespace CommonUtils.ZIP
                 }
             }
 
-            foreach (string dirs in Directory.GetDirectories(Dir)) // recursive
+            foreach (string subDir in Directory.GetDirectories(Dir)) // recursive
             {
-                foreach (object obj in GenerateFileList(dirs))
+                foreach (object obj in GenerateFileList(subDir))
                     files.Add(obj);                                 // add files in sub-directory
             }
             return files; // return file list
