@@ -206,14 +206,14 @@ namespace CommonUtils.Registry
         /**
          * Delete registry key.
          * 
-         * @param k specified registry key.
+         * @param key specified registry key.
          */
-        public static void DeleteKey(string k)
+        public static void DeleteKey(string key)
         {
             // The whole subtree is removed, not just the key. The relative name is the full name
             // minus the parent name and its separator. For example, "HKEY_CURRENT_USER\Software\A"
             // under "HKEY_CURRENT_USER\Software" gives "A".
-            RegistryKey currKey = GetWritableKey(k);
+            RegistryKey currKey = GetWritableKey(key);
             string keyName = currKey.Name;
             
             currKey = GetParent(currKey);
