@@ -8,8 +8,7 @@ namespace DHHelp
         public static void OpenSupportPage()
         {
             //Getting Support Url
-            string SupportUrl = (string)RegistryUtil.GetKey("HKLM\\Software\\DriverHound").GetValue("SupportURL");
-            Helper.OpenBrowser(SupportUrl);
+            Helper.OpenBrowser((string)RegistryUtil.GetKey("HKLM\\Software\\DriverHound").GetValue("SupportURL"));
         }
     }
 }
