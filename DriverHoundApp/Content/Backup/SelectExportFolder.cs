@@ -193,7 +193,7 @@ namespace DriverHoundApp.Content.Backup
 
         private void exportWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            BackupManager backupekRestoreManager = new BackupManager();
+            BackupManager backupManager = new BackupManager();
 
             List<Driver> drivers = Cytebex.DriverHound.DataHolder.DataHolder.DriversForExport.ConvertAll<Cytebex.DriverHound.DriverStore.Driver>
                 (
@@ -204,7 +204,7 @@ namespace DriverHoundApp.Content.Backup
             BackupManager.ExportingDriver += new EventHandler<DriverEventArgs>(BackupManager_ExportingDriver);
             try
             {
-                backupekRestoreManager.Export(drivers, txtExportFolder.Text);
+                backupManager.Export(drivers, txtExportFolder.Text);
             }
             catch (Exception ex)
             {
