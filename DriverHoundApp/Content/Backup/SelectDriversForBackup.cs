@@ -114,7 +114,7 @@ namespace DriverHoundApp.Content.Backup
         private string DoBackup(string backupFileName, bool internalBackup)
         {
             var drivers = new List<Driver>();
-            foreach (var ins in (List<ScanDriverItem>)scanDriversControl.CheckedDrivers)
+            foreach (var ins in scanDriversControl.CheckedDrivers)
             {
                 // Only checked items that have a driver with an INF path are backed up. The list's
                 // device name is copied onto the driver so the progress events can show it, and the
