@@ -114,16 +114,16 @@ namespace DriverHoundApp.Content.Backup
         private string DoBackup(string backupFileName, bool internalBackup)
         {
             var drivers = new List<Driver>();
-            foreach (var ins in scanDriversControl.CheckedDrivers)
+            foreach (var item in scanDriversControl.CheckedDrivers)
             {
                 // Only checked items that have a driver with an INF path are backed up. The list's
                 // device name is copied onto the driver so the progress events can show it, and the
                 // device's hardware ids, which a restore installs the driver for.
-                if (ins.Checked && ins.DriverInstance != null && !string.IsNullOrEmpty(ins.DriverInstance.InfFilePath))
+                if (item.Checked && item.DriverInstance != null && !string.IsNullOrEmpty(item.DriverInstance.InfFilePath))
                 {
-                    ins.DriverInstance.DeviceName = ins.DeviceName;
-                    ins.DriverInstance.HardwareIds = ins.DeviceInstance.HardwareIDs;
-                    drivers.Add(ins.DriverInstance);
+                    item.DriverInstance.DeviceName = item.DeviceName;
+                    item.DriverInstance.HardwareIds = item.DeviceInstance.HardwareIDs;
+                    drivers.Add(item.DriverInstance);
                 }
             }
 
