@@ -202,15 +202,15 @@ namespace DriverHoundApp.Content.Backup
             {
                 var burnedFile = (string)e.Result;
                 var bu = new BurningUtility.BurningUtil();
-                var dlg = new BurningUtility.Devices.DeviceManager();
-                dlg.InitializeDevices();
+                var deviceManager = new BurningUtility.Devices.DeviceManager();
+                deviceManager.InitializeDevices();
 
                 bu.BurnCompleted += new BurningUtility.BurningCompleted(() =>
                         CommonUtils.SystemUtils.CmdUtil.ExplorePath(BurningUtility.BurnMethods.BurnWindowsExplorer.BurnDirectoryName));
 
-                if (dlg.BurningDevices.Count > 0)
+                if (deviceManager.BurningDevices.Count > 0)
                 {
-                    bu.StartBurn(new string[] { burnedFile }, dlg.BurningDevices[0]);
+                    bu.StartBurn(new string[] { burnedFile }, deviceManager.BurningDevices[0]);
                 }
 
             }
