@@ -201,16 +201,16 @@ namespace DriverHoundApp.Content.Backup
             if (e.Error == null && DataHolder.BackupType == BackupType.CD)
             {
                 var burnedFile = (string)e.Result;
-                var bu = new BurningUtility.BurningUtil();
+                var burningUtil = new BurningUtility.BurningUtil();
                 var deviceManager = new BurningUtility.Devices.DeviceManager();
                 deviceManager.InitializeDevices();
 
-                bu.BurnCompleted += new BurningUtility.BurningCompleted(() =>
+                burningUtil.BurnCompleted += new BurningUtility.BurningCompleted(() =>
                         CommonUtils.SystemUtils.CmdUtil.ExplorePath(BurningUtility.BurnMethods.BurnWindowsExplorer.BurnDirectoryName));
 
                 if (deviceManager.BurningDevices.Count > 0)
                 {
-                    bu.StartBurn(new string[] { burnedFile }, deviceManager.BurningDevices[0]);
+                    burningUtil.StartBurn(new string[] { burnedFile }, deviceManager.BurningDevices[0]);
                 }
 
             }
