@@ -77,7 +77,7 @@ namespace DriverHoundApp.Content.Backup
             this.Controls.Add(this.statusBar1);
             this.Name = "SelectDriversForBackup";
             this.Size = new System.Drawing.Size(577, 396);
-            this.VisibleChanged += new System.EventHandler(this.SelectDriversForBackup_VisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.SelectDriversForExport_VisibleChanged);
             this.ResumeLayout(false);
 
         }

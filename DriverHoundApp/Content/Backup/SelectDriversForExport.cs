@@ -44,7 +44,7 @@ namespace DriverHoundApp.Content.Backup
             UIManager.Instance.UIRedirect("backup_ExportFolder");
         }
 
-        private void SelectDriversForBackup_VisibleChanged(object sender, EventArgs e)
+        private void SelectDriversForExport_VisibleChanged(object sender, EventArgs e)
         {
             // Hiding also raises VisibleChanged, so the scan starts only when the screen becomes
             // visible. Each showing clears and rescans.
