@@ -25,11 +25,11 @@ namespace DriverHoundApp.Content.Backup
 
         protected override void NowWillShow()
         {
-            string indexFolderPath = "DriverHound Index.dhi";
-            indexFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), indexFolderPath);
+            string indexFilePath = "DriverHound Index.dhi";
+            indexFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), indexFilePath);
             // Suggests "DriverHound Index.dhi" in My Documents. The box is read-only, so this path
             // or the dialog's choice is where the export writes.
-            textBox1.Text = Helper.GenerateFileName(indexFolderPath);
+            textBox1.Text = Helper.GenerateFileName(indexFilePath);
 
             saveIndexDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             saveIndexDialog.FileName = textBox1.Text;
