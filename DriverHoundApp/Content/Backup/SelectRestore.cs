@@ -120,18 +120,18 @@ namespace DriverHoundApp.Content.Backup
             // 2) and try to determine state for Drivers
             for (int x = 0; x < result.Drivers.Count; x++)
             {
-                DriverInstallationInfo ix = result.Drivers[x];
+                DriverInstallationInfo driverInfo = result.Drivers[x];
                 // Drivers with no matching device keep their state. With several matches, the last
                 // one wins.
                 foreach (var d in matchedDevices)
                 {
-                    if (d.Id == ix.DeviceID)
+                    if (d.Id == driverInfo.DeviceID)
                     {
                         // OK only if the device has no problem and its current driver date equals
                         // the new date (day only). No current driver means FAIL.
                         bool needReinstall = (d.HasProblem);
                         if (!needReinstall 
-                            && (d.CurrentDriver == null || d.CurrentDriver.CurrentDriverDate.Date != ix.NewDate.Date))
+                            && (d.CurrentDriver == null || d.CurrentDriver.CurrentDriverDate.Date != driverInfo.NewDate.Date))
                             needReinstall = true;
 
                         result.Drivers[x].PostInstallDriverState =
