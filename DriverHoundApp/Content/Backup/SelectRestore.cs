@@ -111,8 +111,7 @@ namespace DriverHoundApp.Content.Backup
             InstallationResult result = restoreControl.RestoreResult;
             // Full rescan after the restore, so states reflect the drivers now installed.
             var scanResult = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false);
-            Dictionary<string, List<Device>> searchResult = scanResult.SearchResults;
-            foreach (var item in searchResult)
+            foreach (var item in scanResult.SearchResults)
             {
                 matchedDevices.AddRange(item.Value);
             }

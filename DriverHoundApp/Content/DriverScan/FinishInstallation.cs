@@ -43,8 +43,7 @@ namespace DriverHoundApp.Content.DriverScan
 
             List<Device> devicesWithProblem = new List<Device>();
             var scanRes = DeviceScanner.Instance.ScanDevices(Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.GetCategories(), true, ScanType.Scan, false);
-            var devives = scanRes.SearchResults;
-            foreach (var devPair in devives)
+            foreach (var devPair in scanRes.SearchResults)
             {
                 devicesWithProblem.AddRange(devPair.Value);
             }
@@ -186,9 +185,8 @@ namespace DriverHoundApp.Content.DriverScan
             // Rescan after the rollback so the recorded state reflects what the restore left
             // behind.
             var scanRes = DeviceScanner.Instance.ScanDevices(CategoryManager.GetCategories(), true, ScanType.Scan, false);
-            var devives = scanRes.SearchResults;
 
-            foreach (var devPair in devives)
+            foreach (var devPair in scanRes.SearchResults)
             {
                 scannedDevs.AddRange(devPair.Value);
             }
