@@ -41,11 +41,11 @@ namespace DriverHoundApp.Content.DriverScan
         private void backgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
 
-            List<Device> devicesWithProblem = new List<Device>();
+            List<Device> scannedDevices = new List<Device>();
             var scanRes = DeviceScanner.Instance.ScanDevices(Cytebex.DriverHound.DataHolder.DataAccess.CategoryManager.GetCategories(), true, ScanType.Scan, false);
             foreach (var devPair in scanRes.SearchResults)
             {
-                devicesWithProblem.AddRange(devPair.Value);
+                scannedDevices.AddRange(devPair.Value);
             }
 
             string resultPath = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
@@ -59,7 +59,7 @@ namespace DriverHoundApp.Content.DriverScan
                     string installDeviceID = driver.DeviceID;
                     // Device Ids are expected to be unique in the scan; SingleOrDefault throws on
                     // a duplicate.
-                    Device dev = devicesWithProblem.SingleOrDefault(dev1 => dev1.Id == installDeviceID);
+                    Device dev = scannedDevices.SingleOrDefault(dev1 => dev1.Id == installDeviceID);
 
                     // The scan results hold healthy devices too, so only those still flagged as
                     // failing are handed to the rollback.
@@ -83,7 +83,7 @@ namespace DriverHoundApp.Content.DriverScan
 
                 // There is no break, so if several scanned devices share the Id, the last one's
                 // state wins.
-                foreach (var dev in devicesWithProblem)
+                foreach (var dev in scannedDevices)
                 {
                     if (dev.Id == driver.DeviceID)
                     {
