@@ -142,7 +142,7 @@ namespace DriverHoundApp.Content.DriverScan
 
             installationResult.Drivers = new List<DriverInstallationInfo>();
 
-            bool isRebBootRequired = false;
+            bool anyRebootRequired = false;
             List<Device> devices = (List<Device>)e.Argument;
 
             foreach (Device dev in devices)
@@ -153,7 +153,7 @@ namespace DriverHoundApp.Content.DriverScan
                 // One device needing a reboot is enough to flag the whole run.
                 if (isReBootRequired)
                 {
-                    isRebBootRequired = true;
+                    anyRebootRequired = true;
                 }
                 // Each rolled-back device must have an entry in ScanInstallHistory; GetInstallInfo
                 // returns null otherwise.
@@ -162,7 +162,7 @@ namespace DriverHoundApp.Content.DriverScan
                 installationResult.Drivers.Add(installInfo);
             }
 
-            e.Result = isRebBootRequired;
+            e.Result = anyRebootRequired;
         }
 
         private void restoreWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
