@@ -48,8 +48,7 @@ namespace DriverHoundApp.Content.DriverScan
                 scannedDevices.AddRange(devPair.Value);
             }
 
-            string resultPath = AppPathes.GetPath(ItemType.ScanHistoryFilePath);
-            IList<InstallationResult> results = new ScanHistoryManager().GetResults(resultPath);
+            IList<InstallationResult> results = new ScanHistoryManager().GetResults(AppPathes.GetPath(ItemType.ScanHistoryFilePath));
             InstallationResult lastInstallation = results.LastOrDefault();
             List<Device> newAttentionDevices = new List<Device>();
             if (lastInstallation != null)
@@ -103,8 +102,7 @@ namespace DriverHoundApp.Content.DriverScan
             {
 
                 BackupManager manager = new BackupManager();
-                string dirPath = AppPathes.GetPath(ItemType.BackupsInfoPath);
-                List<BackupInfo> infoList = manager.GetBackups(dirPath);
+                List<BackupInfo> infoList = manager.GetBackups(AppPathes.GetPath(ItemType.BackupsInfoPath));
                 BackupInfo info = infoList.LastOrDefault();
                 if (info != null)
                 {
