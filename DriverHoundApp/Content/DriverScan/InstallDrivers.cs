@@ -572,11 +572,11 @@ namespace DriverHoundApp.Content.DriverScan
                     {
                         // A true value here marks a failure: the device reports a problem, has no
                         // driver, or its driver date (day only) differs from the new date.
-                        bool isSuccess= device.HasProblem || device.CurrentDriver == null || device.CurrentDriver.CurrentDriverDate.Date != driver.NewDate.Date;
-                        history.Drivers[i].PostInstallDriverState = isSuccess ? "FAIL" : "OK";
+                        bool isFailed= device.HasProblem || device.CurrentDriver == null || device.CurrentDriver.CurrentDriverDate.Date != driver.NewDate.Date;
+                        history.Drivers[i].PostInstallDriverState = isFailed ? "FAIL" : "OK";
                         
                         #region если кривой драйвер ставим в игнор
-                        if (isSuccess)
+                        if (isFailed)
                         {
                             history.Drivers[i].Result = DriverInstallationResult.Fail;
                             // Every queued update for this device is ignored. The IsDriverIgnored
