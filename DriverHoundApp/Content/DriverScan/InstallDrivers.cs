@@ -519,7 +519,7 @@ namespace DriverHoundApp.Content.DriverScan
         private bool CheckDiskSpace()
         {
             DriveInfo di = new DriveInfo(Environment.GetEnvironmentVariable("SystemRoot"));
-            while (di.AvailableFreeSpace < 1073741824)
+            while (di.AvailableFreeSpace < AppSettings.NeededDiskSpaceLimit)
             {
                 var spaceDlg = new InstallDiskSpaceDialog();
                 if (spaceDlg.ShowDialog(this) != DialogResult.Retry)
