@@ -82,7 +82,7 @@ namespace DriverHoundApp.Content.DriverScan
             _installDevices = new List<Device>();
             driverIndex = 0;
             
-            progressBar.ContainerControl = (ContainerControl)ParentForm;
+            progressBar.ContainerControl = ParentForm;
             progressBar.ShowInTaskbar = true;
 
             // The disk check runs before Installing is set, so declining it leaves no state to
