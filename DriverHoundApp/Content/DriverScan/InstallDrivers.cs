@@ -111,12 +111,11 @@ namespace DriverHoundApp.Content.DriverScan
                                                             .ToList();
             foreach (var updateItem in DataHolder.ScanDriversToInstallTotal)
             {
-                var udItem = updateItem;
                 Device device = null;
                 // There is no break, so if several devices share the Id the last one wins.
                 foreach (var dev in _devices)
                 {
-                    if (dev.Id == udItem.DeviceId)
+                    if (dev.Id == updateItem.DeviceId)
                     {
                         device = dev;
                     }
