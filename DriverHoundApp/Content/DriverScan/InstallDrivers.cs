@@ -421,7 +421,7 @@ namespace DriverHoundApp.Content.DriverScan
 
         private void backupWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            string ExtractedFolder = AppPathes.GetPath(ItemType.BackupsInfoPath);
+            string backupsInfoPath = AppPathes.GetPath(ItemType.BackupsInfoPath);
             #region create restore point
             string backupFolder = AppPathes.GetPath(ItemType.BackupsFolderPath);
             // The tick count gives each backup file a distinct name.
@@ -431,7 +431,7 @@ namespace DriverHoundApp.Content.DriverScan
             try
             {
                 BackupManager.ProcessingDriverFile += BackupManager_ProcessingDriverFile;
-                new BackupManager().CreateInternalBackup(_backupDrivers, backupPath, ExtractedFolder, UserSettings.Default.CreateRollbackPointBeforeUpdatingDrivers);
+                new BackupManager().CreateInternalBackup(_backupDrivers, backupPath, backupsInfoPath, UserSettings.Default.CreateRollbackPointBeforeUpdatingDrivers);
                 BackupManager.ProcessingDriverFile -= BackupManager_ProcessingDriverFile;
                 
             }
