@@ -159,8 +159,7 @@ namespace DriverHoundApp.Content.DriverScan
         {
 
             #region ignored drivers
-            string ignoreFilePath = AppPathes.GetPath(ItemType.IgnoresFilePath);
-            IgnoreManager ignoreManager = new IgnoreManager(ignoreFilePath);
+            IgnoreManager ignoreManager = new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath));
             #endregion
             history = new InstallationResult
             {
@@ -549,8 +548,7 @@ namespace DriverHoundApp.Content.DriverScan
         {
             // The screen stays blocked through the rescan and upload, and is released at the end.
             Invoke(new MethodInvoker(() => ScreenBlocker.MakeInactive("Finishing driver installation...")));
-            string ignoreFilePath = AppPathes.GetPath(ItemType.IgnoresFilePath);
-            IgnoreManager ignoreManager = new IgnoreManager(ignoreFilePath);
+            IgnoreManager ignoreManager = new IgnoreManager(AppPathes.GetPath(ItemType.IgnoresFilePath));
 
             List<Device> devices = new List<Device>();
             DeviceScanner ds = DeviceScanner.Instance;
