@@ -254,8 +254,7 @@ namespace DriverHoundApp.Content.Backup
             // status text is updated.
             this.Invoke(new System.Windows.Forms.MethodInvoker(delegate()
             {
-                string transformed = "CURRENTLY EXPORTING:" + Environment.NewLine + CommonUtils.Helper.ShortString(e.DriverInfo.DeviceName, 55);
-                ScreenBlocker.UpdateStatusDetails(transformed);
+                ScreenBlocker.UpdateStatusDetails("CURRENTLY EXPORTING:" + Environment.NewLine + CommonUtils.Helper.ShortString(e.DriverInfo.DeviceName, 55));
             }));
         }
 

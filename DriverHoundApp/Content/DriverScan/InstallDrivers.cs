@@ -450,8 +450,7 @@ namespace DriverHoundApp.Content.DriverScan
                 {
                     if (!string.IsNullOrEmpty(e.DriverFile.Name))
                     {
-                        string currStr = "CURRENTLY BACKING UP: " + CommonUtils.Helper.ShortString(e.DriverFile.Name, 25);
-                        ScreenBlocker.UpdateStatusDetails(currStr);
+                        ScreenBlocker.UpdateStatusDetails("CURRENTLY BACKING UP: " + CommonUtils.Helper.ShortString(e.DriverFile.Name, 25));
                     }
                 }));
         }

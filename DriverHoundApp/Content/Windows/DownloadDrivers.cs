@@ -365,8 +365,7 @@ namespace DriverHoundApp.Content.Windows
             // thread.
             this.Invoke(new MethodInvoker(delegate
             {
-                string message = "CURRENTLY EXPORTING:" + Environment.NewLine + Helper.ShortString(e.DriverInfo.DeviceName, 55);
-                ScreenBlocker.UpdateStatusDetails(message);
+                ScreenBlocker.UpdateStatusDetails("CURRENTLY EXPORTING:" + Environment.NewLine + Helper.ShortString(e.DriverInfo.DeviceName, 55));
             }));
         }
 
