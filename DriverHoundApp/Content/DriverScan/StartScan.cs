@@ -94,8 +94,7 @@ namespace DriverHoundApp.Content.DriverScan
 
         private void checkDriversWorker_DoWork(object sender, DoWorkEventArgs e) {
             //check drivers
-            string serverURL = AppPathes.GetPath(ItemType.LastResponsePath);
-            var connection = new Connection(serverURL);
+            var connection = new Connection(AppPathes.GetPath(ItemType.LastResponsePath));
 
             var request = new DriverStore.DriverRequest {Operation = DriverStore.RequestType.Scan};
 
