@@ -107,24 +107,24 @@ namespace DriverHoundApp.Content.DriverScan
 
                         if (update != null)
                         {
-                            ExtendedTreeNode subCategoryNode = new ExtendedTreeNode();
-                            subCategoryNode.Text = CommonUtils.Helper.ShortString(devie.Name, DriverNameLength);
+                            ExtendedTreeNode deviceNode = new ExtendedTreeNode();
+                            deviceNode.Text = CommonUtils.Helper.ShortString(devie.Name, DriverNameLength);
                             if (devie.Name.Length > DriverNameLength)
-                                subCategoryNode.ToolTipText = devie.Name;
+                                deviceNode.ToolTipText = devie.Name;
                             // The full name feeds the ignore prompt. The click handler only acts
                             // on rows that have a Tag.
-                            subCategoryNode.Tag = devie.Name;
+                            deviceNode.Tag = devie.Name;
                             // DeviceId links the row back to its update when Download is clicked.
-                            subCategoryNode.Value = update.DeviceId;
+                            deviceNode.Value = update.DeviceId;
 
-                            subCategoryNode.LinkColor = linkColor;
-                            subCategoryNode.LinkFont = ignoreFont;
-                            subCategoryNode.LinkOffset = IgnoreOffset;
-                            subCategoryNode.LinkText = ignoreText;
+                            deviceNode.LinkColor = linkColor;
+                            deviceNode.LinkFont = ignoreFont;
+                            deviceNode.LinkOffset = IgnoreOffset;
+                            deviceNode.LinkText = ignoreText;
 
-                            SetNodeStyle(ref subCategoryNode, false);
+                            SetNodeStyle(ref deviceNode, false);
 
-                            categoryNode.Nodes.Add(subCategoryNode);
+                            categoryNode.Nodes.Add(deviceNode);
                             count++;
                         }
                     }
