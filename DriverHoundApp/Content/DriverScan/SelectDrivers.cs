@@ -177,11 +177,11 @@ namespace DriverHoundApp.Content.DriverScan
             {
                 if (node.State == ExtendedCheckBoxState.Checked && !string.IsNullOrEmpty(node.Value))
                 {
-                    foreach (var i in DataHolder.ScanUpdatesResponse.DeviceDrivers)
+                    foreach (var update in DataHolder.ScanUpdatesResponse.DeviceDrivers)
                     {
-                        if (i != null && i.DeviceId == node.Value && !this.driverUpdates.Contains(i))
+                        if (update != null && update.DeviceId == node.Value && !this.driverUpdates.Contains(update))
                         {
-                            this.driverUpdates.Add(i);
+                            this.driverUpdates.Add(update);
                             break;
                         }
                     }
@@ -213,11 +213,11 @@ namespace DriverHoundApp.Content.DriverScan
             {
                 if (node.State == ExtendedCheckBoxState.Checked && !string.IsNullOrEmpty(node.Value))
                 {
-                    foreach (var i in DataHolder.ScanUpdatesResponse.DeviceDrivers)
+                    foreach (var update in DataHolder.ScanUpdatesResponse.DeviceDrivers)
                     {
-                        if (i != null && i.DeviceId == node.Value && !this.driverUpdates.Contains(i))
+                        if (update != null && update.DeviceId == node.Value && !this.driverUpdates.Contains(update))
                         {
-                            this.driverUpdates.Add(i);
+                            this.driverUpdates.Add(update);
                             break;
                         }
                     }
