@@ -95,8 +95,7 @@ namespace DriverHoundApp.Content.Index
 
             // Only the checked devices are sent. System, Id and Ignores come from the scan's
             // request.
-            List<Device> checkedDevices = (List<Device>)args[1];
-            request.Devices = checkedDevices.ToArray();
+            request.Devices = ((List<Device>)args[1]).ToArray();
             DriverResponse response = driversConnection.CheckNewDrivers(String.Empty, request, true);
 
             DataHolder.DownloadDriversForIndex = response.DeviceDrivers;
