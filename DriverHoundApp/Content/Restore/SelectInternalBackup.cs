@@ -286,9 +286,7 @@ namespace DriverHoundApp.Content.Restore
                 // throws if two restore points share the number.
                 if (backup.RestorePointSequence > 0)
                 {
-                    var sequence = backup;
-                    RestorePoint rp = restorePoints.SingleOrDefault(p => p.SequenceNumber == sequence.RestorePointSequence);
-                    passRp = rp != null;
+                    passRp = restorePoints.SingleOrDefault(p => p.SequenceNumber == backup.RestorePointSequence) != null;
                 }
 
                 // The cell order must match the column order Date, Drivers, restorePointColumn,
