@@ -280,18 +280,18 @@ namespace DriverHoundApp.Content.Restore
 
             foreach (var backup in _backups)
             {
-                bool passRp = false;
+                bool hasRestorePoint = false;
                 // A sequence of zero or less means no restore point was recorded. A tick appears
                 // only if a system restore point with that sequence still exists. SingleOrDefault
                 // throws if two restore points share the number.
                 if (backup.RestorePointSequence > 0)
                 {
-                    passRp = restorePoints.SingleOrDefault(p => p.SequenceNumber == backup.RestorePointSequence) != null;
+                    hasRestorePoint = restorePoints.SingleOrDefault(p => p.SequenceNumber == backup.RestorePointSequence) != null;
                 }
 
                 // The cell order must match the column order Date, Drivers, restorePointColumn,
                 // Action.
-                grid.Rows[grid.Rows.Add(backup.Date.ToString("MM/dd/yy, HH:mm"), backup.Drivers.Count, (passRp ? tickImage : emptyImage), "delete")].Tag = backup;
+                grid.Rows[grid.Rows.Add(backup.Date.ToString("MM/dd/yy, HH:mm"), backup.Drivers.Count, (hasRestorePoint ? tickImage : emptyImage), "delete")].Tag = backup;
             }
         }
 
