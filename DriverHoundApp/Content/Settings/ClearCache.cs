@@ -67,9 +67,9 @@ namespace DriverHoundApp.Content.Settings
                     Directory.Delete(sFilePathDiagnostics, true);
                 }
             }
-            catch (Exception exc1)
+            catch (Exception exc)
             {
-                Cytebex.Utils.Log.Logger.LogException(exc1);
+                Cytebex.Utils.Log.Logger.LogException(exc);
             }
         }
 
