@@ -151,7 +151,7 @@ namespace DriverHoundApp.Content.Windows
         /// </summary>
         private void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            var ciconn = new Connection();
+            var connection = new Connection();
 
             var selDevices = new List<Device>();
             foreach (var selDriver in DataHolder.DriversForWindowsExport)
@@ -193,7 +193,7 @@ namespace DriverHoundApp.Content.Windows
 
             // If this call throws, BackgroundWorker passes the exception to RunWorkerCompleted as
             // e.Error instead of letting it escape the thread.
-            var driverRes = ciconn.CheckNewDrivers(string.Empty, driverRequest, true);
+            var driverRes = connection.CheckNewDrivers(string.Empty, driverRequest, true);
 
             // Skipped when the call throws, so any earlier value stays in DataHolder.
             DataHolder.DownloadDriversForWindowsExport = driverRes.DeviceDrivers;
