@@ -238,9 +238,9 @@ namespace DriverHoundApp.Content.Windows
             {
             }
         }
-        private void DownloadCompleted(DriverUpdate driverIndex)
+        private void DownloadCompleted(DriverUpdate driver)
         {
-            DataGridViewRow row = GetDriverRow(driverIndex.Name);
+            DataGridViewRow row = GetDriverRow(driver.Name);
 
             row.Cells[2].Value = DriverHoundApp.Layout.tick;
 
@@ -276,16 +276,16 @@ namespace DriverHoundApp.Content.Windows
             }
         }
 
-        private void ProgressChanged(DriverUpdate driverIndex, int progress, long totalsize)
+        private void ProgressChanged(DriverUpdate driver, int progress, long totalsize)
         {
-            DataGridViewRow row = GetDriverRow(driverIndex.Name);
+            DataGridViewRow row = GetDriverRow(driver.Name);
 
-            lblCurrentItem.Text = driverIndex.Name;
+            lblCurrentItem.Text = driver.Name;
 
             // Every update sharing this DriverId gets the reported size in its row.
             foreach (var item in _updates)
             {
-                if (item.DriverId == driverIndex.DriverId)
+                if (item.DriverId == driver.DriverId)
                 {
                     var temp = GetDriverRow(item.Name);
                     try
