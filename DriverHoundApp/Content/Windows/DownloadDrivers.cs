@@ -287,10 +287,10 @@ namespace DriverHoundApp.Content.Windows
             {
                 if (item.DriverId == driver.DriverId)
                 {
-                    var temp = GetDriverRow(item.Name);
+                    var sharedRow = GetDriverRow(item.Name);
                     try
                     {
-                        temp.Cells[1].Value = Helper.ConvertSize(totalsize, AppSettings.DefaultLocale);
+                        sharedRow.Cells[1].Value = Helper.ConvertSize(totalsize, AppSettings.DefaultLocale);
                     }
                     catch (Exception ex)
                     {
