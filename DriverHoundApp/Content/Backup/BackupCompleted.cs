@@ -12,7 +12,7 @@ namespace DriverHoundApp.Content.Backup
     {
         private System.ComponentModel.IContainer components;
         private DriverHoundApp.Controls.StatusBar statusBar1;
-        private System.Windows.Forms.Timer goToDashboard;
+        private System.Windows.Forms.Timer redirectTimer;
 
         public BackupCompleted()
         {
@@ -75,17 +75,17 @@ namespace DriverHoundApp.Content.Backup
                 {
                     // A new timer is made on each showing. Its first tick, after 2000 ms, returns
                     // to backup_Backup.
-                    goToDashboard = new Timer { Interval = 2000 };
-                    goToDashboard.Start();
-                    goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+                    redirectTimer = new Timer { Interval = 2000 };
+                    redirectTimer.Start();
+                    redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
                 }
             }
         }
 
-        private void goToDashboard_Tick(object sender, EventArgs e)
+        private void redirectTimer_Tick(object sender, EventArgs e)
         {
             // Stops the timer before redirecting so the redirect happens only once.
-            goToDashboard.Stop();
+            redirectTimer.Stop();
             UIManager.Instance.UIRedirect("backup_Backup");
         }
     }

@@ -28,21 +28,21 @@ namespace DriverHoundApp.Content.Backup
             }
             else if (UIManager.Instance.PreviousContent.Code == "backup_ExportFolder")
             {
-                this.goToDashboard = new System.Windows.Forms.Timer() { Interval = 2000 };
-                goToDashboard.Start();
-                goToDashboard.Tick+=new EventHandler(goToDashboard_Tick);
+                this.redirectTimer = new System.Windows.Forms.Timer() { Interval = 2000 };
+                redirectTimer.Start();
+                redirectTimer.Tick+=new EventHandler(redirectTimer_Tick);
             }
 
         }
 
-        private System.Windows.Forms.Timer goToDashboard;
+        private System.Windows.Forms.Timer redirectTimer;
 
         /// <summary>
         /// Stopping first makes the redirect happen once, two seconds after the screen shows.
         /// </summary>
-        void goToDashboard_Tick(object sender, EventArgs e)
+        void redirectTimer_Tick(object sender, EventArgs e)
         {
-            goToDashboard.Stop();
+            redirectTimer.Stop();
             UIManager.Instance.UIRedirect("backup_WelcomeExport");
         }
 

@@ -6,7 +6,7 @@ namespace DriverHoundApp.Content.Backup
 {
     public partial class IndexCompleted : ContentControl
     {
-        Timer goToDashboard;
+        Timer redirectTimer;
         public IndexCompleted()
         {
             this.InitializeComponent();
@@ -22,20 +22,20 @@ namespace DriverHoundApp.Content.Backup
             }
             else if(prevContent == "restore_OpenIndexDownload")
             {
-                goToDashboard = new Timer();
-                goToDashboard.Interval = 2000;
-                goToDashboard.Start();
+                redirectTimer = new Timer();
+                redirectTimer.Interval = 2000;
+                redirectTimer.Start();
                 // Attaching after Start still catches the first tick, which arrives through this
                 // thread's message loop.
-                goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+                redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
             }
         }
 
-        void goToDashboard_Tick(object sender, EventArgs e)
+        void redirectTimer_Tick(object sender, EventArgs e)
         {
             // The Forms timer repeats, so stopping it keeps the redirect from firing every two
             // seconds.
-            goToDashboard.Stop();
+            redirectTimer.Stop();
             UIManager.Instance.UIRedirect("restore_OpenIndex");
         }
     }

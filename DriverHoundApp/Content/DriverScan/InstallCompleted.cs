@@ -14,7 +14,7 @@ namespace DriverHoundApp.Content.DriverScan
     {
         private IContainer components;
         private DriverHoundApp.Controls.StatusBar statusBar1;
-        private Timer goToDashboard;
+        private Timer redirectTimer;
 
         protected override void Dispose(bool disposing)
         {
@@ -56,18 +56,18 @@ namespace DriverHoundApp.Content.DriverScan
         protected override void NowWillShow()
         {
             // After 2000 ms the page returns to the start of the scan.
-            goToDashboard = new Timer
+            redirectTimer = new Timer
             {
                 Interval = 2000
             };
-            goToDashboard.Start();
-            goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+            redirectTimer.Start();
+            redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
         }
 
-        private void goToDashboard_Tick(object sender, EventArgs e)
+        private void redirectTimer_Tick(object sender, EventArgs e)
         {
             // Stopped first so that each timer leaves the page only once.
-            goToDashboard.Stop();
+            redirectTimer.Stop();
             UIManager.Instance.UIRedirect("driverScan_Scan");
         }
     }

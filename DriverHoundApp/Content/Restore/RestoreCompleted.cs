@@ -7,7 +7,7 @@ namespace DriverHoundApp.Content.Restore
 {
     public partial class RestoreCompleted : ContentControl
     {
-        private Timer goToDashboard;
+        private Timer redirectTimer;
 
         public RestoreCompleted()
         {
@@ -26,20 +26,20 @@ namespace DriverHoundApp.Content.Restore
             }
             else
             {
-                goToDashboard = new Timer()
+                redirectTimer = new Timer()
                 {
                     Interval = 2000
                 };
 
-                goToDashboard.Start();
-                goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+                redirectTimer.Start();
+                redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
             }
         }
 
-        void goToDashboard_Tick(object sender, EventArgs e)
+        void redirectTimer_Tick(object sender, EventArgs e)
         {
             // Stopped first so the redirect happens once, not every two seconds.
-            goToDashboard.Stop();
+            redirectTimer.Stop();
             UIManager.Instance.UIRedirect("restore_Restore");
         }
 

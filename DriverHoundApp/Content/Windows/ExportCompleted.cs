@@ -7,7 +7,7 @@ namespace DriverHoundApp.Content.Windows
 {
     public partial class ExportCompleted : ContentControl
     {
-        private System.Windows.Forms.Timer goToDashboard;
+        private System.Windows.Forms.Timer redirectTimer;
 
         public ExportCompleted()
         {
@@ -20,12 +20,12 @@ namespace DriverHoundApp.Content.Windows
         /// </summary>
         protected override void NowWillShow()
         {
-            goToDashboard = new System.Windows.Forms.Timer {Interval = 2000};
-            goToDashboard.Start();
-            goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+            redirectTimer = new System.Windows.Forms.Timer {Interval = 2000};
+            redirectTimer.Start();
+            redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
         }
 
-        private void goToDashboard_Tick(object sender, EventArgs e)
+        private void redirectTimer_Tick(object sender, EventArgs e)
         {
             // The ticking timer is stopped first, so the redirect happens only once per timer.
             ((System.Windows.Forms.Timer)sender).Stop();

@@ -14,7 +14,7 @@ namespace DriverHoundApp.Content.Windows
 
 		private DriverHoundApp.Controls.StatusBar statusBar1;
 
-		private Timer goToDashboard;
+		private Timer redirectTimer;
 
 		protected override void Dispose(bool disposing)
 		{
@@ -59,15 +59,15 @@ namespace DriverHoundApp.Content.Windows
 		{
 			// A fresh timer is built each time the page is shown; after 2000 ms the page moves on
 			// by itself.
-			goToDashboard = new Timer
+			redirectTimer = new Timer
 			{
 				Interval = 2000
 			};
-			goToDashboard.Start();
-			goToDashboard.Tick += new EventHandler(goToDashboard_Tick);
+			redirectTimer.Start();
+			redirectTimer.Tick += new EventHandler(redirectTimer_Tick);
 		}
 
-		private void goToDashboard_Tick(object sender, EventArgs e)
+		private void redirectTimer_Tick(object sender, EventArgs e)
 		{
 			// The ticking timer is stopped before redirecting so each timer leaves the page only once.
 			((Timer)sender).Stop();
