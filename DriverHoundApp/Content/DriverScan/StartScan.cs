@@ -194,8 +194,8 @@ namespace DriverHoundApp.Content.DriverScan
         /// </summary>
         private void SaveHistory() {
             var list = new List<Device>();
-            foreach (var temp in scanControl.DevicesList.SearchResults) {
-                list.AddRange(temp.Value);
+            foreach (var categoryDevices in scanControl.DevicesList.SearchResults) {
+                list.AddRange(categoryDevices.Value);
             }
             string path = AppPathes.GetPath(ItemType.IndexFilePath);
             IndexManager manager = new IndexManager();
