@@ -213,7 +213,7 @@ namespace Cytebex.DriverHound.UI
                 result.Category = cat.DisplayName;
 
                 var dev      = 0;
-                var d        = 0;
+                var newDrivers = 0;
                 var installed = 0;
                 var failed    = 0;
 
@@ -250,13 +250,13 @@ namespace Cytebex.DriverHound.UI
                         // New drivers counts every matched driver whatever its result. Installed
                         // and failed count only OK and Fail. For example, 4 matched drivers
                         // with 1 success and 1 failure give 4, 1 and 1.
-                        int x = filtredDrivers.Count;
-                        var xInstalled = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.OK);
-                        var xFailed = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.Fail);
+                        int matched = filtredDrivers.Count;
+                        var matchedInstalled = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.OK);
+                        var matchedFailed = filtredDrivers.Count(driver => driver.Result == DriverInstallationResult.Fail);
                         dev += filtredIndex.Count;
-                        d += x;
-                        installed += xInstalled;
-                        failed += xFailed;
+                        newDrivers += matched;
+                        installed += matchedInstalled;
+                        failed += matchedFailed;
                     }
                     catch (Exception ex)
                     {
@@ -265,7 +265,7 @@ namespace Cytebex.DriverHound.UI
                 }
 
                 result.Devices = dev.ToString();
-                result.NewDrivers = d.ToString();
+                result.NewDrivers = newDrivers.ToString();
                 if (IsUserRegistered)
                 {
                     result.Installed = installed.ToString();
