@@ -76,10 +76,10 @@ namespace Cytebex.DriverHound.UI {
 					_ignoreManager.StopIgnoringDevice( idev );
 				}
 				else {
-					IgnoredDriver idev = new IgnoredDriver();
-					idev.Code = item.Code;
-					idev.Name = item.Name;
-					_ignoreManager.StopIgnoringDriver( idev );
+					IgnoredDriver idrv = new IgnoredDriver();
+					idrv.Code = item.Code;
+					idrv.Name = item.Name;
+					_ignoreManager.StopIgnoringDriver( idrv );
 				}
 			}
 
