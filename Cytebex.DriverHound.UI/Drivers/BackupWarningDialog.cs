@@ -20,18 +20,18 @@ namespace Cytebex.DriverHound.UI.Drivers
 
         private void InitializeComponent()
         {
-            this.btnEnterSerial = new System.Windows.Forms.Button();
+            this.btnYes = new System.Windows.Forms.Button();
             this.lblMessage = new Cytebex.DriverHound.UI.LabelEx();
             this.button2 = new System.Windows.Forms.Button();
             this.SuspendLayout();
-            this.btnEnterSerial.DialogResult = DialogResult.Yes;
-            this.btnEnterSerial.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
-            this.btnEnterSerial.Location = new System.Drawing.Point(163, 56);
-            this.btnEnterSerial.Name = "btnEnterSerial";
-            this.btnEnterSerial.Size = new System.Drawing.Size(80, 23);
-            this.btnEnterSerial.TabIndex = 2;
-            this.btnEnterSerial.Text = "Yes";
-            this.btnEnterSerial.UseVisualStyleBackColor = true;
+            this.btnYes.DialogResult = DialogResult.Yes;
+            this.btnYes.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
+            this.btnYes.Location = new System.Drawing.Point(163, 56);
+            this.btnYes.Name = "btnYes";
+            this.btnYes.Size = new System.Drawing.Size(80, 23);
+            this.btnYes.TabIndex = 2;
+            this.btnYes.Text = "Yes";
+            this.btnYes.UseVisualStyleBackColor = true;
             this.lblMessage.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
             this.lblMessage.Location = new System.Drawing.Point(12, 9);
             this.lblMessage.Name = "lblMessage";
@@ -51,7 +51,7 @@ namespace Cytebex.DriverHound.UI.Drivers
             this.ClientSize = new System.Drawing.Size(341, 91);
             this.Controls.Add(this.button2);
             this.Controls.Add(this.lblMessage);
-            this.Controls.Add(this.btnEnterSerial);
+            this.Controls.Add(this.btnYes);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -64,7 +64,7 @@ namespace Cytebex.DriverHound.UI.Drivers
         }
 
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Button btnEnterSerial;
+        private System.Windows.Forms.Button btnYes;
         private LabelEx lblMessage;
         private System.Windows.Forms.Button button2;
 
