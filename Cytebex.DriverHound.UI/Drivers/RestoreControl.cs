@@ -90,11 +90,10 @@ namespace Cytebex.DriverHound.UI.Drivers {
             #region Scan system
 
             var categories = CategoryManager.GetCategories();
-            var ds = DeviceScanner.Instance;
 
             // The scan fills _systemDevices, which RestoreDrivers needs to skip drivers that are
             // already current, so it must finish first.
-            var scanRes = ds.ScanDevices(categories, true, default(ScanType), true);
+            var scanRes = DeviceScanner.Instance.ScanDevices(categories, true, default(ScanType), true);
 
             var devices = new List<Device>();
             foreach (var group in scanRes.SearchResults) {
