@@ -191,9 +191,9 @@ namespace Cytebex.DriverHound.UI.Drivers {
                     throw;
                 }
 
-                var pathsPrim = Directory.GetDirectories(path);
-                if (pathsPrim.Length > 0) {
-                    path = Path.Combine(path, pathsPrim[0]);
+                var folders = Directory.GetDirectories(path);
+                if (folders.Length > 0) {
+                    path = Path.Combine(path, folders[0]);
                 }
             } else {
                 path = backupInfo.Path;
