@@ -257,16 +257,16 @@ namespace Cytebex.DriverHound.UI.Drivers {
                         } else {
                             #region Вызываем мастер установки драйверов
 
-                            string hdId = string.Empty;
+                            string hardwareId = string.Empty;
                             // Only the first hardware ID is passed, or an empty string when there
                             // is none.
                             if (driver.HardwareIds.Length > 0) {
-                                hdId = driver.HardwareIds[0].Value;
+                                hardwareId = driver.HardwareIds[0].Value;
                             }
                             int rebootRequired = 0;
                             result = DriverInstaller.InstallDriver(driver.DeviceId, execPath, out needRestart,
                                                                    "R_" + driver.DeviceName, out rebootRequired,
-                                                                   hdId);
+                                                                   hardwareId);
                             #endregion
                         }
                     }
