@@ -287,8 +287,7 @@ namespace Cytebex.DriverHound.UI.Scan
         private void ScanIndex()
         {
             scanWorker.ReportProgress(10);
-            IndexManager im = new IndexManager();
-            DriverRequestObject = im.Import(IndexFileName);
+            DriverRequestObject = new IndexManager().Import(IndexFileName);
             List<Device> list = new List<Device>();
             list.AddRange(DriverRequestObject.Devices);
             FoundDrivers = new List<ScanDriverItem>();
