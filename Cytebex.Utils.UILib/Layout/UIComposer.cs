@@ -100,14 +100,14 @@ namespace Cytebex.Utils.UILib.Layout
                 Control selectorControl = (Control)Activator.CreateInstance(selectorType);
                 selectorControl.Size = slayout.Size;
                 selectorControl.Location = slayout.Location;
-                IItemSelector ommsCtrl = (IItemSelector)selectorControl;
-                ommsCtrl.Code = slayout.Name;
-                ommsCtrl.Items = new List<string>();
-                ommsCtrl.Titles = new List<string>();
+                IItemSelector itemSelector = (IItemSelector)selectorControl;
+                itemSelector.Code = slayout.Name;
+                itemSelector.Items = new List<string>();
+                itemSelector.Titles = new List<string>();
                 foreach (Selector.MenuItem mi in slayout.Menu.MenuItems)
                 {
-                    ommsCtrl.Items.Add(mi.Name);
-                    ommsCtrl.Titles.Add(mi.Title);
+                    itemSelector.Items.Add(mi.Name);
+                    itemSelector.Titles.Add(mi.Title);
 
                     List<string> names = mi.ChildItems.ConvertAll<string>(ChildMenuItem.GetNames);
                     List<string> titles = mi.ChildItems.ConvertAll<string>(ChildMenuItem.GetTitles);
@@ -124,18 +124,18 @@ namespace Cytebex.Utils.UILib.Layout
                         }
                     }
                     // Duplicate top-level item names in one menu throw ArgumentException.
-                    ommsCtrl.ConfigForChildMenu.Add(mi.Name, names);
-                    ommsCtrl.TitlesForChildMenu.Add(mi.Name, titles);
+                    itemSelector.ConfigForChildMenu.Add(mi.Name, names);
+                    itemSelector.TitlesForChildMenu.Add(mi.Name, titles);
                 }
                 foreach (ContentAssignement ca in slayout.Menu.ContentAssignements)
                 {
-                    ommsCtrl.ContentForMenuItem.Add(ca.MenuItemName, ca.ControlName);
+                    itemSelector.ContentForMenuItem.Add(ca.MenuItemName, ca.ControlName);
                 }
 
                 ParentControl.Controls.Add(selectorControl);
                 // Drawme runs after the control is parented and after all item data is filled in.
-                ommsCtrl.Drawme();
-                UIManager.Instance.Selectors.Add(ommsCtrl.Code, ommsCtrl);
+                itemSelector.Drawme();
+                UIManager.Instance.Selectors.Add(itemSelector.Code, itemSelector);
             }
 
             // Second pass, because a child selector may be declared after its parent; both must
