@@ -28,8 +28,6 @@ namespace DriverHoundApp.Navigation
                 Logger.LogException("Error:", exc);
             }
 
-            MethodInvoker registrationLocked = null;
-
             this.BackgroundImage = DriverHoundApp.Layout.left_menu_header;
 
             // The designer shows the register button and hides the professional one, and only a
@@ -38,12 +36,11 @@ namespace DriverHoundApp.Navigation
             {
                 if (InvokeRequired)
                 {
-                    if (registrationLocked == null)
-                        registrationLocked = () =>
-                            {
-                                registerButton1.Hide();
-                                professionalButton1.Show();
-                            };
+                    MethodInvoker registrationLocked = () =>
+                        {
+                            registerButton1.Hide();
+                            professionalButton1.Show();
+                        };
                     Invoke(registrationLocked);
                 }
                 else
@@ -60,15 +57,13 @@ namespace DriverHoundApp.Navigation
 
         private void AppRegistration_UnregistrationSucceded()
         {
-            MethodInvoker registrationUnlocked = null;
             if (InvokeRequired)
             {
-                if (registrationUnlocked == null)
-                    registrationUnlocked = () =>
-                        {
-                            registerButton1.Show();
-                            professionalButton1.Hide();
-                        };
+                MethodInvoker registrationUnlocked = () =>
+                    {
+                        registerButton1.Show();
+                        professionalButton1.Hide();
+                    };
                 this.Invoke(registrationUnlocked);
             }
             else
@@ -80,15 +75,13 @@ namespace DriverHoundApp.Navigation
 
         private void AppRegistration_RegistrationSucceded()
         {
-            MethodInvoker registrationLocked = null;
             if (InvokeRequired)
             {
-                if (registrationLocked == null)
-                    registrationLocked = () =>
-                        {
-                            registerButton1.Hide();
-                            professionalButton1.Show();
-                        };
+                MethodInvoker registrationLocked = () =>
+                    {
+                        registerButton1.Hide();
+                        professionalButton1.Show();
+                    };
                 this.Invoke(registrationLocked);
             }
             else
