@@ -179,7 +179,7 @@ namespace DriverHoundApp
 					// A client-area hit is reported as a caption hit, so Windows lets the user
 					// drag the borderless window from anywhere inside it.
 					if ((int)m.Result == 0x1)
-						m.Result = (IntPtr)0x2;
+						m.Result = (IntPtr)ProgressPanel.HTCAPTION;
 				}
 			}
 			catch
