@@ -10,23 +10,23 @@ namespace Cytebex.DriverHound.DriverManagement
 
     public bool Equals(DriverFile other)
     {
-      if (object.ReferenceEquals((object) null, (object) other))
+      if (object.ReferenceEquals(null, other))
         return false;
-      if (object.ReferenceEquals((object) this, (object) other))
+      if (object.ReferenceEquals(this, other))
         return true;
       // Equality compares DestinationFileName, SourceFileName, DestinationPath and SourcePath with
       // ordinal, case-sensitive string comparison; SourceDiskDir is never compared.
-      if (object.Equals((object) other.DestinationFileName, (object) this.DestinationFileName) && object.Equals((object) other.SourceFileName, (object) this.SourceFileName) && object.Equals((object) other.DestinationPath, (object) this.DestinationPath))
-        return object.Equals((object) other.SourcePath, (object) this.SourcePath);
+      if (object.Equals(other.DestinationFileName, this.DestinationFileName) && object.Equals(other.SourceFileName, this.SourceFileName) && object.Equals(other.DestinationPath, this.DestinationPath))
+        return object.Equals(other.SourcePath, this.SourcePath);
       else
         return false;
     }
 
     public override bool Equals(object obj)
     {
-      if (object.ReferenceEquals((object) null, obj))
+      if (object.ReferenceEquals(null, obj))
         return false;
-      if (object.ReferenceEquals((object) this, obj))
+      if (object.ReferenceEquals(this, obj))
         return true;
       // An exact type check keeps a subclass instance from ever equaling a DriverFile, which keeps
       // Equals symmetric.
@@ -64,12 +64,12 @@ namespace Cytebex.DriverHound.DriverManagement
     {
       // object.Equals handles null on either side, so two null references compare equal and one
       // null compares unequal.
-      return object.Equals((object) left, (object) right);
+      return object.Equals(left, right);
     }
 
     public static bool operator != (DriverFile left, DriverFile right)
     {
-      return !object.Equals((object) left, (object) right);
+      return !object.Equals(left, right);
     }
   }
 }
