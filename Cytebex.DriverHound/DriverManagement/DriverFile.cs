@@ -43,21 +43,12 @@ namespace Cytebex.DriverHound.DriverManagement
     public override int GetHashCode()
     {
       // A null field hashes as 0, so fields set to null still hash without throwing.
-      int num1 = this.DestinationFileName != null ? this.DestinationFileName.GetHashCode() : 0;
-      string sourceFileName = this.SourceFileName;
+      int hashCode = this.DestinationFileName != null ? this.DestinationFileName.GetHashCode() : 0;
       // Multiplying by 397 before each XOR makes field order count, so swapped source and
       // destination names usually hash differently. Overflow wraps silently.
-      int num2 = num1 * 397;
-      int hashCode1 = sourceFileName != null ? sourceFileName.GetHashCode() : 0;
-      int num3 = num2 ^ hashCode1;
-      string destinationPath = this.DestinationPath;
-      int num4 = num3 * 397;
-      int hashCode2 = destinationPath != null ? destinationPath.GetHashCode() : 0;
-      int num5 = num4 ^ hashCode2;
-      string sourcePath = this.SourcePath;
-      int num6 = num5 * 397;
-      int hashCode3 = sourcePath != null ? sourcePath.GetHashCode() : 0;
-      return num6 ^ hashCode3;
+      hashCode = (hashCode * 397) ^ (this.SourceFileName != null ? this.SourceFileName.GetHashCode() : 0);
+      hashCode = (hashCode * 397) ^ (this.DestinationPath != null ? this.DestinationPath.GetHashCode() : 0);
+      return (hashCode * 397) ^ (this.SourcePath != null ? this.SourcePath.GetHashCode() : 0);
     }
 
     public static bool operator == (DriverFile left, DriverFile right)
