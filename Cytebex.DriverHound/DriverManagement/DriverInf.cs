@@ -691,8 +691,8 @@ namespace Cytebex.DriverHound.DriverManagement
 			var drvInf = new DriverInf{InfPath = infFile};
 			using (var infFileWrapper = new Cytebex.DriverHound.DriverManagement.InfNativeWrapper.InfFile(infFile))
 			{
-				var sym = infFileWrapper.Open();
-				if (sym == InfErrors.NoError)
+				var openError = infFileWrapper.Open();
+				if (openError == InfErrors.NoError)
 				{
 					var sections = new List<object>();
 					uint index = 0;
@@ -757,7 +757,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				}
 				else
 				{
-					throw new Exception(string.Format("Can not open INF file '{0}'.\nError {1}", infFile, sym));
+					throw new Exception(string.Format("Can not open INF file '{0}'.\nError {1}", infFile, openError));
 				}
 
 			}
