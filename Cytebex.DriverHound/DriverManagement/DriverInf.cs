@@ -63,12 +63,12 @@ namespace Cytebex.DriverHound.DriverManagement
 			// Lower-cased so it can match section-name decorations such as
 			// "SourceDisksFiles.amd64"; an undecorated section (no dot) applies to every
 			// architecture.
-			string addressCheck = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture().ToLower();
+			string architecture = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture().ToLower();
 
 			//Parsing SourceDisksFiles
 			foreach (var sec in sourceDisksFilesSections)
 			{
-				if (!sec.Name.Contains(".") || sec.Name.Contains(addressCheck))
+				if (!sec.Name.Contains(".") || sec.Name.Contains(architecture))
 				{
 					foreach (var dir in sec.Directives)
 					{
@@ -103,7 +103,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			// Parsing the sections.
 			foreach (var sec in sourceDisksNamesSections)
 			{
-				if (!sec.Name.Contains(".") || sec.Name.Contains(addressCheck))
+				if (!sec.Name.Contains(".") || sec.Name.Contains(architecture))
 				{
 					foreach (var dir in sec.Directives)
 					{
@@ -383,20 +383,20 @@ namespace Cytebex.DriverHound.DriverManagement
 		/// </summary>
 		string GetPlatformCatalog()
 		{
-			string addressCheck = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture();
+			string architecture = CommonUtils.SystemUtils.ComputerInfo.GetArchitecture();
 
 			foreach (var plat in Catalogs)
 			{
-				if (addressCheck.Equals("x86", StringComparison.InvariantCultureIgnoreCase))
+				if (architecture.Equals("x86", StringComparison.InvariantCultureIgnoreCase))
 				{
-					if (plat.Key.EndsWith(addressCheck, StringComparison.InvariantCultureIgnoreCase) || plat.Key.EndsWith("nt", StringComparison.InvariantCultureIgnoreCase))
+					if (plat.Key.EndsWith(architecture, StringComparison.InvariantCultureIgnoreCase) || plat.Key.EndsWith("nt", StringComparison.InvariantCultureIgnoreCase))
 					{
 						return plat.Value;
 					}
 				}
 				else
 				{
-					if (plat.Key.EndsWith(addressCheck, StringComparison.InvariantCultureIgnoreCase))
+					if (plat.Key.EndsWith(architecture, StringComparison.InvariantCultureIgnoreCase))
 					{
 						return plat.Value;
 					}
