@@ -255,7 +255,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				}
 				// Path to the driver in the DriverStore.
 
-				string generatedCatalogFilePath = string.Empty;
+				string originalInfFilePath = string.Empty;
 				string catalogPath = string.Empty;
 
 				string catalogPath2 = string.Empty;
@@ -265,17 +265,17 @@ namespace Cytebex.DriverHound.DriverManagement
 				if (!string.IsNullOrEmpty(driver.DriverStorePath) && !string.IsNullOrEmpty(driver.OriginalInfName))
 				{
 
-					generatedCatalogFilePath = driver.DriverStorePath + "\\" + driver.OriginalInfName;
+					originalInfFilePath = driver.DriverStorePath + "\\" + driver.OriginalInfName;
 					catalogPath2 = driver.DriverStorePath + "\\" + "component.man";
 				}
 				else if (!string.IsNullOrEmpty(driver.OriginalInfName))
 				{
-					generatedCatalogFilePath = SystemFolders.GetSpecialFolder(System.Environment.SpecialFolder.Windows) + "\\inf\\" + driver.OriginalInfName;
+					originalInfFilePath = SystemFolders.GetSpecialFolder(System.Environment.SpecialFolder.Windows) + "\\inf\\" + driver.OriginalInfName;
 				}
-				if (File.Exists(generatedCatalogFilePath))
+				if (File.Exists(originalInfFilePath))
 				{
 					if (!fromToFilesList.ContainsKey(driver.OriginalInfName))
-						fromToFilesList.Add(driver.OriginalInfName, generatedCatalogFilePath);
+						fromToFilesList.Add(driver.OriginalInfName, originalInfFilePath);
 				}
 				else if (!string.IsNullOrEmpty(InfPath))
 				{
