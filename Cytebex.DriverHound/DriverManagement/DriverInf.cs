@@ -258,7 +258,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				string originalInfFilePath = string.Empty;
 				string catalogPath = string.Empty;
 
-				string catalogPath2 = string.Empty;
+				string componentManifestPath = string.Empty;
 
 				// In the DriverStore the original INF and component.man sit beside the driver;
 				// without a store path, only the INF under Windows\inf is tried.
@@ -266,7 +266,7 @@ namespace Cytebex.DriverHound.DriverManagement
 				{
 
 					originalInfFilePath = driver.DriverStorePath + "\\" + driver.OriginalInfName;
-					catalogPath2 = driver.DriverStorePath + "\\" + "component.man";
+					componentManifestPath = driver.DriverStorePath + "\\" + "component.man";
 				}
 				else if (!string.IsNullOrEmpty(driver.OriginalInfName))
 				{
@@ -354,8 +354,8 @@ namespace Cytebex.DriverHound.DriverManagement
 						}
 					}
 
-					if (File.Exists(catalogPath2))
-						fromToFilesList.Add(Path.GetFileName(catalogPath2), catalogPath2);
+					if (File.Exists(componentManifestPath))
+						fromToFilesList.Add(Path.GetFileName(componentManifestPath), componentManifestPath);
 
 					// Catalogs for other platforms are also gathered from the Windows folder,
 					// keyed by their declared name.
