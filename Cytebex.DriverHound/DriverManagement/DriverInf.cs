@@ -144,7 +144,7 @@ namespace Cytebex.DriverHound.DriverManagement
 
 				foreach (var sec in copyFilesSections)
 				{
-					var cst = new List<DriverFile>();
+					var sectionFiles = new List<DriverFile>();
 					foreach (var item in sec.Strings)
 					{
 						var file = new DriverFile();
@@ -160,9 +160,9 @@ namespace Cytebex.DriverHound.DriverManagement
 						// GetSourcePath always returns an empty string, so SourcePath ends up
 						// empty for every file.
 						file.SourcePath = GetSourcePath(file.SourceFileName != "" ? file.SourceFileName : file.DestinationFileName);
-						cst.Add(file); 
+						sectionFiles.Add(file); 
 					}
-					filesCopyList.AddRange(cst);
+					filesCopyList.AddRange(sectionFiles);
 				}
 
 				List<string> copyFilesArray = cfdir.GetReferencedFiles();
