@@ -784,10 +784,10 @@ namespace Cytebex.DriverHound.DriverManagement
 		{
 			// A local copy keeps the null check and the call on the same delegate even if handlers
 			// change between them.
-			var self = FileProcessing;
-			if (self != null)
+			var handler = FileProcessing;
+			if (handler != null)
 			{
-				self(this, new FileProcessingEventArgs {File = file});
+				handler(this, new FileProcessingEventArgs {File = file});
 			}
 		}
 	}
