@@ -543,9 +543,7 @@ namespace Cytebex.DriverHound.DriverManagement
 			if (dirid >= 16384 && dirid <= 32767)
 			{
 				var sb = new StringBuilder(260);
-				int res;
-				res = SHGetFolderPath(IntPtr.Zero, dirid, IntPtr.Zero, 0, sb);
-				if (res == 0)
+				if (SHGetFolderPath(IntPtr.Zero, dirid, IntPtr.Zero, 0, sb) == 0)
 				{
 					return sb.ToString() + "\\";
 				}
