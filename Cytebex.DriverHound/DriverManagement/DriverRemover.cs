@@ -71,7 +71,7 @@ namespace Cytebex.DriverHound.DriverManagement
           args = string.Format("rescan");
           break;
       }
-      ProcessStartInfo drvIndx = new ProcessStartInfo(ToolPath, args)
+      ProcessStartInfo startInfo = new ProcessStartInfo(ToolPath, args)
                                    {
                                      RedirectStandardOutput = true,
                                      RedirectStandardError = true,
@@ -79,7 +79,7 @@ namespace Cytebex.DriverHound.DriverManagement
                                      UseShellExecute = false
                                    };
 
-      using (Process p = Process.Start(drvIndx))
+      using (Process p = Process.Start(startInfo))
       {
         // Standard output is read to the end before standard error, so a process that fills the
         // error pipe first could block both sides.
