@@ -94,10 +94,10 @@ namespace Cytebex.DriverHound.DriverManagement
         }
         p.WaitForExit();
 
-        int drvindxErrcode = p.ExitCode;
-        Logger.Debug(String.Format("drvinst output: {0}, exit[{1}]", devconOutput, drvindxErrcode));
+        int exitCode = p.ExitCode;
+        Logger.Debug(String.Format("drvinst output: {0}, exit[{1}]", devconOutput, exitCode));
         // Any nonzero exit code counts as failure.
-        if (drvindxErrcode != 0)
+        if (exitCode != 0)
         {
           return false;
         }
