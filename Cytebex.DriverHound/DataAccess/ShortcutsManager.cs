@@ -50,8 +50,7 @@ namespace Cytebex.DriverHound.DataAccess
         /// </summary>
         public void AddUserShortcut(ShortcutItem shortcut)
         {
-            var isrContainCode = UserCodes.Contains(shortcut.Code);
-            if (!isrContainCode)
+            if (!UserCodes.Contains(shortcut.Code))
             {
                 UserCodes.Add(shortcut.Code);
             }
@@ -59,8 +58,7 @@ namespace Cytebex.DriverHound.DataAccess
 
         public void RemoveUserShortcut(ShortcutItem shortcut)
         {
-            var isrContainCode = UserCodes.Contains(shortcut.Code);
-            if (isrContainCode)
+            if (UserCodes.Contains(shortcut.Code))
             {
                 UserCodes.Remove(shortcut.Code);
             }
