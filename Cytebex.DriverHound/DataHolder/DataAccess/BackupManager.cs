@@ -194,8 +194,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
             ZipUtil.ZipFilesToFolder(tmp, backupFileName, string.Empty);
 
             // The returned path is the archive just written.
-            string result = Path.GetFullPath(backupFileName);
-            return result;
+            return Path.GetFullPath(backupFileName);
         }
 
         public string CreateInternalBackup(List<Driver> drivers, string backupFileName, string backupsInfoFileName)
