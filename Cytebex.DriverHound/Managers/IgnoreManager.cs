@@ -319,10 +319,10 @@ namespace Cytebex.DriverHound.Managers
       /// </summary>
       public bool IsDeviceAutoIgnored(IgnoredDevice device)
       {
-         bool ignored;
-         this.IsIgnore(device, out ignored);
+         bool isAutoIgnore;
+         this.IsIgnore(device, out isAutoIgnore);
 
-         return ignored;
+         return isAutoIgnore;
       }
 
       public bool IsDriverIgnored(IgnoredDriver driver)
@@ -333,10 +333,10 @@ namespace Cytebex.DriverHound.Managers
 
       public bool IsDriverAutoIgnored(IgnoredDriver driver)
       {
-         bool ignored;
-         this.IsIgnore(driver, out ignored);
+         bool isAutoIgnore;
+         this.IsIgnore(driver, out isAutoIgnore);
 
-         return ignored;
+         return isAutoIgnore;
       }
 
       #endregion
