@@ -166,11 +166,11 @@ namespace Cytebex.DriverHound.Managers
          XmlElement child = this.ConfigDoc.CreateElement(currentName);
 
          //Create new "isAutoIgnore" attribute
-         XmlAttribute a = this.ConfigDoc.CreateAttribute("isAutoIgnore");
-         a.Value = isAutoIgnore.ToString();
+         XmlAttribute attribute = this.ConfigDoc.CreateAttribute("isAutoIgnore");
+         attribute.Value = isAutoIgnore.ToString();
 
          //attach it
-         child.Attributes.Append(a);
+         child.Attributes.Append(attribute);
 
          //Create new "name" element
          XmlElement name = this.ConfigDoc.CreateElement("name");
