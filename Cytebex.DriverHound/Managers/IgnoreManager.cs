@@ -148,17 +148,17 @@ namespace Cytebex.DriverHound.Managers
       /// </summary>
       private void AddToIgnore(IgnoredItem item, bool isAutoIgnore)
       {
-         XmlNode inner;
+         XmlNode typeNode;
          string currentName;
 
          if (item is IgnoredDevice)
          {
-            inner = this.DevicesNode;
+            typeNode = this.DevicesNode;
             currentName = "device";
          }
          else
          {
-            inner = this.DriversNode;
+            typeNode = this.DriversNode;
             currentName = "driver";
          }
 
@@ -187,7 +187,7 @@ namespace Cytebex.DriverHound.Managers
          child.AppendChild(code);
 
          //Add to (device/driver) settings
-         inner.AppendChild(child);
+         typeNode.AppendChild(child);
 
          //Save changes into file
          this.ConfigDoc.Save(this.ConfigFilePath);
