@@ -149,21 +149,21 @@ namespace Cytebex.DriverHound.Managers
       private void AddToIgnore(IgnoredItem item, bool isAutoIgnore)
       {
          XmlNode typeNode;
-         string currentName;
+         string elementName;
 
          if (item is IgnoredDevice)
          {
             typeNode = this.DevicesNode;
-            currentName = "device";
+            elementName = "device";
          }
          else
          {
             typeNode = this.DriversNode;
-            currentName = "driver";
+            elementName = "driver";
          }
 
          //Create new child element
-         XmlElement child = this.ConfigDoc.CreateElement(currentName);
+         XmlElement child = this.ConfigDoc.CreateElement(elementName);
 
          //Create new "isAutoIgnore" attribute
          XmlAttribute attribute = this.ConfigDoc.CreateAttribute("isAutoIgnore");
