@@ -51,8 +51,8 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
 		#region Fields
 
 		/// <summary>
-		/// Private, so XmlSerializer neither writes nor reads it; only the public bool properties
-		/// are stored.
+		/// Private, so XmlSerializer neither writes nor reads it; only the public properties are
+		/// stored.
 		/// </summary>
 		private string SettingsFile = AppPathes.GetPath(ItemType.SettingsPath);
 
