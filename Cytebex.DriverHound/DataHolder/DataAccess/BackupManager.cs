@@ -291,7 +291,7 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
             List<string> infFiles = new List<string>();
             List<string> driversFolders = new List<string>();
 
-            string inf = Path.Combine(SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf");
+            string infFolder = Path.Combine(SystemFolders.GetSpecialFolder(Environment.SpecialFolder.Windows), "inf");
 
             foreach (Driver driver in drivers)
             {
@@ -322,11 +322,11 @@ namespace Cytebex.DriverHound.DataHolder.DataAccess
                 Logger.Debug("backupFolder: " + backupFolder);
 
                 driversFolders.Add(backupFolder);
-                infFiles.Add(Path.Combine(inf, driver.InfFilePath));
+                infFiles.Add(Path.Combine(infFolder, driver.InfFilePath));
 
-                Logger.Debug("inf: " + Path.Combine(inf, driver.InfFilePath));
+                Logger.Debug("inf: " + Path.Combine(infFolder, driver.InfFilePath));
 
-                DriverInf di = DriverInf.Parse(Path.Combine(inf, driver.InfFilePath));
+                DriverInf di = DriverInf.Parse(Path.Combine(infFolder, driver.InfFilePath));
                 Dictionary<string, string> driverFiles = di.GetDriverFiles(driver);
 
                 foreach (string nestedInf in di.NestedInfFiles)
